@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.MenuBar.ViewModels;
 using Fenvalor.Application.RWAdmin.Common;
 using Microsoft.Practices.Prism.Logging;

@@ -1,19 +1,13 @@
 using System;
 
-namespace Fenvalor.Application.RWAdmin.Common
+namespace Fenvalor.Application.RWAdmin.Common.Enum
 {
-    public class Enum
-    {
-
-        public Enum()
-        {
-        }
         public enum Status
         {
-            SUCCESS = 0,
-            SSHCOMMANDERROR = 1,
-            APPLICATIONERROR = 2,
-            COULDNOTCONNECTTOCLIENT = 3
+            Success = 0,
+            Failure = 1,
+            Error = 2,
+            ConnectionFailed = 3
         }
         public enum CusorState
         {
@@ -117,7 +111,8 @@ namespace Fenvalor.Application.RWAdmin.Common
             LightYellow=6,
             LightRed = 7,
             Green =8,
-            Grey=9
+            Grey=9,
+            ConnectionError = 10
         }
 
         public enum DialogMode
@@ -144,7 +139,53 @@ namespace Fenvalor.Application.RWAdmin.Common
         {
             IsGroup = 1,
             IsSubGroup = 2,
-            IsUnit = 3
+            IsUnit = 3,
+            Loading = 4
+        }
+
+        /// <summary>
+        /// Levels of the tree nodes' menu entries, read by the menu converters.
+        /// </summary>
+        public enum TreeNodeLevels
+        {
+            IsUnitFW = 1,
+            IsUnitLog = 2,
+            IsUnitOcc = 3,
+            IsUnitTemp = 4,
+            Calendar = 5,
+            UnitPending = 6,
+            IsUnitGrossUsage = 7,
+            IsUnitReset = 8,
+            IsUnitVersionDetail = 9,
+            RevisionSetting = 10,
+            DRevisionDetails = 11,
+            URevisionDetails = 12,
+            UnitFirmwareList = 13,
+            IsDefaultSettings = 14,
+            IsIndividualSettings = 15,
+            IsUnitStatistics = 16,
+            IsUnitActivitySummary = 17,
+            IsUnitActivityPending = 18,
+            IsUnitParameters = 19,
+            IsUnitUSge = 20,
+            IsFTP = 21,
+            IsEmployeeList = 22,
+            IsUnitPending = 23,
+            IsEmployeeRemovePending = 24,
+            IsUnitEditAll = 25,
+            IsUnitActivity = 26,
+            IsUnitSettings = 27,
+            IsUnitRemote = 28,
+            IsUnitCopy = 29,
+            IsUnitOCCCopyTo = 30,
+            IsUnitActivateNow = 31,
+            IsUnitDiscard = 32,
+            IsUnitRestart = 33,
+            IsUnitRestore = 34,
+            IsUnitOCCRestoreFrom = 35,
+            IsUnitSiteSettings = 36,
+            IsUnitDisocverySettings = 37,
+            IsLoginRequired = 38
         }
 
         public enum UnitProtocol
@@ -160,7 +201,4 @@ namespace Fenvalor.Application.RWAdmin.Common
             Nochange,
             Upgrade
         }
-
-
-    }
 }

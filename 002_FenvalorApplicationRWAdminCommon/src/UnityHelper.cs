@@ -1,6 +1,6 @@
 using Microsoft.Practices.Prism.Events;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Fenvalor.Application.RWAdmin.Common
 {

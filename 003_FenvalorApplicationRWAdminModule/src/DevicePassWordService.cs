@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.Services;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 using Fenvalor.Application.RWAdmin.Navigation.ViewModels;
 using Fenvalor.Application.RWAdmin.Common;

@@ -41,7 +41,7 @@ namespace Fenvalor.Application.RWAdmin.Services
 
      
 
-        public bool CheckConnection(out bool bPermissionDenied)
+        public bool CheckConnection(ref bool bPermissionDenied)
         {
             bPermissionDenied = false;
             try
@@ -237,7 +237,7 @@ namespace Fenvalor.Application.RWAdmin.Services
 
 
 
-                if (pValue == MenuItemSelection.DownloadAdminLog || pValue == MenuItemSelection.DownloadDirectorLog || pValue == MenuItemSelection.DownloadWebSignLog)
+                if (pValue == MenuItemSelection.View_Admin_Log || pValue == MenuItemSelection.View_EndUser_Log || pValue == MenuItemSelection.View_FrontPanel_Log)
                 {
                     if(sModel=="RW10")
                     {
@@ -249,7 +249,7 @@ namespace Fenvalor.Application.RWAdmin.Services
                 }
 
 
-                if (pValue == MenuItemSelection.DownloadZippedLogAdmin || pValue == MenuItemSelection.DownloadZippedLogDirector || pValue == MenuItemSelection.DownloadZippedLogWebSign || pValue == MenuItemSelection.DownloadZippedLogAccessLog)
+                if (pValue == MenuItemSelection.View_Admin_Log || pValue == MenuItemSelection.View_EndUser_Log || pValue == MenuItemSelection.View_FrontPanel_Log || pValue == MenuItemSelection.View_Localhost_Log)
                 {
                     if (sModel == "RW10")
                     {
@@ -264,17 +264,17 @@ namespace Fenvalor.Application.RWAdmin.Services
 
                             switch (pValue)
                             {
-                                case MenuItemSelection.DownloadZippedLogAdmin:
+                                case MenuItemSelection.View_Admin_Log:
                                     sLogFile = "_app_admin_log";
                                     break;
 
-                                case MenuItemSelection.DownloadZippedLogDirector:
+                                case MenuItemSelection.View_EndUser_Log:
                                     sLogFile = "_app_roombooker_log";
                                     break;
-                                case MenuItemSelection.DownloadZippedLogWebSign:
+                                case MenuItemSelection.View_FrontPanel_Log:
                                     sLogFile = "websign";
                                     break;
-                                case MenuItemSelection.DownloadZippedLogAccessLog:
+                                case MenuItemSelection.View_Localhost_Log:
                                     sLogFile = "_access_log";
                                     break;
                             }
@@ -311,7 +311,7 @@ namespace Fenvalor.Application.RWAdmin.Services
                 }
 
 
-                if(sModel=="RW20" && pValue == MenuItemSelection.DownloadZippedLogAccessLog)
+                if(sModel=="RW20" && pValue == MenuItemSelection.View_Localhost_Log)
                 {
                     sCommand = "ls /opt/jetty-6.1.3/logs";
                     sCommand= NewJetty(sCommand, sJettyType);
@@ -442,7 +442,7 @@ namespace Fenvalor.Application.RWAdmin.Services
                 DevicePropertyCommands devicePropertyCommands = DevicePropertyCommands.GetInstance();
                 string sCommand = string.Empty;
 
-                if (pValue == MenuItemSelection.DownloadZippedLogAdmin || pValue == MenuItemSelection.DownloadZippedLogDirector || pValue == MenuItemSelection.DownloadZippedLogWebSign || pValue == MenuItemSelection.DownloadZippedLogAccessLog)
+                if (pValue == MenuItemSelection.View_Admin_Log || pValue == MenuItemSelection.View_EndUser_Log || pValue == MenuItemSelection.View_FrontPanel_Log || pValue == MenuItemSelection.View_Localhost_Log)
                 {
                     if (sModel == "RW10")
                     {
@@ -457,17 +457,17 @@ namespace Fenvalor.Application.RWAdmin.Services
 
                             switch (pValue)
                             {
-                                case MenuItemSelection.DownloadZippedLogAdmin:
+                                case MenuItemSelection.View_Admin_Log:
                                     sLogFile = "_app_admin_log";
                                     break;
 
-                                case MenuItemSelection.DownloadZippedLogDirector:
+                                case MenuItemSelection.View_EndUser_Log:
                                     sLogFile = "_app_roombooker_log";
                                     break;
-                                case MenuItemSelection.DownloadZippedLogWebSign:
+                                case MenuItemSelection.View_FrontPanel_Log:
                                     sLogFile = "websign";
                                     break;
-                                case MenuItemSelection.DownloadZippedLogAccessLog:
+                                case MenuItemSelection.View_Localhost_Log:
                                     sLogFile = "_access_log";
                                     break;
                             }
@@ -520,7 +520,7 @@ namespace Fenvalor.Application.RWAdmin.Services
 
                 sCommand = "rm " + sCommand.Substring(sCommand.IndexOf("/"), sCommand.Length - sCommand.IndexOf("/"));
 
-                if(pValue==MenuItemSelection.DownloadZippedLogAccessLog)
+                if(pValue==MenuItemSelection.View_Localhost_Log)
                 {
                     sCommand = string.Format(sCommand, pFileName);
                 }
@@ -583,11 +583,11 @@ namespace Fenvalor.Application.RWAdmin.Services
 
                 if (sModel == "RW20")
                 {
-                    devicePropertyCommands.RW20ContextMenuLogCommands.TryGetValue(MenuItemSelection.DowloadAllLogs, out sCommand);
+                    devicePropertyCommands.RW20ContextMenuLogCommands.TryGetValue(MenuItemSelection.Download_All_Logs, out sCommand);
                 }
                 else
                 {
-                    devicePropertyCommands.RW10ContextMenuLogCommands.TryGetValue(MenuItemSelection.DowloadAllLogs, out sCommand);
+                    devicePropertyCommands.RW10ContextMenuLogCommands.TryGetValue(MenuItemSelection.Download_All_Logs, out sCommand);
                 }
                 CommandResponse=ExecuteSimple(sCommand, false); ;
                 if(sModel== "RW10" && CommandResponse.ExitStatus==0)
@@ -1006,7 +1006,7 @@ namespace Fenvalor.Application.RWAdmin.Services
             {
                 DevicePropertyCommands devicePropertyCommands = DevicePropertyCommands.GetInstance();
                 string sCommand=string.Empty;
-                devicePropertyCommands.RW20ContextMenuLogCommands.TryGetValue(MenuItemSelection.Reboot, out sCommand);
+                devicePropertyCommands.RW20ContextMenuLogCommands.TryGetValue(MenuItemSelection.Reboot_Units, out sCommand);
                 return ExecuteSimple(sCommand,false);
             }
             catch (Exception ex)
@@ -1048,11 +1048,11 @@ namespace Fenvalor.Application.RWAdmin.Services
                 string sCommand = string.Empty;
                 if(rspnse.Result.Contains("RW10"))
                 {
-                    devicePropertyCommands.RW10ContextMenuLogCommands.TryGetValue(MenuItemSelection.Rebuild, out sCommand);
+                    devicePropertyCommands.RW10ContextMenuLogCommands.TryGetValue(MenuItemSelection.Rebuilt_Units, out sCommand);
                     rspnse=ExecuteSimple(sCommand,false);
                     return rspnse;
                 }
-                devicePropertyCommands.RW20ContextMenuLogCommands.TryGetValue(MenuItemSelection.Rebuild, out sCommand);
+                devicePropertyCommands.RW20ContextMenuLogCommands.TryGetValue(MenuItemSelection.Rebuilt_Units, out sCommand);
                 return ExecuteSimple(sCommand,false);
             }
             catch (Exception ex)

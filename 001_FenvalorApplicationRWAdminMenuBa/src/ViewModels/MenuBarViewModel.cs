@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Fenvalor.Application.RWAdmin.Common;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Microsoft.Practices.Prism.Logging;
 using Fenvalor.Application.RWAdmin.Common.Events;

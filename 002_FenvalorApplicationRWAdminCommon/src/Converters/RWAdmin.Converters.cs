@@ -1,10 +1,11 @@
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Media;
+
 namespace Fenvalor.Application.RWAdmin.Common.Converters
 {
-    using System;
-    using System.Globalization;
-    using System.Windows;
-    using System.Windows.Data;
-    using System.Windows.Media;
 
     /// <summary>
     /// Matches by name text, so the value may be the enum or its name as a string. Several statuses

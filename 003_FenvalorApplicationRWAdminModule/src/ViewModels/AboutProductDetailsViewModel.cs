@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Dialog;
 using Fenvalor.Application.RWAdmin.Common.Enum;

@@ -4,7 +4,7 @@ using System;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Commands;

@@ -9,7 +9,7 @@ using System.IO;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Commands;
 #endregion

@@ -12,7 +12,7 @@ using System.Windows.Controls;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;

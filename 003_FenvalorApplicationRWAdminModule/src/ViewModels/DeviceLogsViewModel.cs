@@ -5,7 +5,7 @@ using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.Services;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using System.IO;
 

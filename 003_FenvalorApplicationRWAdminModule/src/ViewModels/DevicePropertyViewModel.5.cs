@@ -12,7 +12,7 @@ using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Events;
 using Fenvalor.Application.RWAdmin.Common;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Logging;
 using System.Net.NetworkInformation;
 

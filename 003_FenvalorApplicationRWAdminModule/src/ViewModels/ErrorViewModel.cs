@@ -7,7 +7,7 @@ using System.Text;
 using Microsoft.Practices.Prism.Modularity;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Services.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Views;
 using Microsoft.Practices.Prism.Regions;

@@ -10,7 +10,7 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.Common.Dialog;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using System.IO;
 using System.Security;

@@ -9,7 +9,7 @@ using Fenvalor.Application.RWAdmin.Common.Services;
 using System.ComponentModel;
 using Fenvalor.Application.RWAdmin.Services;
 using Fenvalor.Application.RWAdmin.Common.Dialog;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Logging;
 using TabBarItem = Fenvalor.Application.RWAdmin.Common.TabBarItem;
 using Status = Fenvalor.Application.RWAdmin.Common.Enum.Status;

@@ -8,7 +8,7 @@ using System.Threading;
 using System.Windows;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Dialog;
 using Fenvalor.Application.RWAdmin.Common.Enum;

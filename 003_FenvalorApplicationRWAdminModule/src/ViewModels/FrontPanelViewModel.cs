@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Helpers;
 using System.Windows.Threading;

@@ -4,7 +4,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
     using Fenvalor.Application.RWAdmin.Common;
     using Fenvalor.Application.RWAdmin.Services;
     using Microsoft.Practices.Prism.Events;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using System.ComponentModel;
     using Fenvalor.Application.RWAdmin.Common.Events;
     using System.IO;

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Threading;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Commands;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;

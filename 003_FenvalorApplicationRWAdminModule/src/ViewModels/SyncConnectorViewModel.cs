@@ -9,7 +9,7 @@ using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
 using Fenvalor.Application.RWAdmin.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 {
@@ -290,7 +290,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
         #region Constructor
 
-        public SyncConnectorViewModel(Microsoft.Practices.Unity.IUnityContainer container, IDialogService dialogService)
+        public SyncConnectorViewModel(Unity.IUnityContainer container, IDialogService dialogService)
         {
             try
             {

@@ -1,6 +1,6 @@
 using System;
 using Microsoft.Practices.Prism.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Events;
@@ -30,7 +30,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         /// <summary>
         /// Services resolved from the container in the constructor.
         /// </summary>
-        private Microsoft.Practices.Unity.IUnityContainer _container;
+        private Unity.IUnityContainer _container;
         private ILoggingService _loogingService;
         private EnterpriseLibLoggerAdapter _logger;
         private IDevicePassWordService _DevicePassWordService;

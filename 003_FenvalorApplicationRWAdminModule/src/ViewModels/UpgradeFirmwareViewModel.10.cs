@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Helpers;

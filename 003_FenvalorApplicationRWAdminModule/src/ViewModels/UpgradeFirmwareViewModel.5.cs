@@ -16,7 +16,7 @@ using Fenvalor.Application.RWAdmin.Services;
 
 using Microsoft.Win32;
 
-using Microsoft.Practices.Unity;
+using Unity;
 
 #endregion
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels

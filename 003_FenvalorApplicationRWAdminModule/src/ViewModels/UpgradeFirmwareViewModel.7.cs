@@ -15,7 +15,7 @@ using System.Net.NetworkInformation;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
 using System.Windows.Controls;
 using Microsoft.Win32;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Common.Services;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Commands;

@@ -11,7 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows.Navigation;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels

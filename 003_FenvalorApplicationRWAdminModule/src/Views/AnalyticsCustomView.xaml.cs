@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
 {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
 {

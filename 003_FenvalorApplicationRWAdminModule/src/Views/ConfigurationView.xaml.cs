@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows.Controls;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views

@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
 {

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Navigation.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 using Fenvalor.Application.RWAdmin.Common.Constant;
 
 namespace Fenvalor.Application.RWAdmin.Navigation.Views

@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using Fenvalor.Application.RWAdmin.Navigation.ViewModels;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Fenvalor.Application.RWAdmin.Navigation.Views
 {

@@ -1,0 +1,72 @@
+// Stand-in for Prism 4's Microsoft.Practices.Prism.Commands (the library is not served by any
+// registry): commands that run their delegate and raise CanExecuteChanged.
+using System;
+using System.Windows.Input;
+
+namespace Microsoft.Practices.Prism.Commands
+{
+    public class DelegateCommand<T> : ICommand
+    {
+        private readonly Action<T> _executeMethod;
+        private readonly Func<T, bool> _canExecuteMethod;
+
+        public DelegateCommand(Action<T> executeMethod) : this(executeMethod, null) { }
+
+        public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod)
+        {
+            if (executeMethod == null)
+                throw new ArgumentNullException("executeMethod");
+            _executeMethod = executeMethod;
+            _canExecuteMethod = canExecuteMethod;
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(T parameter)
+        {
+            return _canExecuteMethod == null || _canExecuteMethod(parameter);
+        }
+
+        public void Execute(T parameter)
+        {
+            _executeMethod(parameter);
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
+        bool ICommand.CanExecute(object parameter)
+        {
+            return CanExecute(parameter == null ? default(T) : (T)parameter);
+        }
+
+        void ICommand.Execute(object parameter)
+        {
+            Execute(parameter == null ? default(T) : (T)parameter);
+        }
+    }
+
+    public class DelegateCommand : DelegateCommand<object>
+    {
+        public DelegateCommand(Action executeMethod) : this(executeMethod, null) { }
+
+        public DelegateCommand(Action executeMethod, Func<bool> canExecuteMethod)
+            : base(o => executeMethod(), canExecuteMethod == null ? (Func<object, bool>)null : o => canExecuteMethod())
+        {
+        }
+
+        public void Execute()
+        {
+            Execute(null);
+        }
+
+        public bool CanExecute()
+        {
+            return CanExecute(null);
+        }
+    }
+}
