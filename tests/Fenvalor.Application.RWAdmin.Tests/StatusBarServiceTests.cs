@@ -26,5 +26,20 @@ namespace Fenvalor.Application.RWAdmin.Tests
             service.ProcessingOn();
             Assert.True(service.IsProcessingOn());
         }
+
+        [Fact]
+        public void CancelButtonIsSeenOnceByTheRunningJob()
+        {
+            ProgressBarViewModel viewModel = new ProgressBarViewModel();
+            StatusBarService.StatusBarService service = new StatusBarService.StatusBarService(viewModel);
+
+            service.SetCanCancel(true);
+            Assert.True(viewModel.CanCancel);
+            viewModel.ICancel.Execute();
+
+            Assert.False(viewModel.CanCancel);
+            Assert.True(service.IsCancelFired());
+            Assert.False(service.IsCancelFired());
+        }
     }
 }

@@ -111,6 +111,15 @@ namespace Fenvalor.Application.RWAdmin.MenuBar.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Help.
+        /// </summary>
+        internal static string lblHelp {
+            get {
+                return ResourceManager.GetString("lblHelp", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Load.
         /// </summary>
         internal static string lblLoad {

@@ -359,6 +359,7 @@ namespace Fenvalor.Application.RWAdmin.MenuBar.ViewModels
                 IFindNew = new DelegateCommand(FindNew,CanExecute);
                 IFindCancel = new DelegateCommand(FindCancel,CanExecute);
                 IAbout = new DelegateCommand(About, CanExecute);
+                IResolveRed = new DelegateCommand(ResolveRed, CanExecute);
 
                 // Prism delivers these on the publishing thread by default, so the property
                 // setters below run there.
@@ -526,6 +527,20 @@ namespace Fenvalor.Application.RWAdmin.MenuBar.ViewModels
                 // Only a cancel request is published; the search state changes when
                 // SetIsSearchCancel is published back.
                 _eventAggregator.GetEvent<SearchCancel>().Publish(null);
+            }
+            catch (Exception ex)
+            {
+                RWExceptionHandler.HandleException(ex);
+                _logger.Log("Exception occurred :" + ex.ToString(), Category.Exception, Priority.High);
+            }
+        }
+
+        private void ResolveRed()
+        {
+            try
+            {
+                _statusBarService.HideMessage();
+                _eventAggregator.GetEvent<ResolveDuplicateDevice>().Publish(null);
             }
             catch (Exception ex)
             {

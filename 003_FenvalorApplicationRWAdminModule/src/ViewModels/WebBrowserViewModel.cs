@@ -248,7 +248,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 string lWebPageCurrentView = ConfigurationSettings.GetAppSetingValue("WebPageCurrentView");
                 _loogingService.LogAction(string.Format(Resources.WebPageLoad.ToString(), pWebUrl + Helper.GetName(pWebUrl, pDeviceName)));
-                if (lWebPageCurrentView == WebPageViewMode.ZWebPanel.ToString())
+                if (lWebPageCurrentView == WebPageViewMode.FrontPanel.ToString())
                 {
                     if (pDeviceType == "RW20")
                     {

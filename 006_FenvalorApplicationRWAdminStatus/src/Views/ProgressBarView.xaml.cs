@@ -14,7 +14,7 @@ namespace Fenvalor.Application.RWAdmin.StatusBarService.Views
 		#region ------------- Constructor ----------------
 		public ProgressBarView()
 		{
-			// The markup binds CountString, Message and AppVersion; the DataContext is expected to
+			// The markup binds the count, message, version, progress and cancel; the DataContext is expected to
 			// be the shared ProgressBarViewModel.
 			InitializeComponent();
 		}
