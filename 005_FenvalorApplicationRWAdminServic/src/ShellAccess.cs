@@ -412,7 +412,11 @@ namespace Fenvalor.Application.RWAdmin.Services
                 {
                   
 
-                    if (Helper.CompareVersions(rspnse.Result, "4.5") >= 0)
+                    if (Helper.CompareVersions(rspnse.Result, "4.8") >= 0)
+                    {
+                        sJettyType = "JETTY9";
+                    }
+                    else if (Helper.CompareVersions(rspnse.Result, "4.5") >= 0)
                     {
                         sJettyType = "JETTY8";
                     }

@@ -1,0 +1,84 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Fenvalor.Application.RWAdmin.Tests
+{
+    /// <summary>
+    /// Starts stand-in devices (stubs/rwdevice) for a test collection and stops them at its end:
+    /// Sftp48 is an RW20 on firmware 4.8 with SFTP, Ftp45 an older RW20 with FTP.
+    /// </summary>
+    public class DeviceFixture : IDisposable
+    {
+        public const string Sftp48 = "127.0.0.2";
+        public const string Ftp45 = "127.0.0.3";
+        public const string Sftp48Password = "Sftp48-pw";
+        public const string Ftp45Password = "Ftp45-pw";
+
+        public DeviceFixture()
+        {
+            Start(Sftp48, "RW20", "4.8.1.0", Sftp48Password, "sftp");
+            Start(Ftp45, "RW20", "4.5.0.1", Ftp45Password, "ftp");
+        }
+
+        public static string RepositoryRoot
+        {
+            get
+            {
+                DirectoryInfo folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+                while (!Directory.Exists(Path.Combine(folder.FullName, "stubs")))
+                    folder = folder.Parent;
+                return folder.FullName;
+            }
+        }
+
+        public static void Start(string ip, string model, string version, string password, string transfer)
+        {
+            Stop(ip);
+            Run("start", ip + " " + model + " " + version + " " + password + " " + transfer, true);
+        }
+
+        public static void Stop(string ip)
+        {
+            if (Directory.Exists("/tmp/rwdevice/" + ip))
+                Run("stop", ip, false);
+        }
+
+        /// <summary>
+        /// Reads a file of the device, as it stands in the device's copy.
+        /// </summary>
+        public static string ReadDeviceFile(string ip, string path)
+        {
+            return File.ReadAllText(Path.Combine("/tmp/rwdevice/" + ip, path.TrimStart('/')));
+        }
+
+        private static void Run(string script, string arguments, bool mustSucceed)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("bash", Path.Combine(RepositoryRoot, "stubs/rwdevice/" + script) + " " + arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                if (mustSucceed && process.ExitCode != 0)
+                    throw new InvalidOperationException(script + " " + arguments + ": " + output);
+            }
+        }
+
+        public void Dispose()
+        {
+            Stop(Sftp48);
+            Stop(Ftp45);
+        }
+    }
+
+    [CollectionDefinition("devices")]
+    public class DeviceCollection : ICollectionFixture<DeviceFixture>
+    {
+    }
+}
