@@ -7,7 +7,11 @@ namespace Fenvalor.Application.RWAdmin.Common.Enum
             Success = 0,
             Failure = 1,
             Error = 2,
-            ConnectionFailed = 3
+            ConnectionFailed = 3,
+            Information = 4,
+            PartialSucess = 5,
+            TimeOut = 6,
+            Warning = 7
         }
         public enum CusorState
         {
@@ -98,7 +102,9 @@ namespace Fenvalor.Application.RWAdmin.Common.Enum
         {
             CONFIGURATION = 0,
             PROPERTY = 1,
-            STATUS = 2
+            STATUS = 2,
+            SECURITY = 3,
+            ScheduledDisplay = 4
         }
         public enum DeviceStatus
         {
@@ -126,7 +132,8 @@ namespace Fenvalor.Application.RWAdmin.Common.Enum
         {
             OK = 0,
             Cancel,
-            Close
+            Close,
+            None
         }
 
         public enum UnitType

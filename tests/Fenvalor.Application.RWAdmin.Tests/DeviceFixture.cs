@@ -11,8 +11,10 @@ namespace Fenvalor.Application.RWAdmin.Tests
     /// </summary>
     public class DeviceFixture : IDisposable
     {
-        public const string Sftp48 = "127.0.0.2";
-        public const string Ftp45 = "127.0.0.3";
+        // RWADMIN_DEVICE_BASE moves the devices to other loopback addresses, for runs side by side.
+        private static readonly int Base = int.Parse(Environment.GetEnvironmentVariable("RWADMIN_DEVICE_BASE") ?? "2");
+        public static readonly string Sftp48 = "127.0.0." + Base;
+        public static readonly string Ftp45 = "127.0.0." + (Base + 1);
         public const string Sftp48Password = "Sftp48-pw";
         public const string Ftp45Password = "Ftp45-pw";
 

@@ -6,7 +6,6 @@ using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
 using System;
-using Fenvalor.Application.RWAdmin.Common.RWEventAggregators;
 using System.ComponentModel;
 using System.IO;
 

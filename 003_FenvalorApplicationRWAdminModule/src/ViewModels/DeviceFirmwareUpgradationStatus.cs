@@ -4,7 +4,6 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
     using Fenvalor.Application.RWAdmin.Common;
     using Fenvalor.Application.RWAdmin.Common.Enum;
     using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
-    using Fenvalor.Application.RWAdmin.Common.Models;
     /// <summary>
     /// Firmware upgradation status class
     /// </summary>

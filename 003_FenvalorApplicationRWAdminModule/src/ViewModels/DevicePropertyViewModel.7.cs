@@ -33,7 +33,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         /// <param name="pSetSelectedTab">if set to <c>true</c> [p set selected tab].</param>
         /// <param name="Result">The result.</param>
         /// <param name="lPatch">The l patch.</param>
-        private void GutsOfGetPropertiesWorker(DevicePropertySelected pSelectedSection, RWUnit targetUnit, string targetIP, bool pWebPageRefresh, bool pSetSelectedTab, ref string Result, ref string lPatch)
+        private void GutsOfGetPropertiesWorkerEarlierPass(DevicePropertySelected pSelectedSection, RWUnit targetUnit, string targetIP, bool pWebPageRefresh, bool pSetSelectedTab, ref string Result, ref string lPatch)
         {
             try
             {

@@ -1,5 +1,4 @@
 using Fenvalor.Application.RWAdmin.Common;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Models;
 using System;
 using System.Linq;
 using System.Text;
@@ -8,10 +7,8 @@ using Microsoft.Practices.Prism.Modularity;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Microsoft.Practices.Prism.Events;
 using Unity;
-using Fenvalor.Application.RWAdmin.Services.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Views;
 using Microsoft.Practices.Prism.Regions;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.UserControls;
 using System.Collections.Specialized;
 
 

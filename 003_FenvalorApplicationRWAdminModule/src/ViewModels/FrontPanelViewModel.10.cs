@@ -8,15 +8,8 @@ using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Controls;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Services;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.UserControl.General;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.UserControl.Services;
 using Fenvalor.Application.RWAdmin.Services;
-using Fenvalor.Application.RWAdmin.Services.Interfaces;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Models;
 using System.Linq;
-using Fenvalor.Application.RWAdmin.Common.UserControl;
 using System.Windows;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
@@ -259,7 +252,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 		/// </summary>
 		/// <param name="sender">Represents the sender</param>
 		/// <param name="e">RoomWizard arguments</param>
-		public void PushConfigurationThread(object sender, DoWorkEventArgs e)
+		public void PushConfigurationMasterThread(object sender, DoWorkEventArgs e)
         {
             // Processed and complete counts together drive the progress bar; progress = 100 *
             // (processed + complete) / to_process, e.g. 3 processed and 1 complete out of 8 gives
@@ -291,7 +284,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 		/// Push Configuration is done. After that Timezone info will be taken from the master RW and will be 
 		/// assigned to the slave RWs. In this function of handle the timezone code of master RW
 		/// </summary>
-		public void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		public void masterWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			var Response = Convert.ToBoolean(e.Result);
             total_RWs_complete++;

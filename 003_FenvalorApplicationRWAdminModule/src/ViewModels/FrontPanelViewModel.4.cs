@@ -11,7 +11,6 @@ using Fenvalor.Application.RWAdmin.Services;
 using Fenvalor.Application.RWAdmin.Common.Dialog;
 using Unity;
 using Microsoft.Practices.Prism.Logging;
-using TabBarItem = Fenvalor.Application.RWAdmin.Common.TabBarItem;
 using Status = Fenvalor.Application.RWAdmin.Common.Enum.Status;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
@@ -112,8 +111,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         lSendfileWorker.DoWork += (dowork, doworkarg) =>
                         {
                             BackgroundWorker lsendTaskWorker = new BackgroundWorker();
-                            lsendTaskWorker.DoWork += PushConfigurationThread;
-                            lsendTaskWorker.RunWorkerCompleted += worker_RunWorkerCompleted;
+                            lsendTaskWorker.DoWork += PushConfigurationMasterThread;
+                            lsendTaskWorker.RunWorkerCompleted += masterWorker_RunWorkerCompleted;
                             // One job is started here, for the master's shell session, with the
                             // whole device list passed in. Any per-panel handling depends on the
                             // thread and completion code.

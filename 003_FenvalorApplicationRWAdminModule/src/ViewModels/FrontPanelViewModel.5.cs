@@ -13,7 +13,6 @@ using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Dialog;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Contracts;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Model;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Views;

@@ -14,7 +14,6 @@ using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Model;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Views;
 using System.Windows.Threading;
-using Fenvalor.Application.RWAdmin.Model;
 
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels

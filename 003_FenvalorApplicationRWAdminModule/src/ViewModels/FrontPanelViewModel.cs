@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Unity;
 using Fenvalor.Application.RWAdmin.Services;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Helpers;
 using System.Windows.Threading;
 using System.ComponentModel;
 using System.Reflection;

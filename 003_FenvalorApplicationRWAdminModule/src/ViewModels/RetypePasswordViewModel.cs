@@ -7,12 +7,10 @@ using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;
 using Microsoft.Practices.Prism.Logging;
 using Fenvalor.Application.RWAdmin.Common;
-using Fenvalor.Application.RWAdmin.Common.UIElements;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Views;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Events;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Reports;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
 using System.Windows;
 

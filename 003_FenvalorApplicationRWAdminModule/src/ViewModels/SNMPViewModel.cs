@@ -13,10 +13,7 @@ using Fenvalor.Application.RWAdmin.Common.Events;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Views;
 using System.ComponentModel;
-using Fenvalor.Application.RWAdmin.Common.UIElements;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Reports;
 using Fenvalor.Application.RWAdmin.Common.Enum;
-using Fenvalor.Application.RWAdmin.Common.UIElements.ViewModels;
 using System.Collections.ObjectModel;
 using System.Windows;
 

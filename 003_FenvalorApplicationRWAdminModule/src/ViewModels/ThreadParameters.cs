@@ -67,10 +67,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         #endregion
 
         /// <summary>
-        /// Device type defaults to IndoorUnit when the caller leaves it out, so callers for other
+        /// Device type defaults to RW20 when the caller leaves it out, so callers for other
         /// unit types must pass it explicitly.
         /// </summary>
-        public ThreadParameters(string lCommand, string lRootDeviceCommand, ShellAccess lShellAccess, string lDeviceIP, UnitType lDeviceType = UnitType.IndoorUnit)
+        public ThreadParameters(string lCommand, string lRootDeviceCommand, ShellAccess lShellAccess, string lDeviceIP, UnitType lDeviceType = UnitType.RW20)
         {
             Command = lCommand;
             RootDeviceCommand = lRootDeviceCommand;

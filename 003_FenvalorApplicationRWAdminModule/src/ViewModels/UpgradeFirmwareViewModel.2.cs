@@ -8,8 +8,6 @@ using System.Linq;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Fenvalor.Application.RWAdmin.Common.Configuration;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Services;
 using System.ComponentModel;
 using RW = Fenvalor.Application.RWAdmin.Common.Services;
 using Enum = Fenvalor.Application.RWAdmin.Common.Enum;

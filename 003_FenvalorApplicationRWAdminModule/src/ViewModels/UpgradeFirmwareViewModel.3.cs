@@ -7,7 +7,6 @@ using System.Windows;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Fenvalor.Application.RWAdmin.Modules.RWDevice.Modules;
 using Microsoft.Practices.Prism.Events;
 
 

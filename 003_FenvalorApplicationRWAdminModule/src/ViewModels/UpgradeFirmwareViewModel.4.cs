@@ -6,13 +6,11 @@ using Microsoft.Practices.Prism.Logging;
 
 using Fenvalor.Application.RWAdmin.Common;
 
-using Fenvalor.Application.RWAdmin.Common.Constants;
 
 using Fenvalor.Application.RWAdmin.Common.Services;
 
 using Fenvalor.Application.RWAdmin.Services;
 
-using Fenvalor.Application.RWAdmin.Services.Responses;
 
 using System;
 

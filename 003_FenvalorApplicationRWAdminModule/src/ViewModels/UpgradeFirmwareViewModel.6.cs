@@ -15,7 +15,6 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
     using Fenvalor.Application.RWAdmin.Common;
     using Fenvalor.Application.RWAdmin.Common.Enum;
     using Fenvalor.Application.RWAdmin.Common.Events;
-    using Fenvalor.Application.RWAdmin.Common.RWServices;
     using Fenvalor.Application.RWAdmin.Common.Services;
     using Fenvalor.Application.RWAdmin.Services;
 

@@ -4,10 +4,8 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media.Animation;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Prism.Logging;
 using Microsoft.Practices.Prism.Events;
-using Fenvalor.Application.RWAdmin.Common.Base;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 

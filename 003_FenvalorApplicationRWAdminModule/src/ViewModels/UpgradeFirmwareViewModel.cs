@@ -19,7 +19,6 @@ using Fenvalor.Application.RWAdmin.Common.Events;
 using Fenvalor.Application.RWAdmin.Services;
 
 using System.ComponentModel;
-using Fenvalor.Application.RWAdmin.Common.Interface;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Views;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels

@@ -3,7 +3,6 @@ using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
-using Fenvalor.Application.RWAdmin.Common.Charting.Models;
 using System;
 using System.Linq;
 using System.Reflection;

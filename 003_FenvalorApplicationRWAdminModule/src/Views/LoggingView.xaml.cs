@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Fenvalor.Application.RWAdmin.Common.Models;
 using Fenvalor.Application.RWAdmin.Services;
 using Fenvalor.Application.RWAdmin.Common;
 using Microsoft.Practices.Prism.Commands;

@@ -1,19 +1,16 @@
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.ServiceLocation;
 using Unity;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Fenvalor.Application.RWAdmin.Common.Models;
 using Fenvalor.Application.RWAdmin.Services;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Model;
 using Fenvalor.Application.RWAdmin.Common;
 using System.Collections.ObjectModel;
 using Microsoft.Practices.Prism.Commands;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
-using SWI.Library.DSC;
 using System.ComponentModel;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views

@@ -1,11 +1,9 @@
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.ServiceLocation;
 using Unity;
 using System.Windows;
 using System.Windows.Controls;
 
 using Fenvalor.Application.RWAdmin.Common.Services;
-using Fenvalor.Application.RWAdmin.Common.Models;
 using Fenvalor.Application.RWAdmin.Services;
 using Fenvalor.Application.RWAdmin.Common;
 using Microsoft.Practices.Prism.Commands;
