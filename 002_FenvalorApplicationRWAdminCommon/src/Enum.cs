@@ -38,6 +38,7 @@ namespace Fenvalor.Application.RWAdmin.Common.Enum
             Upgrade_Firmware = 21,
             Rebuilt_Units = 22,
             Reboot_Units = 23,
+            DeviceVersion = 24,
 
 
             Acess = 3,

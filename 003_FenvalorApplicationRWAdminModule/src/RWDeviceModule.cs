@@ -66,7 +66,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice
                 // The dictionary is merged into the application resources before any view is
                 // created, so the module's localized keys resolve once the front panel loads.
                 moduleDictionary.Source = new Uri(PATH);
-                Application.Current.Resources.MergedDictionaries.Add(moduleDictionary);
+                System.Windows.Application.Current.Resources.MergedDictionaries.Add(moduleDictionary);
 
                 //Register required views and services in unity container.
                 RegisterViewsAndServices();

@@ -28,6 +28,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice
         private string _Session;
 	    private string _DeviceName;
 	    private ulong _MasterDeviceVersion;
+        private string _CommnResponse;
+        private int _ChildThreadCount;
 
         public string Param1
         {
@@ -120,9 +122,25 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice
 		    set { _MasterDeviceVersion = value; }
 	    }
 
+        public string CommnResponse
+        {
+            get { return _CommnResponse; }
+            set { _CommnResponse = value; }
+        }
+
+        public int ChildThreadCount
+        {
+            get { return _ChildThreadCount; }
+            set { _ChildThreadCount = value; }
+        }
+
         #endregion
 
         #region Constructor
+        public ThreadCommonParameters()
+        {
+        }
+
         /// <summary>
         /// Protocol defaults to "sftp" and master version to 0 when callers omit them; the list is
         /// stored as given, not copied, so the caller and the worker share it.

@@ -40,7 +40,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         /// <summary>
         /// Public field, not a property, so the UI gets no change notice when it is set.
         /// </summary>
-        public DialogOperation _DialogOperation = DialogOperation.Add;
+        public DialogOperation _DialogOperation = DialogOperation.None;
 
 
         private string _FirmwareVersion = string.Empty;

@@ -31,7 +31,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         private const string CERTIFILEPATH = "CertiFilePath";
         private const string CERTIALIAS = "CertiAlias";      
 
-        public DialogOperation _DialogOperation = DialogOperation.Default;
+        public DialogOperation _DialogOperation = DialogOperation.None;
         private string _CertiFilePath = null;
         private string _CertiAlias = null;
 
@@ -128,7 +128,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             try
             {
                 _dialogService.CloseEmptyDialog();
-                _DialogOperation = DialogOperation.Save;                
+                _DialogOperation = DialogOperation.OK;                
             }
             catch (Exception ex)
             {
@@ -145,7 +145,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             try
             {
                 _dialogService.CloseEmptyDialog();
-                _DialogOperation = DialogOperation.Cancelled;               
+                _DialogOperation = DialogOperation.Cancel;               
             }
             catch (Exception ex)
             {

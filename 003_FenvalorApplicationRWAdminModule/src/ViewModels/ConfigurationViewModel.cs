@@ -515,7 +515,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         {
             try
             {
-                Helper.CursorAnimation(CusorState.Wait);
+                Helper.CursorAnimation(CusorState.Busy);
                 // The current, possibly unsaved, values from the form are used, not the stored
                 // settings. The test mail can therefore be sent before saving.
                 if (!Helper.SendTestMail(Resources.msgSubjectTest.ToString(), Resources.msgBodyTest, SMTPServer, MailAddress, SMTPUser, SMTPPwd))
@@ -707,7 +707,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 // The operation is recorded before the dialog closes so the code that opened it
                 // can tell Save from Cancel.
-                _DialogOperation = DialogOperation.Save;
+                _DialogOperation = DialogOperation.OK;
                 _dialogService.CloseEmptyDialog();
             }
             catch (Exception ex)

@@ -464,7 +464,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 // logged.
                 _dialogService.CloseEmptyDialog();
                 // Callers read this field after the dialog closes to tell OK from Cancel.
-                _DialogOperation = DialogOperation.Ok;
+                _DialogOperation = DialogOperation.OK;
             }
             catch (Exception ex)
             {

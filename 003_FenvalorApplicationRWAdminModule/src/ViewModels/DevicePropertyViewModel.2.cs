@@ -108,9 +108,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 // A cancelled prompt also lands here, but only a confirmed prompt
                                 // with a different entry shows the mismatch error; both cases
                                 // restore the old value.
-                                if (passwordView._DialogOperation != DialogOperation.Ok || !passwordView.DevicePassword.Equals(val))
+                                if (passwordView._DialogOperation != DialogOperation.OK || !passwordView.DevicePassword.Equals(val))
                                 {
-                                     if(passwordView._DialogOperation == DialogOperation.Ok )
+                                     if(passwordView._DialogOperation == DialogOperation.OK )
                                     {
                                          _DialogService.OpenErrorDialog("Re-Typed Password does not match original.");
                                     }

@@ -72,7 +72,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         if (!CustomizationParameters.FPLogoFile.Equals("false"))
                         {
                             string sLogoPassword = string.Empty;
-                            if (_DevicePassWordService.GetDevicePasswords(_SelectedDevice.IP, out sLogoPassword, "Customize" + SelectedItem.DisplayName, true,_SelectedDevice.Name))
+                            if (_DevicePassWordService.GetDevicePasswords(_SelectedDevice.IP, ref sLogoPassword, "Customize" + SelectedItem.DisplayName, true,_SelectedDevice.Name))
                             {
                                 ShellAccess = new ShellAccess(_SelectedDevice.IP, sLogoPassword, _DialogService);                           
                                 string remoteFile = "/data/uploaded/fplogo." + CustomizationParameters.FPLogoFile;
@@ -87,7 +87,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 Response objResponse = ShellAccess.SCPDownload(CustomizationParameters.FPLogoFile, remoteFile);
                                 // If the download fails, the logo is marked unchanged and the path
                                 // is cleared, so the job does not refer to a missing local file.
-                                if (objResponse.OperationStatus != Enum.Status.OK)
+                                if (objResponse.OperationStatus != Enum.Status.Success)
                                 {
                                     CustomizationParameters.bLogoNoChange = true;
                                     CustomizationParameters.FPLogoFile = "";
@@ -99,7 +99,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // The job is not sent here. _eventArgs is stored and picked up when
                     // _Delay_Timer fires, so a later switch in the same call replaces it before
                     // the timer runs.
-                    _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.CustomizeSetting, lstSelectedDevices, CustomizationParameters, null, null, null, null, null, true);
+                    _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.Customize, lstSelectedDevices, CustomizationParameters, null, null, null, null, null, true);
                     _Delay_Timer.Start();
                 }
                 }
@@ -125,7 +125,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // themselves travel in the parameter object.
                             SNMPParameters.bissnmpenabled = true;
                         }
-                        _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.SNMPactive, lstSelectedDevices, null, null, null, SNMPParameters, null, null, true);
+                        _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.SNMP, lstSelectedDevices, null, null, null, SNMPParameters, null, null, true);
                         _Delay_Timer.Start();
                     }
                 }
@@ -150,7 +150,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         LogViaFTPParameters.bisuploadLogEnabled_logUpload = true;
                     }
-                    _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.LogFtpActive, lstSelectedDevices, null, null, LogViaFTPParameters, null, null, null, true);
+                    _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.LogViaFTP, lstSelectedDevices, null, null, LogViaFTPParameters, null, null, null, true);
                     _Delay_Timer.Start();
                 }
                 }
@@ -174,7 +174,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             GenAuthParameters.bldapauthenable = true;
                         }
-                        _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.GeneralAuth, lstSelectedDevices, null, GenAuthParameters, null, null, null, null, true);
+                        _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.GenAuth, lstSelectedDevices, null, GenAuthParameters, null, null, null, null, true);
                         _Delay_Timer.Start();
                     }
                 }
@@ -201,7 +201,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         WPA802dot1xParameters.bis_wpa_enable = true;
                     }
-                    _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.WPA802dot1xSetting, lstSelectedDevices, null, null, null, null, WPA802dot1xParameters, null, true);
+                    _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.WPA, lstSelectedDevices, null, null, null, null, WPA802dot1xParameters, null, true);
                     _Delay_Timer.Start();
                  }
                 }
@@ -227,7 +227,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // values.
                         ConnectorParameters.connector_enable = true;
                     }
-                    _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.ConnectorSetting, lstSelectedDevices, null, null, null, null, null, ConnectorParameters, true);
+                    _eventArgs = new ContextMenuCommandEventsArgs(Enum.MenuItemSelection.SYNC, lstSelectedDevices, null, null, null, null, null, ConnectorParameters, true);
                     _Delay_Timer.Start();
                     }
                 }
@@ -287,7 +287,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     // Every non-switch property needs the device password first. If the prompt is
                     // refused or fails, nothing is sent and the drop-down is restored.
-                    if (_DevicePassWordService.GetDevicePasswords(_SelectedDevice.IP, out sPassword, "Update " + SelectedItem.DisplayName, true, _SelectedDevice.Name))
+                    if (_DevicePassWordService.GetDevicePasswords(_SelectedDevice.IP, ref sPassword, "Update " + SelectedItem.DisplayName, true, _SelectedDevice.Name))
                     {
                         // Create Shell object to connect Device
                         ShellAccess = new ShellAccess(_SelectedDevice.IP, sPassword, _DialogService);
@@ -337,7 +337,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 if (Convert.ToString(val).Equals(bool.TrueString, StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     objResponse = ShellAccess.CheckTimeFromServerServerSettings();
-                                    if (objResponse.OperationStatus != Enum.Status.OK)
+                                    if (objResponse.OperationStatus != Enum.Status.Success)
                                     {
                                         _DialogService.OpenErrorDialog("Could not update the NTP settings as could not determine whether device in sync with Connector server clock.");
                                         _loogingService.LogAction("Could not update the property (" + SelectedItem.DisplayName + ").as could not determine whether device in sync with Connector server clock. Device :" + _SelectedDevice.IP+ Helper.GetName(_SelectedDevice.IP,_SelectedDevice.Name));
@@ -386,7 +386,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         }
                         // The cached value and tooltip change only after the device reports OK.
                         // Otherwise the drop-down goes back to the previous value.
-                        if (objResponse.OperationStatus == Enum.Status.OK)
+                        if (objResponse.OperationStatus == Enum.Status.Success)
                         {
                             int index = DeviceConfig.IndexOf(_currentProperty);
                             if (index > -1)

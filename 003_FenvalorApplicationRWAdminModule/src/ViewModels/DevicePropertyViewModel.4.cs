@@ -81,7 +81,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 // Status is loaded synchronously, while UpdateDeviceGetConfig uses the silent
                 // loader for the property section.
-                GetPropertiesOfSpecificDeviceInstant(pDevice, DevicePropertySelected.Status, false, true);
+                GetPropertiesOfSpecificDeviceInstant(pDevice, DevicePropertySelected.STATUS, false, true);
             }
             catch (Exception ex)
             {
@@ -95,7 +95,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
             try
             {
-                GetPropertiesOfSpecificDeviceSilent(pDevice, DevicePropertySelected.Property, false, true);
+                GetPropertiesOfSpecificDeviceSilent(pDevice, DevicePropertySelected.PROPERTY, false, true);
             }
             catch (Exception ex)
             {
@@ -113,18 +113,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 if (p > 0)
                 {
                     device.IP = IP.Substring(0, p);
-                    device.Protocol = IP.Substring(p + 1).ToUpper().Equals("HTTP") ? UnitProtocol.http : UnitProtocol.https;
+                    device.Protocol = IP.Substring(p + 1).ToUpper().Equals("HTTP") ? UnitProtocol.HTTP : UnitProtocol.HTTPS;
                 }
                 else
                 {
                     device.IP = IP;
-                    device.Protocol = UnitProtocol.http;
+                    device.Protocol = UnitProtocol.HTTP;
                 }
                 // Loads configuration, then property, then status for a temporary RWUnit that is
                 // not stored in _SelectedDevice.
-                GetPropertiesOfSpecificDevice(device, DevicePropertySelected.Configuration, false, true);
-                GetPropertiesOfSpecificDevice(device, DevicePropertySelected.Property, false, true);
-                GetPropertiesOfSpecificDevice(device, DevicePropertySelected.Status, false, true);
+                GetPropertiesOfSpecificDevice(device, DevicePropertySelected.CONFIGURATION, false, true);
+                GetPropertiesOfSpecificDevice(device, DevicePropertySelected.PROPERTY, false, true);
+                GetPropertiesOfSpecificDevice(device, DevicePropertySelected.STATUS, false, true);
             }
             catch (Exception ex)
             {
@@ -142,18 +142,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 if (p > 0)
                 {
                     device.IP = IP.Substring(0, p);
-                    device.Protocol = IP.Substring(p + 1).ToUpper().Equals("HTTP") ? UnitProtocol.http : UnitProtocol.https;
+                    device.Protocol = IP.Substring(p + 1).ToUpper().Equals("HTTP") ? UnitProtocol.HTTP : UnitProtocol.HTTPS;
                 }
                 else
                 {
                     device.IP = IP;
-                    device.Protocol = UnitProtocol.http;
+                    device.Protocol = UnitProtocol.HTTP;
                 }
                 // Same parsing as UpdateIPGetConfig, but uses the silent loader and the order
                 // property, configuration, status.
-                GetPropertiesOfSpecificDeviceSilent(device, DevicePropertySelected.Property, false, true);
-                GetPropertiesOfSpecificDeviceSilent(device, DevicePropertySelected.Configuration, false, true);
-                GetPropertiesOfSpecificDeviceSilent(device, DevicePropertySelected.Status, false, true);
+                GetPropertiesOfSpecificDeviceSilent(device, DevicePropertySelected.PROPERTY, false, true);
+                GetPropertiesOfSpecificDeviceSilent(device, DevicePropertySelected.CONFIGURATION, false, true);
+                GetPropertiesOfSpecificDeviceSilent(device, DevicePropertySelected.STATUS, false, true);
             }
             catch (Exception ex)
             {
@@ -181,34 +181,34 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 // result from a step stops the rest of that chain.
                 if (IsPropertySelected == true)
                 {
-                    if (GetPropertiesOfSelectedDevice(DevicePropertySelected.Configuration, false, false))
+                    if (GetPropertiesOfSelectedDevice(DevicePropertySelected.CONFIGURATION, false, false))
                     {
-                        if (GetPropertiesOfSelectedDevice(DevicePropertySelected.Status, false, false))
+                        if (GetPropertiesOfSelectedDevice(DevicePropertySelected.STATUS, false, false))
                         {
-                            GetPropertiesOfSelectedDevice(DevicePropertySelected.Property, pLoadWebPage, true);
+                            GetPropertiesOfSelectedDevice(DevicePropertySelected.PROPERTY, pLoadWebPage, true);
                         }
                     }
                 }
                 if (IsConfigurationSelected == true)
                 {
 
-                    if (GetPropertiesOfSelectedDevice(DevicePropertySelected.Property, false, false))
+                    if (GetPropertiesOfSelectedDevice(DevicePropertySelected.PROPERTY, false, false))
                     {
 
-                        if (GetPropertiesOfSelectedDevice(DevicePropertySelected.Status, false, false))
+                        if (GetPropertiesOfSelectedDevice(DevicePropertySelected.STATUS, false, false))
                         {
 
-                            GetPropertiesOfSelectedDevice(DevicePropertySelected.Configuration, pLoadWebPage, true);
+                            GetPropertiesOfSelectedDevice(DevicePropertySelected.CONFIGURATION, pLoadWebPage, true);
                         }
                     }
                 }
                 if (IsStatusSelected == true)
                 {
-                    if (GetPropertiesOfSelectedDevice(DevicePropertySelected.Configuration, false, false))
+                    if (GetPropertiesOfSelectedDevice(DevicePropertySelected.CONFIGURATION, false, false))
                     {
-                        if (GetPropertiesOfSelectedDevice(DevicePropertySelected.Property, false, false))
+                        if (GetPropertiesOfSelectedDevice(DevicePropertySelected.PROPERTY, false, false))
                         {
-                            GetPropertiesOfSelectedDevice(DevicePropertySelected.Status, pLoadWebPage, true);
+                            GetPropertiesOfSelectedDevice(DevicePropertySelected.STATUS, pLoadWebPage, true);
                         }
                     }
                 }
@@ -229,9 +229,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 // An entry with a null ViewType throws here, and the catch leaves the collections
                 // partly rebuilt.
-                DeviceConfig = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.Configuration))).ToList());
-                DeviceProperty = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.Property))).ToList());
-                DeviceStatus = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.Status))).ToList());
+                DeviceConfig = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.CONFIGURATION))).ToList());
+                DeviceProperty = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.PROPERTY))).ToList());
+                DeviceStatus = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.STATUS))).ToList());
                 IsEditingEnabled = false;
 
             }
@@ -276,9 +276,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 }
                 // Entries are split into tabs by ViewType, compared with the enum name of each
                 // section; an entry matching none of the three is shown on no tab.
-                DeviceConfig = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.Configuration))).ToList());
-                DeviceProperty = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.Property))).ToList());
-                DeviceStatus = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.Status))).ToList());
+                DeviceConfig = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.CONFIGURATION))).ToList());
+                DeviceProperty = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.PROPERTY))).ToList());
+                DeviceStatus = new ObservableCollection<DeviceProperty>(lSelectedTabDeviceProperties.Where(x => x.ViewType.Equals(Convert.ToString(DevicePropertySelected.STATUS))).ToList());
                 IsEditingEnabled = false;
             }
             catch (Exception ex)

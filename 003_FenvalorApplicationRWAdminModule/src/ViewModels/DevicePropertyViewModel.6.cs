@@ -156,11 +156,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     switch (pPropertySelected)
                     {
-                        case DevicePropertySelected.Status:
+                        case DevicePropertySelected.STATUS:
                             DeviceStatus = pDeviceProperty;
                             break;
 
-                        case DevicePropertySelected.Configuration:
+                        case DevicePropertySelected.CONFIGURATION:
                             // Assigning DeviceConfig can change the selection in the bound view,
                             // so the current item is saved here and put back after the assignment.
                             var tmpSelectedDevice = SelectedItem;
@@ -170,7 +170,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             SelectedItem = tmpSelectedDevice;
                             break;
 
-                        case DevicePropertySelected.Property:
+                        case DevicePropertySelected.PROPERTY:
                             DeviceProperty = pDeviceProperty;
                             break;
                     }
@@ -181,15 +181,15 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                     switch (pPropertySelected)
                     {
-                        case DevicePropertySelected.Status:
+                        case DevicePropertySelected.STATUS:
                             lIsStatusLoaded = pIsLoaded;
                             break;
 
-                        case DevicePropertySelected.Configuration:
+                        case DevicePropertySelected.CONFIGURATION:
                             lIsConfigurationLoaded = pIsLoaded;
                             break;
 
-                        case DevicePropertySelected.Property:
+                        case DevicePropertySelected.PROPERTY:
                             lIsPropertyLoaded = pIsLoaded;
                             break;
                     }
@@ -227,13 +227,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 switch (pSelectedSection)
                     {
-                        case DevicePropertySelected.Configuration:
+                        case DevicePropertySelected.CONFIGURATION:
                             lResult = DeviceProperties.GetDeviceConfiguration(pSelectedDevice);
                             break;
-                        case DevicePropertySelected.Property:
+                        case DevicePropertySelected.PROPERTY:
                             lResult = DeviceProperties.GetDeviceProperties(pSelectedDevice);
                             break;
-                        case DevicePropertySelected.Status:
+                        case DevicePropertySelected.STATUS:
                             lResult = DeviceProperties.GetDeviceStatus(pSelectedDevice);
                             break;
                     }
@@ -260,7 +260,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 switch (pSelectedSection)
                 {
-                    case DevicePropertySelected.Configuration:
+                    case DevicePropertySelected.CONFIGURATION:
                         _statusBarService.DisplayMessage(string.Format(Properties.Resources.msgLoadedConfiguration,
                                                                        ((targetUnit as RoomWizardDeviceProperties).IP +
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
@@ -270,7 +270,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
                                                                                                     ((targetUnit as RoomWizardDeviceProperties).Name).ToString()))));
                         break;
-                    case DevicePropertySelected.Property:
+                    case DevicePropertySelected.PROPERTY:
                         _statusBarService.DisplayMessage(string.Format(Properties.Resources.msgLoadedProperties,
                                                                        ((targetUnit as RoomWizardDeviceProperties).IP +
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
@@ -280,7 +280,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
                                                                                                     ((targetUnit as RoomWizardDeviceProperties).Name).ToString()))));
                         break;
-                    case DevicePropertySelected.Status:
+                    case DevicePropertySelected.STATUS:
                         _statusBarService.DisplayMessage(string.Format(Properties.Resources.msgLoadedStatus,
                                                                        ((targetUnit as RoomWizardDeviceProperties).IP +
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
@@ -311,7 +311,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 switch (pSelectedSection)
                 {
-                    case DevicePropertySelected.Configuration:
+                    case DevicePropertySelected.CONFIGURATION:
                         _statusBarService.DisplayMessage(string.Format(Properties.Resources.msgLoadingConfiguration,
                                                                        ((targetUnit as RoomWizardDeviceProperties).IP +
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
@@ -321,7 +321,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
                                                                                                     ((targetUnit as RoomWizardDeviceProperties).Name).ToString()))));
                         break;
-                    case DevicePropertySelected.Property:
+                    case DevicePropertySelected.PROPERTY:
                         _statusBarService.DisplayMessage(string.Format(Properties.Resources.msgLoadingProperties,
                                                                        ((targetUnit as RoomWizardDeviceProperties).IP +
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
@@ -331,7 +331,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
                                                                                                     ((targetUnit as RoomWizardDeviceProperties).Name).ToString()))));
                         break;
-                    case DevicePropertySelected.Status:
+                    case DevicePropertySelected.STATUS:
                         _statusBarService.DisplayMessage(string.Format(Properties.Resources.msgLoadingStatus,
                                                                        ((targetUnit as RoomWizardDeviceProperties).IP +
                                                                        Helper.GetName(((targetUnit as RoomWizardDeviceProperties).IP).ToString(),
@@ -383,7 +383,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 switch (SSHCommandResponse.OperationStatus)
                 {
-                    case Status.ClientNotConnected:
+                    case Status.ConnectionFailed:
 
                         _DialogService.OpenErrorDialog("Could not update the property value.\nCould not connect to client");
                         _loogingService.LogAction("Could not update the property (" + pUpdatedItem.DisplayName + ").Could not connect to device: " + lDeviceIP +Helper.GetName(lDeviceIP,lDeviceName));
@@ -401,7 +401,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         _DevicePassWordService.RemoveDevicePassword(lDeviceIP);
 
                         break;
-                    case Status.Sucess:
+                    case Status.Success:
 
                         _loogingService.LogAction("Updated the property (" + pUpdatedItem.DisplayName + ") of device: " + lDeviceIP + Helper.GetName(lDeviceIP, lDeviceName));
                         _statusBarService.DisplayMessage("Updated the property (" + pUpdatedItem.DisplayName + ")");
@@ -483,9 +483,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             }
                         }
                         break;
-                    // Fail and NotValid are reported the same way except for the logger priority:
-                    // Medium for Fail, High for NotValid.
-                    case Status.Fail:
+                    case Status.Failure:
 
                         _DialogService.OpenErrorDialog("Could not update the property (" + pUpdatedItem.DisplayName + ")\nPlease check error logs for details.");
                         _loogingService.LogAction("Could not update the property (" + pUpdatedItem.DisplayName + ") of device: " + lDeviceIP + Helper.GetName(lDeviceIP, lDeviceName));
@@ -498,18 +496,6 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                         break;
 
-                    case Status.NotValid:
-
-                        _DialogService.OpenErrorDialog("Could not update the property (" + pUpdatedItem.DisplayName + ")\nPlease check error logs for details.");
-                        _loogingService.LogAction("Could not update the property (" + pUpdatedItem.DisplayName + ") of device :" + lDeviceIP + Helper.GetName(lDeviceIP, lDeviceName));
-                        _loogingService.LogError("Could not update the property (" + pUpdatedItem.DisplayName + ") of device :" + lDeviceIP + Helper.GetName(lDeviceIP, lDeviceName));
-                        _statusBarService.DisplayMessage("Could not update the property ( " + pUpdatedItem.DisplayName + ")");
-                        _logger.Log("Executing command failed.\\n for updating property :" + pUpdatedItem.DisplayName + "\nHost:" + lDeviceIP + Helper.GetName(lDeviceIP, lDeviceName)
-                                                           + "\nError Message : " + SSHCommandResponse.ErrorMessage
-                                                           + "\nError Info : " + SSHCommandResponse.ErrorInfo
-                                                            + "\nExit status : " + Convert.ToString(SSHCommandResponse.ExitStatus), Category.Exception, Priority.High);
-
-                        break;
                 }
             }
             catch (Exception ex)

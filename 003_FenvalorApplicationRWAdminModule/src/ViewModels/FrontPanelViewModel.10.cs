@@ -45,7 +45,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             foreach (RoomWizardDeviceProperties Property in _pContextMenuCommandEventsArgs.SelectedDevices)
             {
                 IPList.Add(Property.IP);
-                NameList.Add(Property.MachineName);
+                NameList.Add(Property.Name);
             }
 
 		    for (int i = 0; i < IPList.Count(); i++)
@@ -104,36 +104,36 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 		        }
 
                 // errMessage only prefixes the log text for password and connection failures; for
-                // ADD_OR_REMOVE_RESOURCES, MANAGE_CONNECTED_DISPLAY or any command not listed it
+                // any command not listed it
                 // stays empty.
                 string errMessage = "";
                 switch (_pContextMenuCommandEventsArgs.Command)
                 {
-                    case MenuItemSelection.REBUILD:
+                    case MenuItemSelection.Rebuilt_Units:
 	                    errMessage = Properties.Resources.errMsgRebuildPlus;
 	                    break;
-                    case MenuItemSelection.REBOOT:
+                    case MenuItemSelection.Reboot_Units:
 	                    errMessage = Properties.Resources.errMsgRebootPlus;
 	                    break;
-                    case MenuItemSelection.CUSTOMIZE:
+                    case MenuItemSelection.Customize:
 	                    errMessage = Properties.Resources.errMsgCustomizePlus;
 	                    break;
-                    case MenuItemSelection.GET_VERSION:
+                    case MenuItemSelection.DeviceVersion:
 	                    errMessage = Properties.Resources.errMsgGetVersionPlus;
 	                    break;
-                    case MenuItemSelection.UPDATE_CERTIFICATES:
+                    case MenuItemSelection.Add_Certificate:
 	                    errMessage = Properties.Resources.errUpCertiFilePlus;
 	                    break;
-                    case MenuItemSelection.PUSH_CONFIGURATION:
+                    case MenuItemSelection.Push_Configuration:
 	                    errMessage = Properties.Resources.errMsgPushConfigPlus;
 	                    break;
-                    case MenuItemSelection.PARTIAL_CONFIGURATION:
+                    case MenuItemSelection.Update_PartialConfigurations:
 	                    errMessage = Properties.Resources.errMsgPartialConfigPlus;
 	                    break;
-                    case MenuItemSelection.GEN_AUTH_IMAGE:
+                    case MenuItemSelection.GenAuth:
 	                    errMessage = Properties.Resources.errMsgGenAuthPlus;
 	                    break;
-                    case MenuItemSelection.LOG_VIA_FTP:
+                    case MenuItemSelection.LogViaFTP:
 	                    errMessage = Properties.Resources.errMsgLogViaFTPPlus;
 	                    break;
                     case MenuItemSelection.SNMP:
@@ -145,16 +145,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     case MenuItemSelection.SYNC:
 	                    errMessage = Properties.Resources.errMsgSyncPlus;
 	                    break;
-                    case MenuItemSelection.START_ANALYTICS:
-                    case MenuItemSelection.STOP_ANALYTICS:
+                    case MenuItemSelection.AnalyticsStandard:
+                    case MenuItemSelection.AnalyticsCustom:
                     {
 	                    errMessage = "drb test string";
 	                    break;
                     }
-                    case MenuItemSelection.ADD_OR_REMOVE_RESOURCES:
-	                    break;
-                    case MenuItemSelection.MANAGE_CONNECTED_DISPLAY:
-	                    break;	                    
                 }
 
                 string devicePassword = string.Empty;
@@ -170,35 +166,35 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // UPDATE_CERTIFICATES) get a password but no action in this loop.
                         switch (_pContextMenuCommandEventsArgs.Command)
                         {
-                            case MenuItemSelection.REBUILD:
-                                DoRebuild_Units(ip, name, lShellAccess);
+                            case MenuItemSelection.Rebuilt_Units:
+                                RunDeviceOperation(CommandConstants.RebuildCommand, "", ip, name, lShellAccess);
                                 break;
-                            case MenuItemSelection.REBOOT:
-                                DoReboot_Units(ip, name, lShellAccess);
+                            case MenuItemSelection.Reboot_Units:
+                                RunDeviceOperation(CommandConstants.RebootCommand, "", ip, name, lShellAccess);
                                 break;
-                            case MenuItemSelection.CUSTOMIZE:
-                                DoCustomization(ip, name, lShellAccess);
+                            case MenuItemSelection.Customize:
+                                RunDeviceOperation(CommandConstants.CustomizationCommand, "", ip, name, lShellAccess);
                                 break;
-                            case MenuItemSelection.GET_VERSION:
-                                DoGetVersion_Units(ip, name, lShellAccess);
+                            case MenuItemSelection.DeviceVersion:
+                                RunDeviceOperation(CommandConstants.DeviceVersion, "", ip, name, lShellAccess);
                                 break;
-                            case MenuItemSelection.GEN_AUTH_IMAGE:
-                                DoGenAuth(ip, name, lShellAccess);
+                            case MenuItemSelection.GenAuth:
+                                RunDeviceOperation(CommandConstants.CustomizationCommand, "GENERAL_AUTH", ip, name, lShellAccess);
                                 break;
-                            case MenuItemSelection.LOG_VIA_FTP:
-                                DoLogViaFTP(ip, name, lShellAccess);
+                            case MenuItemSelection.LogViaFTP:
+                                RunDeviceOperation(CommandConstants.CustomizationCommand, "LOG_VIA_FTP", ip, name, lShellAccess);
                                 break;
                             case MenuItemSelection.SNMP:
-                                DoSNMP(ip, name, lShellAccess);
+                                RunDeviceOperation(CommandConstants.CustomizationCommand, "SNMP", ip, name, lShellAccess);
                                 break;
                             case MenuItemSelection.WPA:
-                                DoWPA(ip, name, lShellAccess);
+                                RunDeviceOperation(CommandConstants.CustomizationCommand, "WPA", ip, name, lShellAccess);
                                 break;
                             case MenuItemSelection.SYNC:
-                                DoSync(ip, name, lShellAccess);
+                                RunDeviceOperation(CommandConstants.CustomizationCommand, "MISC", ip, name, lShellAccess);
                                 break;
-                            case MenuItemSelection.START_ANALYTICS:
-                            case MenuItemSelection.STOP_ANALYTICS:
+                            case MenuItemSelection.AnalyticsStandard:
+                            case MenuItemSelection.AnalyticsCustom:
                                 DoAnalytics(ip, name, lShellAccess);
                                 break;
                         }
@@ -411,7 +407,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 				}
 				// An unreachable master gets its own message; any other outcome is forced to
 				// Failure before it is reported.
-				if (lCommandResponse.OperationStatus != Status.NotReachable)
+				if (lCommandResponse.OperationStatus != Status.ConnectionFailed)
 				{
 					lCommandResponse.OperationStatus = Status.Failure;
 					HandleError(lPullConfigArgs.MasterIP, lCommandResponse, Properties.Resources.msgPushConfFailMaster.ToString(), String.Empty, lPullConfigArgs.Session, lPullConfigArgs.MasterName);
@@ -436,13 +432,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 			var lCommandResponse = new Response();
 			string lOperationStatus = "";
 			var lStatus = Properties.Resources.OperationSucess;
-			lCommandResponse = lShellAccess.GetDeviceVersion();
+			lCommandResponse = lThreadArgs.ShellAccess.GetDeviceVersion();
 			// A reply whose ErrorInfo contains "exit 0" counts as success even if the status is
 			// not Success. ErrorInfo must not be null here.
 			if (lCommandResponse.OperationStatus != Status.Success && !lCommandResponse.ErrorInfo.Contains("exit 0"))
 			{
 				lStatus = Properties.Resources.OperationFailed;
-				if (lCommandResponse.OperationStatus == Status.NotReachable)
+				if (lCommandResponse.OperationStatus == Status.ConnectionFailed)
 				{
 					lOperationStatus = Properties.Resources.errMsgGetVersion;
 				}
@@ -486,14 +482,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             // Register command has been reached, so mark as complete for now.  
             RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 
-            Response = lShellAccess.RebuildUnit();
+            Response = lThreadArgs.ShellAccess.RebuildUnit();
 			if (Response.OperationStatus != Status.Success)
 			{
 				// As in GetVersionThread, "exit 0" in ErrorInfo marks a non-Success reply as done.
 				if (!Response.ErrorInfo.Contains("exit 0"))
 				{
 					lStatus = Properties.Resources.OperationFailed;
-					if (Response.OperationStatus == Status.NotReachable)
+					if (Response.OperationStatus == Status.ConnectionFailed)
 					{
 						lOperationStatus = Properties.Resources.errMsgRebuild;
 					}

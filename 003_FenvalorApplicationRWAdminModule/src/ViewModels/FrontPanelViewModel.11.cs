@@ -36,7 +36,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 msgTitle = Resources.OperationFailed;
 
-                if (v.OperationStatus == Status.InvalidPassword)
+                if (v.OperationStatus == Status.ConnectionFailed)
                     msg = Resources.errMsgUpReboot.ToString();
                 else
                     msg = Resources.msgRebootFail.ToString();
@@ -81,7 +81,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     msgTitle = Resources.OperationFailed;
 
-                    if (v.OperationStatus == Status.InvalidPassword)
+                    if (v.OperationStatus == Status.ConnectionFailed)
                         msg = Resources.errMsgConnect;
                     else
                         msg = AddToDetails(msg, "Checking Version");
@@ -124,7 +124,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     {
                                         msgTitle = Resources.OperationFailed;
 
-                                        if (v.OperationStatus == Status.InvalidPassword)
+                                        if (v.OperationStatus == Status.ConnectionFailed)
                                             msg = Resources.errMsgConnect;
                                         else
                                             msg = AddToDetails(msg, "Display fplogo");
@@ -163,7 +163,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                     {
                                                         msgTitle = Resources.OperationFailed;
 
-                                                        if (v.OperationStatus == Status.InvalidPassword)
+                                                        if (v.OperationStatus == Status.ConnectionFailed)
                                                             msg = Resources.errMsgConnect;
                                                         else
                                                             msg = AddToDetails(msg, "Display wplogo");
@@ -213,7 +213,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 {
                                     msgTitle = Resources.OperationFailed;
 
-                                    if (v.OperationStatus == Status.InvalidPassword)
+                                    if (v.OperationStatus == Status.ConnectionFailed)
                                         msg = Resources.errMsgConnect;
                                     else
                                         msg = AddToDetails(msg, "Display fplogo");
@@ -235,7 +235,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     {
                                         msgTitle = Resources.OperationFailed;
 
-                                        if (v.OperationStatus == Status.InvalidPassword)
+                                        if (v.OperationStatus == Status.ConnectionFailed)
                                             msg = Resources.errMsgConnect;
                                         else
                                             msg = AddToDetails(msg, "Display wplogo");
@@ -271,7 +271,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             msgTitle = Resources.OperationFailed;
 
-                            if (v.OperationStatus == Status.InvalidPassword)
+                            if (v.OperationStatus == Status.ConnectionFailed)
                                 msg = Resources.errMsgConnect;
                             else
                                 msg = AddToDetails(msg, "Setting Custom Mode");
@@ -303,7 +303,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // v still holds the result of the last device call made before this point,
                         // which may come from the logo section when colour mode failed. An
                         // InvalidPassword anywhere earlier therefore suppresses this write.
-                        if (CustomizationParameters.bCustom && v.OperationStatus != Status.InvalidPassword)
+                        if (CustomizationParameters.bCustom && v.OperationStatus != Status.ConnectionFailed)
                         {
                             // The device takes the colour without a leading '#', so "#FF8800" is
                             // sent as "FF8800". The stripped value is written back into
@@ -321,7 +321,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             {
                                 msgTitle = Resources.OperationFailed;
 
-                                if (v.OperationStatus == Status.InvalidPassword)
+                                if (v.OperationStatus == Status.ConnectionFailed)
                                     msg = Resources.errMsgConnect;
                                 else
                                     msg = AddToDetails(msg, "Setting Custom Color (" + CustomizationParameters.CustomStartColor + ")");
@@ -345,7 +345,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // Like the colour step, this reads the last v from any earlier step. After
                         // an InvalidPassword result no further property writes are attempted on
                         // this device.
-                        if (v.OperationStatus != Status.InvalidPassword)
+                        if (v.OperationStatus != Status.ConnectionFailed)
                         {
                             v = lShellAccess.UpdateProperty("logourl", CustomizationParameters.WFPLogoURL);
                             if (v.OperationStatus == Status.Success)
@@ -356,7 +356,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             {
                                 msgTitle = Resources.OperationFailed;
 
-                                if (v.OperationStatus == Status.InvalidPassword)
+                                if (v.OperationStatus == Status.ConnectionFailed)
                                 {
                                     msg = Resources.errMsgConnect;
                                     // Only a password failure on the logo URL is also written to
@@ -388,7 +388,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             msgTitle = Resources.OperationFailed;
 
-                            if (v.OperationStatus == Status.InvalidPassword)
+                            if (v.OperationStatus == Status.ConnectionFailed)
                                 msg = Resources.errMsgConnect;
                             else
                                 msg = AddToDetails(msg, "Refreshing Frontpanel");
@@ -469,7 +469,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     msgTitle = Resources.OperationFailed;
 
-                    if (v.OperationStatus == Status.InvalidPassword)
+                    if (v.OperationStatus == Status.ConnectionFailed)
                         msg = Resources.errMsgConnect;
                     else
                         msg = AddToDetails(msg, "Checking Version");

@@ -236,7 +236,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         {
             try
             {
-                if (pContextMenuCommandEventsArgs.Command == MenuItemSelection.DownLoadAllLogs)
+                if (pContextMenuCommandEventsArgs.Command == MenuItemSelection.Download_All_Logs)
                 {
                     _statusBarService.ProcessingOn();
                     _statusBarService.SetIndeterminent(true);
@@ -380,7 +380,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 // The response is stored on the shared parameter object so the worker's caller can
                 // see the shell command's outcome.
                 actionParam.SSHCommandResponse = response;
-                if (response.OperationStatus == Status.Sucess)
+                if (response.OperationStatus == Status.Success)
                 {
                     try
                     {
@@ -451,7 +451,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     // A failed login removes the cached password, so the next operation on this
                     // device asks for it again instead of reusing a rejected one.
-                    if (response.OperationStatus == Status.LoginFailed) 
+                    if (response.OperationStatus == Status.ConnectionFailed) 
                     {
                         _DevicePassWordService.RemoveDevicePassword(actionParam.DeviceIP);
                         string message = "Could not download all logs for device. As could not logged in to device.: {0}.ErrorMessage: {1}.ErrorInfo: {2}. ExitStatus: {3}";
@@ -532,16 +532,16 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // the viewer empty.
                     switch (response.OperationStatus)
                     {
-                        case Status.LoginFailed:
+                        case Status.ConnectionFailed:
                             strDisplayLog = "Downloading the log file(s) failed. Could not connect to client : " + pIP + Helper.GetName(pIP, pName);
                             break;
-                        case Status.Sucess:
+                        case Status.Success:
                             strDisplayLog = response.Result;
                             break;
-                        case Status.ExecutationFailed1:
+                        case Status.Failure:
                             strDisplayLog = "Could not download the log file(s) for device\n" + response.ErrorInfo;
                             break;
-                        case Status.ExecutationFailed2:
+                        case Status.Error:
                             strDisplayLog = "Could not download the log file(s) for device.\n" + response.ErrorMessage;
                             break;
                     }
@@ -564,7 +564,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         _DeviceLogsView.LocalHostFileName = string.Empty;
                         // Only the "all log files" selection returns a local file name, which is
                         // taken from ReturnInformation. For other selections this stays empty.
-                        if(pValue==MenuItemSelection.DownLoadAllLogFiles)
+                        if(pValue==MenuItemSelection.View_Localhost_Log)
                         {
                             _DeviceLogsView.LocalHostFileName = response.ReturnInformation.ToString();
                         }
@@ -579,7 +579,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // status-bar text set here is not overwritten while the dialog is open.
                     switch (response.OperationStatus)
                     {
-                        case Status.LoginFailed:
+                        case Status.ConnectionFailed:
                             _loogingService.LogAction("Downloading the log file(s) failed. Could not connect to client : " + pIP + Helper.GetName(pIP, pName));
                             _loogingService.LogError("Downloading the log file(s) failed. Could not connect to client : " + pIP +Helper.GetName(pIP, pName));
                             _statusBarService.DisplayMessage("Downloading the log file(s) failed. Could not connect to client.");
@@ -588,16 +588,16 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // the user again.
                             _DevicePassWordService.RemoveDevicePassword(pIP);
                             break;
-                        case Status.Sucess:
+                        case Status.Success:
                             _logger.Log("Downloaded the log file(s). Executed command successfully.\\n Command:\nHost:" + pIP+Helper.GetName(pIP,pName), Category.Info, Priority.None);
                             break;
-                        case Status.ExecutationFailed1:
+                        case Status.Failure:
                             _loogingService.LogAction("Could not download the log file(s) for device :" + pIP+Helper.GetName(pIP,pName));
                             _loogingService.LogError("Could not download the log file(s) for device :" + pIP+Helper.GetName(pIP,pName));
                             _statusBarService.DisplayMessage("Could not download the log file(s) for device");
                             _logger.Log("Could not download the log file(s) for device. Executing command failed.\\n Command:\nHost:" + pIP + "\nError Message : " + response.ErrorMessage + "\nError Info : " + response.ErrorInfo, Category.Exception, Priority.Medium);
                             break;
-                        case Status.ExecutationFailed2:
+                        case Status.Error:
                             _loogingService.LogAction("Could not download the log file(s) for device : " + pIP+Helper.GetName(pIP,pName));
                             _loogingService.LogError("Could not download the log file(s) for device : " + pIP+Helper.GetName(pIP,pName));
                             _statusBarService.DisplayMessage("Could not download the log file(s) for device");

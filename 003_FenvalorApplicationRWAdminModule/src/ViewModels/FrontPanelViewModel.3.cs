@@ -34,7 +34,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         {
             try
             {
-                if (pContextMenuCommandEventsArgs.Command == MenuItemSelection.DeviceUpgradeFirmware)
+                if (pContextMenuCommandEventsArgs.Command == MenuItemSelection.Upgrade_Firmware)
                 {
                     // Stored in a field because UpgradeFirmware takes no arguments and reads the
                     // selection from it.
@@ -266,7 +266,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 // no mail server configured, or NTP off with a mail server that does not supply
                 // time, reaches the time-setting block.
                 lResponse = lshellAccess.CheckNTPServerSettings();
-                if (lResponse.OperationStatus == Status.Successful)
+                if (lResponse.OperationStatus == Status.Success)
                 {
                     // NTP counts as off only when the trimmed result equals "False", ignoring
                     // case. Any other text, including an empty result, takes the "in sync with
@@ -274,7 +274,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     if (lResponse.Result.ToString().Trim().Equals(Boolean.FalseString.ToString(), StringComparison.InvariantCultureIgnoreCase))
                     {
                         lResponse = lshellAccess.CheckExchangeServerSettings();
-                        if (lResponse.OperationStatus == Status.Successful)
+                        if (lResponse.OperationStatus == Status.Success)
                         {
                             // This is a prefix test, not an equality test, so a result such as
                             // "True ..." still counts as a configured mail server. A result that
@@ -283,7 +283,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             if (lResponse.Result.ToString().StartsWith(Boolean.TrueString.ToString(), StringComparison.InvariantCultureIgnoreCase))
                             {
                                 lResponse = lshellAccess.CheckTimeFromServerServerSettings();
-                                if (lResponse.OperationStatus == Status.Successful)
+                                if (lResponse.OperationStatus == Status.Success)
                                 {
                                     // Only a "True" prefix marks the panel as already timed by the
                                     // mail server. Any other successful answer leaves lbGetNewTime
@@ -307,7 +307,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     // it is and paired with the generic sync error message, so the
                                     // completion handler can tell the two apart. The same pattern
                                     // repeats in each failure branch below.
-                                    if (lResponse.OperationStatus != Status.Exception)
+                                    if (lResponse.OperationStatus != Status.Error)
                                     {
                                         lResponse.OperationStatus = Status.Information;
                                         lThreadCommonParamaters.Message = Resources.msgSynClockTimeCheck.ToString();
@@ -324,7 +324,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             lbGetNewTime = false;
                             lResponse.ErrorMessage = Resources.msgSynClockExchange.ToString();
                             lResponse.ErrorInfo = Convert.ToString(lResponse.ErrorInfo) + lResponse.ErrorMessage.ToString();
-                            if (lResponse.OperationStatus != Status.Exception)
+                            if (lResponse.OperationStatus != Status.Error)
                             {
                                 lResponse.OperationStatus = Status.Information;
                                 lThreadCommonParamaters.Message = Resources.msgSynClockExchange.ToString();
@@ -339,7 +339,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         lResponse.ErrorMessage = Resources.msgSynClockInSyncNTP.ToString();
                         lResponse.ErrorInfo = Convert.ToString(lResponse.ErrorInfo) + lResponse.ErrorMessage.ToString();
-                        if (lResponse.OperationStatus != Status.Exception)
+                        if (lResponse.OperationStatus != Status.Error)
                         {
                             lResponse.OperationStatus = Status.Information;
                             lThreadCommonParamaters.Message = Resources.msgSynClockInSyncNTP.ToString();
@@ -358,7 +358,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     lbGetNewTime = false;
                     lResponse.ErrorMessage = Resources.msgSynClockPCNTP.ToString();
                     lResponse.ErrorInfo = Convert.ToString(lResponse.ErrorInfo) + lResponse.ErrorMessage.ToString();
-                    if (lResponse.OperationStatus != Status.Exception)
+                    if (lResponse.OperationStatus != Status.Error)
                     {
                         lResponse.OperationStatus = Status.Information;
                         lThreadCommonParamaters.Message = Resources.msgSynClockPCNTP.ToString();
@@ -373,14 +373,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     #region Setting RW Time
                     //Get the local time zone string
-                    String localTimeZone = Helper.GetLocalPCTimeZone();
+                    String localTimeZone = Helper.GetLocalPCTimeZone().DisplayName;
                     //Get the corresponding offset value from string
-                    int lindex = _TimeZoneSettings.lstDeviceProperty.IndexOf(_TimeZoneSettings.lstDeviceProperty.Where(x => x.name.Contains(localTimeZone)).FirstOrDefault());
+                    int lindex = _TimeZoneSettings.lstDeviceProperty.IndexOf(_TimeZoneSettings.lstDeviceProperty.Where(x => x.DisplayName.Contains(localTimeZone)).FirstOrDefault());
                     if (lindex >= 0)
                     {
                         //Pass the offset value to set the device timezone
                         lResponse = lshellAccess.SetTimeZone(_TimeZoneSettings.lstDeviceProperty[lindex].value.ToString());
-                        if (lResponse.OperationStatus == Status.Successful)
+                        if (lResponse.OperationStatus == Status.Success)
                         {
                             //Get current time
                             string lCurrentTime = string.Empty;
@@ -389,7 +389,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // empty string.
                             lResponse = lshellAccess.GetDeviceType();
                             //For RW10 pass the time in MM/dd/yyyy HH:mm:ss format, for others pass it as dd/MM/yyyy HH:mm:ss
-                            if (lResponse.OperationStatus == Status.Successful)
+                            if (lResponse.OperationStatus == Status.Success)
                             {
                                 // An exact, case-sensitive match. Every other type string gets
                                 // day-first order. For example, 5 March 2024 14:07:09 becomes
@@ -417,7 +417,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 // reported through RebootMessage, while Message still says the
                                 // sync was done.
                                 lResponse = lshellAccess.RebootUnit();
-                                if (lResponse.OperationStatus != Status.Successful)
+                                if (lResponse.OperationStatus != Status.Success)
                                 {
                                     lThreadCommonParamaters.RebootMessage = Resources.msgRebootFail.ToString();
                                 }
@@ -431,11 +431,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             {
                                 lResponse.ErrorMessage = Resources.msgSynClockFail.ToString();
                                 lResponse.ErrorInfo = Convert.ToString(lResponse.ErrorInfo) + lResponse.ErrorMessage.ToString();
-                                if (lResponse.OperationStatus != Status.Exception)
+                                if (lResponse.OperationStatus != Status.Error)
                                 {
                                     // A rejected clock value is marked InvalidFailure, not
                                     // Information, so it shows as a real failure.
-                                    lResponse.OperationStatus = Status.InvalidFailure;
+                                    lResponse.OperationStatus = Status.Failure;
                                     lThreadCommonParamaters.Message = Resources.msgSynClockFail.ToString();
                                 }
                                 else
@@ -446,7 +446,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         }
                         else
                         {
-                            if (lResponse.OperationStatus != Status.Exception)
+                            if (lResponse.OperationStatus != Status.Error)
                             {
                                 lThreadCommonParamaters.Message = Resources.msgSynClockTimeFail.ToString();
                             }
@@ -460,7 +460,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         lResponse.ErrorMessage = Resources.msgTimeZoneGetFail.ToString();
                         lResponse.ErrorInfo = Convert.ToString(lResponse.ErrorInfo) + lResponse.ErrorMessage.ToString();
-                        if (lResponse.OperationStatus != Status.Exception)
+                        if (lResponse.OperationStatus != Status.Error)
                         {
                             lResponse.OperationStatus = Status.Information;
                             lThreadCommonParamaters.Message = Resources.msgTimeZoneGetFail.ToString();

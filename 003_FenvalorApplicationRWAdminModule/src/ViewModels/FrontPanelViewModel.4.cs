@@ -87,6 +87,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         ShellAccess lShellAccess = new ShellAccess(lmasterIP.ToString(), masterPassword, _dialogService);
                         string lMasterPassword = masterPassword;
+                        this.lShellAccess = lShellAccess;
                         HandleOperationStatus(lmasterIP, lmasterName, Modules.RWDevice.Properties.Resources.OperationInProgress.ToString(), Modules.RWDevice.Properties.Resources.msgPushConfmaster.ToString(), lSession);
                         _loogingService.LogAction(string.Format(Modules.RWDevice.Properties.Resources.PushMasterData.ToString(), lmasterIP.ToString() + Common.Helper.GetName(lmasterIP.ToString(),lmasterName.ToString())));
                         // A failed or throwing protocol query is ignored on purpose, so the push
@@ -104,6 +105,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             }
                         }
                         catch { }
+
+                        // What the master step and the slave fan-out (masterWorker_RunWorkerCompleted) read.
+                        lPullConfigArgs = new PullConfigArgs { MasterIP = lmasterIP, MasterName = lmasterName, MasterDeviceType = lMasterType, MasterPassword = lMasterPassword, MasterProtocol = masterProtocol, MasterVersion = lMasterVersion, MasterTimeZone = string.Empty, Session = lSession };
+                        this.pPushConfigArgs = pPushConfigArgs;
+                        pIPAddress = masterIPAddress;
                     
                         // The outer worker only starts a second worker, so the UI thread returns
                         // at once and the status dialog below can open while the push runs.
@@ -116,7 +122,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // One job is started here, for the master's shell session, with the
                             // whole device list passed in. Any per-panel handling depends on the
                             // thread and completion code.
-                            ThreadCommonParameters threadParameters = new ThreadCommonParameters(string.Empty, string.Empty, string.Empty, lShellAccess, string.Empty, lMasterType, lmasterIP, masterTimeZone, masterPassword, pPushConfigArgs,true, lSession,lmasterName, masterProtocol, lMasterVersion);
+                            ThreadCommonParameters threadParameters = new ThreadCommonParameters(masterTimeZone, string.Empty, lMasterType, lShellAccess, lmasterIP, lmasterIP, masterPassword, string.Empty, string.Empty, null, true, lSession, lmasterName, masterProtocol, lMasterVersion);
                             // This clears the local only after it has been copied into the
                             // parameters, so the job sees the empty time zone it held at that
                             // moment.
@@ -127,7 +133,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // change to masterPassword cannot reach the job through the closure.
                             threadParameters.MasterDevicePWD = lMasterPassword;
                             threadParameters.MasterDeviceProtocol = masterProtocol;
-                            threadParameters.MasterDeviceVersion = lMasterVersion.ToString();
+                            threadParameters.MasterDeviceVersion = lMasterVersion;
                             threadParameters.MasterDeviceIP = lmasterIP.ToString();
                             lsendTaskWorker.RunWorkerAsync(threadParameters);
                         };                
@@ -263,7 +269,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 // The exception text is added to any error already held, not put in its place. The
                 // result is still set so the completion handler receives it.
-                lSSHCommandResponse.OperationStatus = Status.Fail;
+                lSSHCommandResponse.OperationStatus = Status.Failure;
                 lSSHCommandResponse.ErrorMessage = lSSHCommandResponse.ErrorMessage + ex.Message;            
                 threadParameters.SSHCommandResponse = lSSHCommandResponse;
                 e.Result = threadParameters;
@@ -390,7 +396,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                        // The status here is already Success, so this branch always sets Fail.
                        if (lSSHCommandResponse.OperationStatus != Status.TimeOut)
                        {
-                          lSSHCommandResponse.OperationStatus = Status.Fail;
+                          lSSHCommandResponse.OperationStatus = Status.Failure;
                           threadParameters.Message = Modules.RWDevice.Properties.Resources.msgSynNTPDisable.ToString();
                        }
                         else
@@ -413,7 +419,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // included, is marked Fail so the blank address shows as an error.
                             if (lSSHCommandResponse.OperationStatus != Status.TimeOut)
                             {
-                                lSSHCommandResponse.OperationStatus = Status.Fail;
+                                lSSHCommandResponse.OperationStatus = Status.Failure;
                                 threadParameters.Message = Modules.RWDevice.Properties.Resources.msgSynNTPNotSet.ToString();
                             }
                             else
@@ -431,7 +437,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 lSSHCommandResponse.ErrorInfo = Convert.ToString(lSSHCommandResponse.ErrorInfo) + lSSHCommandResponse.ErrorMessage.ToString();
                                 if (lSSHCommandResponse.OperationStatus != Status.TimeOut)
                                 {                         
-                                    lSSHCommandResponse.OperationStatus = Status.Fail;
+                                    lSSHCommandResponse.OperationStatus = Status.Failure;
                                     threadParameters.Message = Modules.RWDevice.Properties.Resources.msgSynNTPFail.ToString();
                                 }
                                 else
@@ -477,7 +483,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     lSSHCommandResponse.ErrorInfo = Convert.ToString(lSSHCommandResponse.ErrorInfo) + lSSHCommandResponse.ErrorMessage.ToString();
                     if (lSSHCommandResponse.OperationStatus != Status.TimeOut)
                     {
-                        lSSHCommandResponse.OperationStatus = Status.Fail;
+                        lSSHCommandResponse.OperationStatus = Status.Failure;
                         threadParameters.Message = Modules.RWDevice.Properties.Resources.msgSynClockNTP.ToString();
                     }
                     else
@@ -490,7 +496,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
             catch (Exception ex)
             {
-                lSSHCommandResponse.OperationStatus = Status.Fail;
+                lSSHCommandResponse.OperationStatus = Status.Failure;
                 lSSHCommandResponse.ErrorMessage = lSSHCommandResponse.ErrorMessage + ex.Message;
                 threadParameters.SSHCommandResponse = lSSHCommandResponse;
                 e.Result = threadParameters;

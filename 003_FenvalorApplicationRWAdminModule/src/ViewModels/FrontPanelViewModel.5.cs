@@ -41,7 +41,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     _dialogOptions.SizeToContent = SizeToContent.WidthAndHeight;
 
                     this._dialogService.OpenEmptyDialog(oPartialConfigurationViewModel, _dialogOptions);
-                    if (oPartialConfigurationViewModel._DialogOperation == DialogOperation.Ok)
+                    if (oPartialConfigurationViewModel._DialogOperation == DialogOperation.OK)
                     {
                         // Clear The Status
                         OperationStatusViewModel.StatusOfDevices.Clear();
@@ -188,7 +188,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     _dialogService.OpenEmptyDialog(oCertificateUploadViewModel, _dialogOptions);
 
                     //Wait for the Certificate Upload Options and resume on Ok
-                    if (oCertificateUploadViewModel._DialogOperation == DialogOperation.Ok)
+                    if (oCertificateUploadViewModel._DialogOperation == DialogOperation.OK)
                     {
                         // Start The Progress Bar.
                         OperationStatusViewModel.ShowProcessing = true;
@@ -309,22 +309,22 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 // Commands not listed here fall through and do nothing.
                 switch (pContextMenuCommandEventsArgs.Command)
                 {
-                    case MenuItemSelection.CustomizeDevice:
+                    case MenuItemSelection.Customize:
                         CustomizeDevices(pContextMenuCommandEventsArgs);
                         break;
-                    case MenuItemSelection.GeneralAuthSettings:
+                    case MenuItemSelection.GenAuth:
                         GenAuthDevices(pContextMenuCommandEventsArgs);
                         break;
-                    case MenuItemSelection.ConfigureLogViaFTP:
+                    case MenuItemSelection.LogViaFTP:
                         LogViaFTPDevices(pContextMenuCommandEventsArgs);
                         break;
-                    case MenuItemSelection.ConfigureSNMP:
+                    case MenuItemSelection.SNMP:
                         SNMPDevices(pContextMenuCommandEventsArgs);
                         break;
-                    case MenuItemSelection.ConfigureWPA:
+                    case MenuItemSelection.WPA:
                         WPADevices(pContextMenuCommandEventsArgs);
                         break;
-                    case MenuItemSelection.ConfigureTimeSync:
+                    case MenuItemSelection.SYNC:
                         SyncDevices(pContextMenuCommandEventsArgs);
                         break;
                     default:
@@ -387,7 +387,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     _dialogService.OpenEmptyDialog(oCustomizationViewModel, _dialogOptions);
 
                     //Wait for the Customization Options and resume on Ok
-                    if (oCustomizationViewModel._DialogOperation == DialogOperation.Ok)
+                    if (oCustomizationViewModel._DialogOperation == DialogOperation.OK)
                     {
                         // Clear The Status
                         OperationStatusViewModel.StatusOfDevices.Clear();
@@ -472,7 +472,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     _dialogService.OpenEmptyDialog(oGenAuthViewModel, _dialogOptions);
 
                     //Wait for the Authentication Options and resume on Ok
-                    if (oGenAuthViewModel._DialogOperation == DialogOperation.Ok)
+                    if (oGenAuthViewModel._DialogOperation == DialogOperation.OK)
                     {
                         // Clear The Status
                         OperationStatusViewModel.StatusOfDevices.Clear();

@@ -997,7 +997,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         lThreadObject.Message = "Admin password value update done";
                     }
-                    else if (lResponse.OperationStatus == Status.Failed)
+                    else if (lResponse.OperationStatus == Status.Failure)
                     {
                         lThreadObject.Message = "Admin password value update fail. Either password is incorrect or could not connect to device.";
                     }
@@ -1022,7 +1022,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         else
                             lThreadObject.Message = "NTP server address update done";
                     }
-                    else if (lResponse.OperationStatus == Status.Failed)
+                    else if (lResponse.OperationStatus == Status.Failure)
                     {
                         if (lThreadObject.Message.Length > 0)
                             lThreadObject.Message = lThreadObject.Message + Environment.NewLine + "NTP server setting update fail. Either password is incorrect or could not connect to device.";
@@ -1047,7 +1047,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         if (lThreadObject.Message.Length > 0)
                             lThreadObject.Message = Environment.NewLine;
-                        if (lResponse.OperationStatus == Status.Failed)
+                        if (lResponse.OperationStatus == Status.Failure)
                         {
                             lThreadObject.Message = lResponse.ErrorMessage + Environment.NewLine + Resources.errMsgUpCert.ToString();
                         }
@@ -1082,7 +1082,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             lThreadObject.RebootMessage = Resources.msgRebootOpr.ToString();
                         }
-                        else if (lResponse.OperationStatus == Status.Failed)
+                        else if (lResponse.OperationStatus == Status.Failure)
                         {
                             lThreadObject.RebootMessage = Resources.errMsgUpReboot.ToString();
                         }

@@ -45,7 +45,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
 				/*First remove waiting    in window screen and then call async operation status */
 				{
-					BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+					RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 
                     DeviceCount -= 1;
                     if (DeviceCount == 0)
@@ -53,7 +53,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         OperationStatusViewModel.ShowProcessing = false;
                     }
 				}
-                if (_ThreadCommonParameters.SSHCommandResponse.OperationStatus == Common.Enum.Status.SuccessState)
+                if (_ThreadCommonParameters.SSHCommandResponse.OperationStatus == Common.Enum.Status.Success)
 				{
 					HandleError(_ThreadCommonParameters.DeviceIP, _ThreadCommonParameters.SSHCommandResponse, _ThreadCommonParameters.Message, _ThreadCommonParameters.RebootMessage, _ThreadCommonParameters.Session, _ThreadCommonParameters.DeviceName);
                     DeviceCount = _pIPList.Count;
@@ -83,7 +83,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 						}
 						else
 						{
-							BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+							RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
                             DeviceCount -= 1;
                             if (DeviceCount == 0)
                             {
@@ -201,11 +201,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 				if (_pMasterDeviceIP.ToString().Trim().Length > 0)
 				{
 					_pResponse = _ShellAccess.UpdateProperty("adminpagepw", _pMasterDeviceIP);
-					if (_pResponse.OperationStatus == Common.Enum.Status.SuccessState)
+					if (_pResponse.OperationStatus == Common.Enum.Status.Success)
 					{
 						_ThreadCommonParameters.Message = "Admin password value update done";
 					}
-					else if (_pResponse.OperationStatus == Common.Enum.Status.InvalidCredential)
+					else if (_pResponse.OperationStatus == Common.Enum.Status.ConnectionFailed)
 					{
 						_ThreadCommonParameters.Message = "Admin password update fail. Either password is incorrect or could not connect to device.";
 					}
@@ -214,12 +214,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 						_ThreadCommonParameters.Message = "Admin password update fail";
 					}
 				}
-				BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+				RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 				if (_pDeviceType.ToString().Trim().Length > 0)
 				{
 					_pResponse = _ShellAccess.UpdateProperty("rootloginpw", _pDeviceType); //Root login password is device type result
 
-					if (_pResponse.OperationStatus == Common.Enum.Status.SuccessState)
+					if (_pResponse.OperationStatus == Common.Enum.Status.Success)
 					{
 						if (_ThreadCommonParameters.Message.Length > 0)
 							_ThreadCommonParameters.Message = _ThreadCommonParameters.Message + Environment.NewLine + "Root password value update done";
@@ -229,7 +229,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 						_DevicePassWordService.AddDevicePasswords(_pDeviceIPAddress, _pDeviceType);
 						_ShellAccess.DeviceRootPassword = _pDeviceType;
 					}
-					else if (_pResponse.OperationStatus == Common.Enum.Status.InvalidCredential)
+					else if (_pResponse.OperationStatus == Common.Enum.Status.ConnectionFailed)
 					{
 						if (_ThreadCommonParameters.Message.Length > 0)
 							_ThreadCommonParameters.Message = _ThreadCommonParameters.Message + Environment.NewLine + "Root password update fail. Either password is incorrect or could not connect to device.";
@@ -244,19 +244,19 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 							_ThreadCommonParameters.Message = "Root password update fail";
 					}
 				}
-				BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+				RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 				if (_pMasterDevicePWD.ToString().Trim().Length > 0)
 				{
 					_loogingService.LogAction(string.Format(Properties.Resources.NtpAddress, _pDeviceIPAddress + Helper.GetName(_pDeviceIPAddress, _pDeviceName)));
 					_pResponse = _ShellAccess.UpdateProperty("ntpserveraddress", _pMasterDevicePWD);
-					if (_pResponse.OperationStatus == Common.Enum.Status.SuccessState)
+					if (_pResponse.OperationStatus == Common.Enum.Status.Success)
 					{
 						if (_ThreadCommonParameters.Message.Length > 0)
 							_ThreadCommonParameters.Message = _ThreadCommonParameters.Message + Environment.NewLine + "NTP server address update done";
 						else
 							_ThreadCommonParameters.Message = "NTP server address update done";
 					}
-					else if (_pResponse.OperationStatus == Common.Enum.Status.InvalidCredential)
+					else if (_pResponse.OperationStatus == Common.Enum.Status.ConnectionFailed)
 					{
 						if (_ThreadCommonParameters.Message.Length > 0)
 							_ThreadCommonParameters.Message = _ThreadCommonParameters.Message + Environment.NewLine + "NTP server setting update fail. Either password is incorrect or could not connect to device.";
@@ -271,14 +271,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 							_ThreadCommonParameters.Message = "NTP server setting update fail";
 					}
 				}
-				BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+				RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 				if (lPushGeneratedCertificateFilePath.ToString().Trim().Length > 0)
 				{
 					if (!UploadLocalCertficate(_pDeviceIPAddress, _ShellAccess))
 					{
-						if (_pResponse.OperationStatus != Fenvalor.Application.RWAdmin.Common.Enum.Status.InvalidCredential)
+						if (_pResponse.OperationStatus != Fenvalor.Application.RWAdmin.Common.Enum.Status.ConnectionFailed)
 						{
-							_pResponse.OperationStatus = Fenvalor.Application.RWAdmin.Common.Enum.Status.FailureState;
+							_pResponse.OperationStatus = Fenvalor.Application.RWAdmin.Common.Enum.Status.Failure;
 							if (_ThreadCommonParameters.Message.Length > 0)
 								_ThreadCommonParameters.Message = _ThreadCommonParameters.Message + Environment.NewLine + Properties.Resources.msgUpCertiFail.ToString();
 							else
@@ -309,11 +309,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 					if (_pMasterDeviceIP.ToString().Trim().Length > 0 || _pMasterDevicePWD.ToString().Trim().Length > 0)
 					{
 						_pResponse = _ShellAccess.RebootUnit();
-						if (_pResponse.OperationStatus == Common.Enum.Status.SuccessState)
+						if (_pResponse.OperationStatus == Common.Enum.Status.Success)
 						{
 							_ThreadCommonParameters.RebootMessage = Properties.Resources.msgRebootOpr.ToString();
 						}
-						else if (_pResponse.OperationStatus == Common.Enum.Status.InvalidCredential)
+						else if (_pResponse.OperationStatus == Common.Enum.Status.ConnectionFailed)
 						{
 							_ThreadCommonParameters.RebootMessage = Properties.Resources.errMsgUpReboot.ToString();
 						}
@@ -323,14 +323,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 						}
 					}
 				}
-				BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+				RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 
 				_ThreadCommonParameters.SSHCommandResponse = _pResponse;
 				e.Result = _ThreadCommonParameters;
 			}
             catch (Exception ex)
             {
-				_pResponse.OperationStatus = Common.Enum.Status.FailureState;
+				_pResponse.OperationStatus = Common.Enum.Status.Failure;
 				_pResponse.ErrorMessage = _pResponse.ErrorMessage + ex.Message;
 				_ThreadCommonParameters.SSHCommandResponse = _pResponse;
 				e.Result = _ThreadCommonParameters;
@@ -392,7 +392,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
 				}
 				_strFilePath = CERTIFICATE_COPY_PATH;
-				if (_pResponse.OperationStatus == Common.Enum.Status.SuccessState)
+				if (_pResponse.OperationStatus == Common.Enum.Status.Success)
 				{
 					try
 					{
@@ -406,12 +406,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             _pFileStatus = Helper.UploadFileToServer(_strPath, _strDevicePassword, lShellAccess.DeviceRootPassword.ToString(), _strFilePath.ToString(), true,null);
                         }
-						BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+						RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 
 						if (_pFileStatus == true)
 						{
 							_pResponse = lShellAccess.RebootUnit();
-							BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+							RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 
 							return true;
 						}
@@ -424,9 +424,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 				}
 				else
 				{
-					BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+					RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 
-					BaseViewModel.RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
+					RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 				}
 				return false;
 

@@ -158,7 +158,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 return true;
 
                             }
-                            else if (pResponse.OperationStatus == Status.SSHFailure)
+                            else if (pResponse.OperationStatus == Status.ConnectionFailed)
                             {
                                 pMessage = Resources.errMsgUpCert.ToString();
                             }
@@ -172,10 +172,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    // An exception during upload or import is reported as Status.Exception with
+                    // An exception during upload or import is reported as Status.Error with
                     // the upload failure text; pResponse is the device type response or a later
                     // one, never null here once GetDeviceType returned.
-                    pResponse.OperationStatus = Status.Exception;
+                    pResponse.OperationStatus = Status.Error;
 
                     pResponse.ErrorInfo = Resources.errMsgCertUploadFileFailed.ToString();
                     pResponse.ErrorMessage = Resources.errMsgCertUploadFileFailed.ToString();
@@ -283,7 +283,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
             switch (lCommandResponse.OperationStatus)
             {
-                case Status.SSHFailure:
+                case Status.ConnectionFailed:
                     _loogingService.LogAction(pErrorString + pIp.ToString() + Helper.GetName(pIp.ToString(), pName.ToString()));
                     _loogingService.LogError(pErrorString + pIp.ToString() + Helper.GetName(pIp.ToString(), pName.ToString()));
                     _statusBarService.DisplayMessage(pErrorString + pIp.ToString() + Helper.GetName(pIp.ToString(), pName.ToString()));
@@ -316,7 +316,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     HandleOperationStatus(pIp, pName, Resources.OperationFailed.ToString(), pErrorString.ToString().Replace(":", string.Empty) + Environment.NewLine + pRebootNeeded.ToString().Replace(":", string.Empty), pSession);
                     break;
 
-                case Status.Exception:
+                case Status.Error:
                     _loogingService.LogAction(pErrorString + pIp.ToString() + Helper.GetName(pIp.ToString(), pName.ToString()));
                     _loogingService.LogError(pErrorString + pIp.ToString() + Helper.GetName(pIp.ToString(), pName.ToString()));
                     _statusBarService.DisplayMessage(pErrorString + pIp.ToString() + Helper.GetName(pIp.ToString(), pName.ToString()));
@@ -341,7 +341,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 if (OperationStatusViewModel != null)
                 {
-                    index = OperationStatusViewModel.StatusOfDevices.IndexOf(OperationStatusViewModel.StatusOfDevices.Where(x => x.IP == pDeviceIp).FirstOrDefault());
+                    index = OperationStatusViewModel.StatusOfDevices.IndexOf(OperationStatusViewModel.StatusOfDevices.Where(x => x.DeviceIP == pDeviceIp).FirstOrDefault());
                     lOperation = "";
                     // Normalises the operation text to the resource string by case-insensitive
                     // match; an unrecognised value leaves an empty operation column.
@@ -439,7 +439,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     _dialogOptions = _container.Resolve<IDialogOptions>();
                     _dialogOptions.DialogTitle = "View Logs";
                     _dialogOptions.SizeToContent = SizeToContent.WidthAndHeight;
-                    _DeviceLogsView.LogName = MenuItemSelection.RunWizard;
+                    _DeviceLogsView.LogName = MenuItemSelection.View_Application_Log;
 
                     lTraceLogFilePath = AppDomain.CurrentDomain.BaseDirectory + "trace.log";
                     // Opened with FileShare.ReadWrite so the log can be read while the logger

@@ -180,6 +180,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 _loogingService = _container.Resolve<ILoggingService>();
                 _DevicePassWordService = _container.Resolve<IDevicePassWordService>();
                 _logger = EnterpriseLibLoggerAdapter.GetInstance();
+                GlobalDeviceHandlers.handler = this;
 
                 // The shared helper receives the resolved services before any sub-view model is
                 // created.
@@ -331,35 +332,35 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 ShellAccess shell = new ShellAccess(schedOp.IP, encryptPwd, _dialogService);
                                 switch (_pContextMenuCommandEventsArgs.Command)
                                 {
-                                    case MenuItemSelection.SystemRebuild:
-                                        DoRebuild_Units(schedOp.IP, schedOp.Name, shell);
+                                    case MenuItemSelection.Rebuilt_Units:
+                                        RunDeviceOperation(CommandConstants.RebuildCommand, "", schedOp.IP, schedOp.Name, shell);
                                         break;
-                                    case MenuItemSelection.SystemReboot:
-                                        DoReboot_Units(schedOp.IP, schedOp.Name, shell);
-                                        break;
-                                    case MenuItemSelection.CustomizeBasic:
-                                        DoCustomization(schedOp.IP, schedOp.Name, shell);
-                                        break;
-                                    case MenuItemSelection.DeviceVersion:
-                                        DoGetVersion_Units(schedOp.IP, schedOp.Name, shell);
-                                        break;
-                                    case MenuItemSelection.CustomizeGeneralAuth:
-                                        DoGenAuth(schedOp.IP, schedOp.Name, shell);
-                                        break;
-                                    case MenuItemSelection.CustomizeLogViaFTP:
-                                        DoLogViaFTP(schedOp.IP, schedOp.Name, shell);
-                                        break;
-                                    case MenuItemSelection.CustomizeSNMP:
-                                        DoSNMP(schedOp.IP, schedOp.Name, shell);
-                                        break;
-                                    case MenuItemSelection.Customize802dot1x:
-                                        DoWPA(schedOp.IP, schedOp.Name, shell);
+                                    case MenuItemSelection.Reboot_Units:
+                                        RunDeviceOperation(CommandConstants.RebootCommand, "", schedOp.IP, schedOp.Name, shell);
                                         break;
                                     case MenuItemSelection.Customize:
-                                        DoSync(schedOp.IP, schedOp.Name, shell);
+                                        RunDeviceOperation(CommandConstants.CustomizationCommand, "", schedOp.IP, schedOp.Name, shell);
                                         break;
-                                    case MenuItemSelection.AnalyticsDownload:
-                                    case MenuItemSelection.AnalyticsDownloadAnalyze:
+                                    case MenuItemSelection.DeviceVersion:
+                                        RunDeviceOperation(CommandConstants.DeviceVersion, "", schedOp.IP, schedOp.Name, shell);
+                                        break;
+                                    case MenuItemSelection.GenAuth:
+                                        RunDeviceOperation(CommandConstants.CustomizationCommand, "GENERAL_AUTH", schedOp.IP, schedOp.Name, shell);
+                                        break;
+                                    case MenuItemSelection.LogViaFTP:
+                                        RunDeviceOperation(CommandConstants.CustomizationCommand, "LOG_VIA_FTP", schedOp.IP, schedOp.Name, shell);
+                                        break;
+                                    case MenuItemSelection.SNMP:
+                                        RunDeviceOperation(CommandConstants.CustomizationCommand, "SNMP", schedOp.IP, schedOp.Name, shell);
+                                        break;
+                                    case MenuItemSelection.WPA:
+                                        RunDeviceOperation(CommandConstants.CustomizationCommand, "WPA", schedOp.IP, schedOp.Name, shell);
+                                        break;
+                                    case MenuItemSelection.SYNC:
+                                        RunDeviceOperation(CommandConstants.CustomizationCommand, "MISC", schedOp.IP, schedOp.Name, shell);
+                                        break;
+                                    case MenuItemSelection.AnalyticsCustom:
+                                    case MenuItemSelection.AnalyticsStandard:
                                         DoAnalytics(schedOp.IP, schedOp.Name, shell);
                                         break;
                                 }
@@ -375,7 +376,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     RegisterComplete(_pContextMenuCommandEventsArgs.Command);
                                 }
                                 // Remove the current IP from the list of IPs...
-                                int ti = _pContextMenuCommandEventsArgs.SelectedDevices.IndexOf(_pContextMenuCommandEventsArgs.SelectedDevices.FirstOrDefault(t => t.IpAddress.Equals(schedOp.IP)));
+                                int ti = _pContextMenuCommandEventsArgs.SelectedDevices.IndexOf(_pContextMenuCommandEventsArgs.SelectedDevices.FirstOrDefault(t => t.IP.Equals(schedOp.IP)));
                                 // IndexOf returns -1 when no selected device has this IP. The list
                                 // is left untouched in that case.
                                 if (ti > 0)
@@ -449,54 +450,55 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             // number of operations to complete on any given device
             switch (_pContextMenuCommandEventsArgs.Command)
             {
-                case MenuItemSelection.SystemRebuild:
+                case MenuItemSelection.Rebuilt_Units:
                     this._NumOperationsToComplete = 2;
                     break;
-                case MenuItemSelection.SystemReboot:
+                case MenuItemSelection.Reboot_Units:
                     this._NumOperationsToComplete = 2;
                     break;
-                case MenuItemSelection.CustomizeBasic:
+                case MenuItemSelection.Customize:
                     this._NumOperationsToComplete = 10;
                     break;
+                case MenuItemSelection.Upgrade_Firmware:
                 case MenuItemSelection.DeviceVersion:
                     this._NumOperationsToComplete = 1;
                     break;
-                case MenuItemSelection.ChangePassword:
+                case MenuItemSelection.UpdateRoot_Password:
                     this._NumOperationsToComplete = 3;
                     break;
-                case MenuItemSelection.SyncPC:
+                case MenuItemSelection.Sync_PC_Clock:
                     this._NumOperationsToComplete = 1;
                     break;
-                case MenuItemSelection.SyncNTP:
+                case MenuItemSelection.Sync_NTP_Clock:
                     this._NumOperationsToComplete = 1;
                     break;
-                case MenuItemSelection.CustomizeSNMP:
+                case MenuItemSelection.SNMP:
                     this._NumOperationsToComplete = 3;
                     break;
-                case MenuItemSelection.CustomizeGeneralAuth:
+                case MenuItemSelection.GenAuth:
                     this._NumOperationsToComplete = 3;
                     break;
-                case MenuItemSelection.CustomizeLogViaFTP:
+                case MenuItemSelection.LogViaFTP:
                     this._NumOperationsToComplete = 3;
                     break;
-                case MenuItemSelection.Customize802dot1x:
+                case MenuItemSelection.WPA:
                     this._NumOperationsToComplete = 6;
                     break;
-                case MenuItemSelection.Customize:
+                case MenuItemSelection.SYNC:
                     this._NumOperationsToComplete = 4;
                     break;
-                case MenuItemSelection.AnalyticsDownload:
-                case MenuItemSelection.AnalyticsDownloadAnalyze:
+                case MenuItemSelection.AnalyticsCustom:
+                case MenuItemSelection.AnalyticsStandard:
                     // Analytics adds three steps for each step beyond the first. Example:
                     // Total_Steps 3 gives 4 + 2*3 = 10.
                     this._NumOperationsToComplete = 4; // will be incremented down below
-                    this._NumOperationsToComplete += (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).Total_Steps - 1) * 3; // based on number of logs and processing steps
+                    this._NumOperationsToComplete += (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).Total_Steps - 1) * 3; // based on number of logs and processing steps
                     break;
                 // ViewLog and Configuration leave _NumOperationsToComplete at whatever value the
                 // previous operation set.
-                case MenuItemSelection.ViewLog:
+                case MenuItemSelection.View_Application_Log:
                     break;
-                case MenuItemSelection.Configuration:
+                case MenuItemSelection.Refresh_Property:
                     break;
             }
 
@@ -530,55 +532,55 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                        {
                                                                                        switch (_pContextMenuCommandEventsArgs.Command)
                                                                                            {
-                                                                                           case MenuItemSelection.SystemRebuild:
+                                                                                           case MenuItemSelection.Rebuilt_Units:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.RebuildCommand, IPList[t], NameList[t], "");
                                                                                                break;
-                                                                                           case MenuItemSelection.SystemReboot:
+                                                                                           case MenuItemSelection.Reboot_Units:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.RebootCommand, IPList[t], NameList[t], "");
                                                                                                break;
-                                                                                           case MenuItemSelection.CustomizeBasic:
+                                                                                           case MenuItemSelection.Customize:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.CustomizationCommand, IPList[t], NameList[t], "");
                                                                                                break;
                                                                                            case MenuItemSelection.DeviceVersion:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.DeviceVersion, IPList[t], NameList[t], "");
                                                                                                break;
-                                                                                           case MenuItemSelection.CustomizeGeneralAuth:
+                                                                                           case MenuItemSelection.GenAuth:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.CustomizationCommand, IPList[t], NameList[t], "GENERAL_AUTH");
                                                                                                break;
-                                                                                           case MenuItemSelection.CustomizeLogViaFTP:
+                                                                                           case MenuItemSelection.LogViaFTP:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.CustomizationCommand, IPList[t], NameList[t], "LOG_VIA_FTP");
                                                                                                break;
-                                                                                           case MenuItemSelection.CustomizeSNMP:
+                                                                                           case MenuItemSelection.SNMP:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.CustomizationCommand, IPList[t], NameList[t], "SNMP");
                                                                                                break;
-                                                                                           case MenuItemSelection.Customize802dot1x:
+                                                                                           case MenuItemSelection.WPA:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.CustomizationCommand, IPList[t], NameList[t], "WPA");
                                                                                                break;                                                           
-                                                                                           case MenuItemSelection.Customize:
+                                                                                           case MenuItemSelection.SYNC:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.CustomizationCommand, IPList[t], NameList[t], "MISC");
                                                                                                 break;
-                                                                                           case MenuItemSelection.Configuration:
+                                                                                           case MenuItemSelection.Refresh_Property:
                                                                                                 // Configuration fetches the current configuration
                                                                                                 // instead of running a progress-bar command.
                                                                                                 GlobalDeviceHandlers.handler.GetCurrentConfiguration(IPList[t]);
                                                                                                break;
-                                                                                           case MenuItemSelection.ChangePassword:
+                                                                                           case MenuItemSelection.UpdateRoot_Password:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.UpdatePasswordCommand, IPList[t], NameList[t], ""); 
                                                                                                break;
-                                                                                           case MenuItemSelection.SyncPC:        
+                                                                                           case MenuItemSelection.Sync_PC_Clock:        
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.SYNCClockCommand, IPList[t], NameList[t],""); 
                                                                                                break;
-                                                                                           case MenuItemSelection.SyncNTP:
+                                                                                           case MenuItemSelection.Sync_NTP_Clock:
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.SYNCNTPClockCommand, IPList[t], NameList[t],""); 
                                                                                                break;
-                                                                                           case MenuItemSelection.Firmware: 
+                                                                                           case MenuItemSelection.Upgrade_Firmware: 
                                                                                                // For firmware, DotCount is refreshed from
                                                                                                // configuration before each device. TryParse leaves
                                                                                                // 0 when the setting is absent or not a number.
                                                                                                int.TryParse(ConfigurationSettings.GetAppSetingValue("NumdotCountFormatChkUpgrade"), out DotCount);
                                                                                                GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.FIRMUPGRADECommand, IPList[t], NameList[t], "");
                                                                                                 break;
-                                                                                            case MenuItemSelection.AnalyticsDownloadAnalyze:
+                                                                                            case MenuItemSelection.AnalyticsStandard:
                                                                                                 string analyzeName = NameList[t];
                                                                                                 // IsDevicePresent may return a different device name
                                                                                                 // by ref. NameList is updated so the later status
@@ -587,18 +589,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                 NameList[t] = analyzeName;
                                                                                                 if (analyzePresent)
                                                                                                 {
-                                                                                                    DownloadAnalytics(IPList[t], NameList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.ANA_P);
+                                                                                                    DownloadAnalytics(IPList[t], NameList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.AnalyticsParameters);
 
                                                                                                     // SYSTEM_BUSY_FLAG is set only when the
                                                                                                     // building-location download is started, and cleared
                                                                                                     // otherwise.
-                                                                                                    if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).GET_BuildingLocationFlag == true)
+                                                                                                    if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).GET_BuildingLocationFlag == true)
                                                                                                     {
-                                                                                                          _pContextMenuCommandEventsArgs.ANA_P.SYSTEM_BUSY_FLAG = true;
+                                                                                                          _pContextMenuCommandEventsArgs.AnalyticsParameters.SYSTEM_BUSY_FLAG = true;
                                                                                                           string nameP = "Location"; // fake out
                                                                                                           GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.AnalyticsDownloadBuildingLocationCommand, IPList[t], nameP, "");
                                                                                                     } else
-                                                                                                    _pContextMenuCommandEventsArgs.ANA_P.SYSTEM_BUSY_FLAG = false;
+                                                                                                    _pContextMenuCommandEventsArgs.AnalyticsParameters.SYSTEM_BUSY_FLAG = false;
                                                                                                 }
                                                                                                 else
                                                                                                 {
@@ -612,12 +614,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                     }
                                                                                                     
                                                                                                 }
-                                                                                                if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).GET_SystemLogFlag == 1)
+                                                                                                if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).GET_SystemLogFlag == 1)
                                                                                                 {
                                                                                                     int prRetVal = 0;
                                                                                                     // The collected syslog lines are parsed. prRetVal 0
                                                                                                     // marks a successful parse.
-                                                                                                    List<analyticsParseRecord> retListL = prd.ParseLogFile(((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).SysLog_List, out prRetVal); // syslog
+                                                                                                    List<analyticsParseRecord> retListL = prd.ParseLogFile(((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).SysLog_List, out prRetVal); // syslog
                                                                                                     ShowDebugStatus("SysLog_List returned " + prRetVal + " count " + retListL.Count().ToString() + " for ip " + IPList[t]);
                                                                                                     // Results for the current iteration are replaced
                                                                                                     // only on a successful parse that returns more than
@@ -625,38 +627,38 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                     // kept.
                                                                                                     if ((retListL.Count() > 2) && (prRetVal == 0))
                                                                                                     {
-                                                                                                        ((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).tempcnt = (progDownData.resultsCount[IPList[t]] - retListL.Count()).ToString();
-                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).tempCurIterationIndex].getReturnedList().Clear();
-                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).tempCurIterationIndex].getReturnedList().AddRange(retListL);
+                                                                                                        ((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempcnt = (progDownData.resultsCount[IPList[t]] - retListL.Count()).ToString();
+                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempCurIterationIndex].getReturnedList().Clear();
+                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempCurIterationIndex].getReturnedList().AddRange(retListL);
                                                                                                     }
                                                                                                         // The syslog buffer is cleared whether or not
                                                                                                         // parsing succeeded, so the next device starts with
                                                                                                         // an empty list.
-                                                                                                        _pContextMenuCommandEventsArgs.ANA_P.SysLog_List.Clear();
+                                                                                                        _pContextMenuCommandEventsArgs.AnalyticsParameters.SysLog_List.Clear();
                                                                                                     
                                                                                                 }
-                                                                                                if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).GET_EventLogFlag == 1) 
+                                                                                                if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).GET_EventLogFlag == 1) 
                                                                                                     {
                                                                                                     int prRetVal = 0; // eventlog  
                                                                                                     // This mirrors the syslog handling above, using the
                                                                                                     // event log buffer instead.
-                                                                                                    List<analyticsParseRecord> retListL = prd.ParseLogFile(((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).EventLog_List, out prRetVal); // eventlog  
+                                                                                                    List<analyticsParseRecord> retListL = prd.ParseLogFile(((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).EventLog_List, out prRetVal); // eventlog  
                                                                                                     ShowDebugStatus("EventLog_List returned " + prRetVal + " count " + retListL.Count().ToString() + " for ip " + IPList[t] + " result count " + progDownData.resultsCount[IPList[t]].ToString());
                                                                                                     if ((retListL.Count() > 2) && (prRetVal == 0))
                                                                                                         {
-                                                                                                        ((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).tempcnt = (progDownData.resultsCount[IPList[t]] - retListL.Count()).ToString();
+                                                                                                        ((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempcnt = (progDownData.resultsCount[IPList[t]] - retListL.Count()).ToString();
 
-                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).tempCurIterationIndex].getReturnedList().Clear();
-                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).tempCurIterationIndex].getReturnedList().AddRange(retListL);
+                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempCurIterationIndex].getReturnedList().Clear();
+                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempCurIterationIndex].getReturnedList().AddRange(retListL);
                                                                                                     }
                                                                                                         // The event log buffer is cleared for the same
                                                                                                         // reason as the syslog buffer.
-                                                                                                        _pContextMenuCommandEventsArgs.ANA_P.EventLog_List.Clear();
+                                                                                                        _pContextMenuCommandEventsArgs.AnalyticsParameters.EventLog_List.Clear();
                                                                                                     
                                                                                                 }
                                                                                                 
                                                                                                 break;
-                                                                                            case MenuItemSelection.AnalyticsDownload:
+                                                                                            case MenuItemSelection.AnalyticsCustom:
                                                                                                 string downloadName = NameList[t];
                                                                                                 // This follows the same presence and name handling
                                                                                                 // as AnalyticsDownloadAnalyze, but without parsing
@@ -665,16 +667,16 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                 NameList[t] = downloadName;
                                                                                                 if (downloadPresent)
                                                                                                 {
-                                                                                                    DownloadAnalytics(IPList[t], NameList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.ANA_P);
+                                                                                                    DownloadAnalytics(IPList[t], NameList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.AnalyticsParameters);
 
-                                                                                                    if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.ANA_P)).GET_BuildingLocationFlag == true)
+                                                                                                    if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).GET_BuildingLocationFlag == true)
                                                                                                     {
-                                                                                                        _pContextMenuCommandEventsArgs.ANA_P.SYSTEM_BUSY_FLAG = true;
+                                                                                                        _pContextMenuCommandEventsArgs.AnalyticsParameters.SYSTEM_BUSY_FLAG = true;
                                                                                                         string nameP = "Location"; // fake out
                                                                                                         GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.AnalyticsDownloadBuildingLocationCommand, IPList[t], nameP, "");
                                                                                                     }
                                                                                                     else
-                                                                                                        _pContextMenuCommandEventsArgs.ANA_P.SYSTEM_BUSY_FLAG = false;
+                                                                                                        _pContextMenuCommandEventsArgs.AnalyticsParameters.SYSTEM_BUSY_FLAG = false;
                                                                                                 }
                                                                                                 else
                                                                                                 {
@@ -686,7 +688,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                     
                                                                                                 }
                                                                                                 break;
-                                                                                            case MenuItemSelection.ViewLog:
+                                                                                            case MenuItemSelection.View_Application_Log:
                                                                                                     GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.ViewApplicationLogCommand, IPList[t], NameList[t],""); 
                                                                                                 break;
                                                                                             default:

@@ -62,7 +62,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                     if (response.OperationStatus != Common.Enum.Status.Success)
                     {
                         strresult = Properties.Resources.OperationFailed;
-                        if (response.OperationStatus == Common.Enum.Status.DeviceError)
+                        if (response.OperationStatus == Common.Enum.Status.ConnectionFailed)
                             strDevFail = Properties.Resources.errMsgConnect;
                         else
                             strDevFail = AddToDetails(strDevFail, "Checking Version");
@@ -326,7 +326,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                     if (response.OperationStatus != Common.Enum.Status.Success)
                     {
                         strresult = Properties.Resources.OperationFailed;
-                        if (response.OperationStatus == Common.Enum.Status.DeviceError)
+                        if (response.OperationStatus == Common.Enum.Status.ConnectionFailed)
                             strDevFail = Properties.Resources.errMsgConnect;
                         else
                             strDevFail = AddToDetails(strDevFail, "Checking Version");
@@ -602,7 +602,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                     if (response.OperationStatus != Common.Enum.Status.Success)
                     {
                         strresult = Properties.Resources.OperationFailed;
-                        if (response.OperationStatus == Common.Enum.Status.DeviceError)
+                        if (response.OperationStatus == Common.Enum.Status.ConnectionFailed)
                             strDevFail = Properties.Resources.errMsgConnect;
                         else
                             strDevFail = AddToDetails(strDevFail, "Checking Version");

@@ -80,7 +80,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         private string _AdminPagePasswordReType = string.Empty;
         private string _FilePath = string.Empty;
         private string _Alias = string.Empty;
-        public DialogOperation _DialogOperation = DialogOperation.NONE;
+        public DialogOperation _DialogOperation = DialogOperation.None;
 
         private string _InvalidCharactersNote = string.Empty;
         #endregion
@@ -236,7 +236,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             try
             {
                 _dialogService.CloseEmptyDialog();
-                _DialogOperation = DialogOperation.CANCEL;
+                _DialogOperation = DialogOperation.Cancel;
             }
             catch (Exception ex)
             {

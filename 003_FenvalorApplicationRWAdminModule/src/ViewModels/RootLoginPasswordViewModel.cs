@@ -160,7 +160,7 @@ new UIPropertyMetadata(false, OnIsFocusedPropertyChanged));
         }
 
         #region Constructor
-        public DialogOperation _DialogOperation = DialogOperation.NONE;
+        public DialogOperation _DialogOperation = DialogOperation.None;
 
         public RootLoginPasswordViewModel(IUnityContainer container, IDialogService dialogService, string pDeviceIP, string pOperationName, string pDeviceName)
         {
@@ -284,27 +284,27 @@ new UIPropertyMetadata(false, OnIsFocusedPropertyChanged));
             {
 
                 // In ReType mode nothing is checked against the device. The retyped value is
-                // accepted as it stands and the dialog closes as UPDATE.
+                // accepted as it stands and the dialog closes as OK.
                 if (_OperationName.Equals("ReType"))
                 {
                     _ProgressTimer.Stop();
                     _dialogService.CloseEmptyDialog();
-                    _DialogOperation = DialogOperation.UPDATE;
+                    _DialogOperation = DialogOperation.OK;
                     return;
                 }
 
                 // The wait cursor is shown for the connection attempt. Both exits below restore
                 // it, on failure before any error dialog opens.
-                Helper.CursorAnimation(CusorState.Wait);
+                Helper.CursorAnimation(CusorState.Busy);
                 ShellAccess _func = new ShellAccess(_DeviceIP, DevicePassword, _dialogService);
 
                 if (_func != null && (!_func.CheckConnection(ref bLogined)))
                 {
-                    Helper.CursorAnimation(CusorState.Normal);
+                    Helper.CursorAnimation(CusorState.Arrow);
 
                     // _PwdTryCount counts failed tries. On the 1st failure the message says 2
                     // tries are left and on the 2nd it says 1. The 3rd failure reaches the else
-                    // branch, which closes the dialog as CANCEL, so three tries are allowed in
+                    // branch, which closes the dialog as Cancel, so three tries are allowed in
                     // all.
                     if (_PwdTryCount < 2)
                     {
@@ -322,19 +322,19 @@ new UIPropertyMetadata(false, OnIsFocusedPropertyChanged));
                     {
                         _dialogService.OpenErrorDialog(string.Format(RWAdmin.Modules.RWDevice.Properties.Resources.msgRootPwdLoginFail, _OperationName, _DeviceIP));
                         _dialogService.CloseEmptyDialog();
-                        _DialogOperation = DialogOperation.CANCEL;
+                        _DialogOperation = DialogOperation.Cancel;
                     }
                     return;
                 }
 
-                Helper.CursorAnimation(CusorState.Normal);
+                Helper.CursorAnimation(CusorState.Arrow);
                 // Stopping the timer before closing keeps a pending peek from toggling state after
                 // the dialog is gone.
                 _ProgressTimer.Stop();
                 _dialogService.CloseEmptyDialog();
-                // Callers read _DialogOperation after the dialog closes. It stays NONE unless Save
+                // Callers read _DialogOperation after the dialog closes. It stays None unless Save
                 // or Cancel sets it.
-                _DialogOperation = DialogOperation.UPDATE;
+                _DialogOperation = DialogOperation.OK;
              }
             catch (Exception ex)
             {
@@ -351,11 +351,11 @@ new UIPropertyMetadata(false, OnIsFocusedPropertyChanged));
             try
             {
                 _dialogService.CloseEmptyDialog();
-                _DialogOperation = DialogOperation.CANCEL;
+                _DialogOperation = DialogOperation.Cancel;
                 // Only the connection check in Save sets the wait cursor, and ReType never reaches
                 // it, so only the other mode needs it reset.
                 if (_OperationName.Equals("ReType") == false)
-                    Helper.CursorAnimation(CusorState.Normal);
+                    Helper.CursorAnimation(CusorState.Arrow);
                 _ProgressTimer.Stop();
             }
             catch (Exception ex)

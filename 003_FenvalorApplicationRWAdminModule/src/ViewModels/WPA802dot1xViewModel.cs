@@ -77,7 +77,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         public DelegateCommand IOpenCACertFileDialog { get; set; }
         public DelegateCommand IOpenUserCertFileDialog { get; set; }
         public DelegateCommand IOpenPrivateKeyFileDialog { get; set; }
-        public DialogOperation _DialogOperation = DialogOperation.DialogNone;
+        public DialogOperation _DialogOperation = DialogOperation.None;
         #endregion
 
 
@@ -366,7 +366,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             try
             {
                 _dialogService.CloseEmptyDialog();
-                _DialogOperation = DialogOperation.DialogOK;
+                _DialogOperation = DialogOperation.OK;
 
             }
             catch (Exception ex)
@@ -383,7 +383,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 //dialog close
                 _dialogService.CloseEmptyDialog();
-                _DialogOperation = DialogOperation.DialogCancel;
+                _DialogOperation = DialogOperation.Cancel;
 
             }
             catch (Exception ex)
