@@ -3,6 +3,7 @@ using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Dialog;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.MenuBar;
+using Fenvalor.Application.RWAdmin.Navigation;
 using Fenvalor.Application.RWAdmin.StatusBarService;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Logging;
@@ -41,6 +42,8 @@ namespace Fenvalor.Application.RWAdmin.Shell
             // The status bar comes first: the other modules resolve IStatusBarService.
             InitializeModule<RWProgressBarModule>(container);
             InitializeModule<RWMenuBarModule>(container);
+            // The tree comes last: it answers the events the other modules publish.
+            InitializeModule<RWNavigationModule>(container);
         }
 
         private static void InitializeModule<TModule>(IUnityContainer container) where TModule : IModule

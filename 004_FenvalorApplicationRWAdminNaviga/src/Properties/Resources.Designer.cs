@@ -359,6 +359,12 @@ namespace Fenvalor.Application.RWAdmin.Navigation.Properties {
             }
         }
         
+        internal static string mnuCustomize {
+            get {
+                return ResourceManager.GetString("mnuCustomize", resourceCulture);
+            }
+        }
+        
         internal static string mnuDelete {
             get {
                 return ResourceManager.GetString("mnuDelete", resourceCulture);
@@ -467,6 +473,12 @@ namespace Fenvalor.Application.RWAdmin.Navigation.Properties {
             }
         }
         
+        internal static string mnuSync {
+            get {
+                return ResourceManager.GetString("mnuSync", resourceCulture);
+            }
+        }
+        
         internal static string mnuSyncNTP {
             get {
                 return ResourceManager.GetString("mnuSyncNTP", resourceCulture);
@@ -485,6 +497,12 @@ namespace Fenvalor.Application.RWAdmin.Navigation.Properties {
             }
         }
         
+        internal static string mnuUpdateRootPassword {
+            get {
+                return ResourceManager.GetString("mnuUpdateRootPassword", resourceCulture);
+            }
+        }
+        
         internal static string mnuUpgradeFirmware {
             get {
                 return ResourceManager.GetString("mnuUpgradeFirmware", resourceCulture);
@@ -494,6 +512,12 @@ namespace Fenvalor.Application.RWAdmin.Navigation.Properties {
         internal static string mnuViewAdminLog {
             get {
                 return ResourceManager.GetString("mnuViewAdminLog", resourceCulture);
+            }
+        }
+        
+        internal static string mnuViewApplicationLog {
+            get {
+                return ResourceManager.GetString("mnuViewApplicationLog", resourceCulture);
             }
         }
         

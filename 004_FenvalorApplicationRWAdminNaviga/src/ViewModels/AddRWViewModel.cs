@@ -387,7 +387,7 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
                 // user.
                 bool? result = true;
 
-                Helper.CursorAnimation(CusorState.Start);
+                Helper.CursorAnimation(CusorState.Busy);
 
                 shellAccess = new ShellAccess((IPViewModel.ToString()), ShellPwd, _dialogService);
                 // The null check can never fail right after construction; the real branch is a
@@ -396,7 +396,7 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
                 {
                     // The cursor is stopped before the warning so the busy animation does not run
                     // while the dialog waits for input.
-                    Helper.CursorAnimation(CusorState.Stop);
+                    Helper.CursorAnimation(CusorState.Arrow);
 
                     // The user's answer decides the outcome: true accepts the device despite the
                     // failed check, false or null keeps the add dialog open.
@@ -405,14 +405,14 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
 
                 // Stopping twice on the failure path is expected; the cursor must also be stopped
                 // on the success path.
-                Helper.CursorAnimation(CusorState.Stop);
+                Helper.CursorAnimation(CusorState.Arrow);
 
                 // Null and false both leave the dialog open and _DialogOperation unchanged.
                 if (result.GetValueOrDefault() && result.HasValue)
                 {
                     // Callers read _DialogOperation after the dialog closes to decide whether to
                     // add the device, so it must be set before closing.
-                    _DialogOperation = DialogOperation.Ok;
+                    _DialogOperation = DialogOperation.OK;
                     _dialogService.CloseEmptyDialog();
                 }
             }

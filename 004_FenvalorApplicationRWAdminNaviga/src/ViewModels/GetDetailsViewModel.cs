@@ -82,7 +82,7 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
                 _dialogService = dialogService;
                 _logger = EnterpriseLibLoggerAdapter.GetInstance();
                 // Any selection other than AddGroup is shown as a subgroup prompt.
-                if (pViewDetail == MenuItemSelection.AddGroup)
+                if (pViewDetail == MenuItemSelection.Add_Group)
                     LabelContent = Resources.lblGroupName.ToString();
                 else
                     LabelContent = Resources.lblSubGroupName.ToString();

@@ -1,6 +1,5 @@
 using System;
 using Fenvalor.Application.RWAdmin.Common;
-using Fenvalor.Application.RWAdmin.Common.DataModel;
 using System.ComponentModel;
 using System.Net;
 using System.Windows;

@@ -2,6 +2,22 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using GongSolutions.Wpf.DragDrop;
 using Fenvalor.Application.RWAdmin.Common;
+using System;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using Fenvalor.Application.RWAdmin.Common.Enum;
+using Fenvalor.Application.RWAdmin.Common.Events;
+using Fenvalor.Application.RWAdmin.Common.Services;
+using Fenvalor.Application.RWAdmin.Navigation.Model;
+using Fenvalor.Application.RWAdmin.Navigation.Properties;
+using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Logging;
+using Unity;
 
 namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
 {
@@ -11,6 +27,538 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
     /// <createDate>03/15/2013</createDate>
     public partial class TreeViewViewModel : BaseViewModel, IDropTarget
     {
+        #region Private Members
+
+        /// <summary>
+        /// Property-change name; it must match the public property name.
+        /// </summary>
+        private const string UNITS = "Units";
+
+        private IUnityContainer _container;
+        private IEventAggregator _eventAggregator;
+        private IStatusBarService _statusBarService;
+        private IDialogService _dialogService;
+        private ILoggingService _loogingService;
+        private EnterpriseLibLoggerAdapter _logger;
+
+        /// <summary>
+        /// The node the context menu was last opened on. The menu commands act on it unless nodes
+        /// are multi-selected; a plain selection clears it.
+        /// </summary>
+        private TreeStruct _RMBNode;
+
+        #endregion
+
+        #region Public Properties
+
+        /// <summary>
+        /// The root nodes: groups, and units added outside any group. The collection is never
+        /// replaced, so the view keeps its binding.
+        /// </summary>
+        public ObservableCollection<TreeStruct> Nodes { get; private set; }
+
+        /// <summary>
+        /// The node selected in the view (IsNodeSelected), or null.
+        /// </summary>
+        public TreeStruct SelectedNode { get; private set; }
+
+        /// <summary>
+        /// Every unit of the tree, for the listing tabs. Read again whenever the tree changes shape.
+        /// </summary>
+        public List<TreeStruct> Units
+        {
+            get { return Nodes.Traverse(IsUnitNode).ToList(); }
+        }
+
+        #endregion
+
+        #region Commands
+
+        /// <summary>
+        /// Context-menu items; the parameter is the item's MenuItemSelection.
+        /// </summary>
+        public DelegateCommand<object> IContextMenu { get; set; }
+
+        /// <summary>
+        /// Ctrl+click on a node: adds it to the multi-selection or takes it out.
+        /// </summary>
+        public DelegateCommand<object> IMultiSelect { get; set; }
+
+        /// <summary>
+        /// Right click on a node: the node the context menu opens on.
+        /// </summary>
+        public DelegateCommand<object> IRightClick { get; set; }
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Services are resolved from the container here, so they must be registered before this
+        /// view model is resolved.
+        /// </summary>
+        public TreeViewViewModel(IUnityContainer container, IEventAggregator eventAggregator)
+        {
+            try
+            {
+                _logger = EnterpriseLibLoggerAdapter.GetInstance();
+                _container = container;
+                _eventAggregator = eventAggregator;
+                _statusBarService = _container.Resolve<IStatusBarService>();
+                _dialogService = _container.Resolve<IDialogService>();
+
+                Nodes = new ObservableCollection<TreeStruct>();
+                Nodes.CollectionChanged += Nodes_CollectionChanged;
+
+                IContextMenu = new DelegateCommand<object>(ContextMenuSelected, CanExecute);
+                IMultiSelect = new DelegateCommand<object>(MultiSelect, CanExecute);
+                IRightClick = new DelegateCommand<object>(RightClick, CanExecute);
+
+                SubscribeUpdate<StatusUpdate>((n, v) => n.Status = GetDeviceStatus(v));
+                // The device's configuration has been read: a unit still loading becomes a unit.
+                SubscribeUpdate<SignalComplete>((n, v) => { if (n.Identity == TreeNodeType.Loading) n.Identity = TreeNodeType.IsUnit; });
+                SubscribeUpdate<RoomNameUpdate>((n, v) => n.Name = v);
+                // "HTTP" or "HTTPS".
+                SubscribeUpdate<ProtocolUpdate>((n, v) => n.HTTPTag = v);
+                SubscribeUpdate<FWVersionUpdate>((n, v) => n.Version = v);
+                SubscribeUpdate<FWPatchUpdate>((n, v) => n.Patch = v);
+                SubscribeUpdate<MacAddressUpdate>((n, v) => n.Macaddr = v);
+                SubscribeUpdate<SerialNumberUpdate>((n, v) => n.SN = v);
+                SubscribeUpdate<ConnectorUpdate>((n, v) => n.Connector = v);
+                // The flags come as "true" or "false"; each setter picks the node's icon.
+                SubscribeUpdate<PWSecureUpdate>((n, v) => n.PW_Secure = Convert.ToBoolean(v));
+                SubscribeUpdate<RWInitializationUpdate>((n, v) => n.RW_Initialized = Convert.ToBoolean(v));
+                SubscribeUpdate<RWCustomizationUpdate>((n, v) => n.RW_Customized = Convert.ToBoolean(v));
+                _eventAggregator.GetEvent<ChangeTreeView>().Subscribe(DoChangeTreeView, ThreadOption.UIThread);
+                _eventAggregator.GetEvent<SaveTreeView>().Subscribe(DoSaveTreeView);
+                _eventAggregator.GetEvent<LoadTreeView>().Subscribe(DoLoadTreeView);
+                _eventAggregator.GetEvent<AddUnit>().Subscribe(DoAddUnit);
+
+                // Registered by the device module, so it is resolved last: without that module
+                // the tree still answers the events above.
+                _loogingService = _container.Resolve<ILoggingService>();
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        #endregion
+
+        #region Selection
+
+        /// <summary>
+        /// Hooks nodes added anywhere in the tree, so a selection made in the view reaches this
+        /// view model; the units listing is read again.
+        /// </summary>
+        private void Nodes_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            try
+            {
+                if (e.NewItems != null)
+                {
+                    // Hooking a node twice is harmless: each handler is taken off first.
+                    foreach (TreeStruct lNode in e.NewItems.Cast<TreeStruct>().Traverse(n => true))
+                    {
+                        lNode.PropertyChanged -= Node_PropertyChanged;
+                        lNode.PropertyChanged += Node_PropertyChanged;
+                        lNode.Children.CollectionChanged -= Nodes_CollectionChanged;
+                        lNode.Children.CollectionChanged += Nodes_CollectionChanged;
+                    }
+                }
+                RaisePropertyChanged(UNITS);
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// A node selected in the view becomes the selected node and ends the multi-selection;
+        /// a unit is announced to the device module.
+        /// </summary>
+        private void Node_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            try
+            {
+                TreeStruct lNode = (TreeStruct)sender;
+                if (e.PropertyName == "IsNodeSelected" && lNode.IsNodeSelected)
+                {
+                    SelectedNode = lNode;
+                    _RMBNode = null;
+                    foreach (TreeStruct lSelected in Nodes.Traverse(n => n.IsMultiSelected))
+                    {
+                        lSelected.IsMultiSelected = false;
+                    }
+                    if (IsUnitNode(lNode))
+                    {
+                        _eventAggregator.GetEvent<DeviceSelectionEvent>().Publish(GetRWUnit(lNode));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        private void MultiSelect(object pNode)
+        {
+            try
+            {
+                TreeStruct lNode = pNode as TreeStruct;
+                if (lNode != null)
+                {
+                    lNode.IsMultiSelected = !lNode.IsMultiSelected;
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The right-clicked node is what the context menu acts on; a unit is announced to the
+        /// device module, which keeps it apart from the unit shown in the web page.
+        /// </summary>
+        private void RightClick(object pNode)
+        {
+            try
+            {
+                _RMBNode = pNode as TreeStruct;
+                if (_RMBNode != null && IsUnitNode(_RMBNode))
+                {
+                    _eventAggregator.GetEvent<DeviceRMBEvent>().Publish(GetRWUnit(_RMBNode));
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The nodes a context-menu command acts on: the multi-selected nodes, else the node the
+        /// menu was opened on, else the selected node.
+        /// </summary>
+        private List<TreeStruct> GetTargetNodes()
+        {
+            List<TreeStruct> lNodes = Nodes.Traverse(n => n.IsMultiSelected).ToList();
+            TreeStruct lNode = _RMBNode ?? SelectedNode;
+            if (lNodes.Count == 0 && lNode != null)
+            {
+                lNodes.Add(lNode);
+            }
+            return lNodes;
+        }
+
+        /// <summary>
+        /// The units among the target nodes and below them (a group stands for all its units),
+        /// each IP once, in tree order.
+        /// </summary>
+        private List<TreeStruct> GetTargetUnits()
+        {
+            return GetTargetNodes().Traverse(IsUnitNode).GroupBy(n => n.IP).Select(g => g.First()).ToList();
+        }
+
+        /// <summary>
+        /// The target units as the device module takes them.
+        /// </summary>
+        private List<RWUnit> GetSelectedUnits()
+        {
+            return GetTargetUnits().Select(GetRWUnit).ToList();
+        }
+
+        /// <summary>
+        /// A unit is a device node, also while its details are still loading.
+        /// </summary>
+        private static bool IsUnitNode(TreeStruct pNode)
+        {
+            return pNode.Identity == TreeNodeType.IsUnit || pNode.Identity == TreeNodeType.Loading;
+        }
+
+        /// <summary>
+        /// The device as the device module takes it, built from the node.
+        /// </summary>
+        private static RWUnit GetRWUnit(TreeStruct pNode)
+        {
+            RWUnit lUnit = new RWUnit();
+            lUnit.IP = pNode.IP;
+            lUnit.Name = pNode.Name;
+            lUnit.HostName = pNode.Hostname ?? string.Empty;
+            lUnit.Status = pNode.Status;
+            lUnit.Type = pNode.DeviceType.GetDeviceType();
+            lUnit.Protocol = pNode.HTTPTag.GetDeviceProtocol();
+            return lUnit;
+        }
+
+        /// <summary>
+        /// The group or subgroup holding the node, or null for a root node.
+        /// </summary>
+        private TreeStruct FindParent(TreeStruct pNode)
+        {
+            return Nodes.Traverse(n => n.Children.Contains(pNode)).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The children of a node, or the root nodes for null.
+        /// </summary>
+        private ObservableCollection<TreeStruct> ChildrenOf(TreeStruct pParent)
+        {
+            return pParent == null ? Nodes : pParent.Children;
+        }
+
+        #endregion
+
+        #region Device module updates
+
+        /// <summary>
+        /// Subscribes to one of the device module's updates. The device module publishes them from
+        /// its workers, so the nodes change on the UI thread; the handler is a closure that
+        /// nothing else holds, so the subscription keeps it alive.
+        /// </summary>
+        private void SubscribeUpdate<TEvent>(Action<TreeStruct, string> pUpdate) where TEvent : CompositePresentationEvent<Dictionary<string, string>>, new()
+        {
+            _eventAggregator.GetEvent<TEvent>().Subscribe(pValues => UpdateNodes(pValues, pUpdate), ThreadOption.UIThread, true, null);
+        }
+
+        /// <summary>
+        /// Writes the value of an update ({Constants.IP, Constants.PWD = value}) into the unit
+        /// nodes with that IP. A payload without both keys changes nothing.
+        /// </summary>
+        private void UpdateNodes(Dictionary<string, string> pValues, Action<TreeStruct, string> pUpdate)
+        {
+            try
+            {
+                string lIP;
+                string lValue;
+                if (pValues != null && pValues.TryGetValue(Constants.IP, out lIP) && pValues.TryGetValue(Constants.PWD, out lValue))
+                {
+                    foreach (TreeStruct lNode in Nodes.Traverse(n => IsUnitNode(n) && n.IP == lIP))
+                    {
+                        pUpdate(lNode, lValue);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The device module reports "Success" (the device answered), "Error" (it answered with a
+        /// caution error code) or "Fail" (it did not answer); a DeviceStatus name is taken as it is.
+        /// </summary>
+        private static DeviceStatus GetDeviceStatus(string pValue)
+        {
+            DeviceStatus lStatus;
+            if (System.Enum.TryParse(pValue, true, out lStatus) && System.Enum.IsDefined(typeof(DeviceStatus), lStatus))
+                return lStatus;
+            if (pValue == "Success")
+                return DeviceStatus.Green;
+            if (pValue == "Error")
+                return DeviceStatus.Orange;
+            return DeviceStatus.ConnectionError;
+        }
+
+        /// <summary>
+        /// Published by the device module after a firmware upgrade: the units listing is read
+        /// again.
+        /// </summary>
+        private void DoChangeTreeView(string pValue)
+        {
+            try
+            {
+                RaisePropertyChanged(UNITS);
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        #endregion
+
+        #region Save and load
+
+        /// <summary>
+        /// The tree file the settings name; a relative name is taken from the application folder.
+        /// </summary>
+        private static string GetTreeFileName()
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationSettings.GetAppSetingValue(Constants.FILENAME));
+        }
+
+        private void DoSaveTreeView(object pValue)
+        {
+            try
+            {
+                SaveTree(GetTreeFileName());
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        private void DoLoadTreeView(object pValue)
+        {
+            try
+            {
+                LoadTree(GetTreeFileName());
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// Writes the tree as XML. The credentials, selection and master flag of TreeStruct are not
+        /// serialized, so no password reaches the file.
+        /// </summary>
+        public void SaveTree(string pFileName)
+        {
+            try
+            {
+                Helper.SerializeObjectToXML(Nodes, pFileName);
+                _statusBarService.DisplayMessage(string.Format(Resources.msgSaveView, pFileName));
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+                _dialogService.OpenErrorDialog(Resources.msgException + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Replaces the tree with the one in the file; a missing or unreadable file leaves the
+        /// tree as it is. The master unit is the one the settings name.
+        /// </summary>
+        public void LoadTree(string pFileName)
+        {
+            try
+            {
+                ObservableCollection<TreeStruct> lNodes = Helper.DeserializeObject<ObservableCollection<TreeStruct>>(pFileName);
+                if (lNodes == null)
+                {
+                    _dialogService.OpenErrorDialog(string.Format(Resources.msgLoadCurrupt, pFileName));
+                    return;
+                }
+
+                SelectedNode = null;
+                _RMBNode = null;
+                Nodes.Clear();
+                foreach (TreeStruct lNode in lNodes)
+                {
+                    Nodes.Add(lNode);
+                }
+
+                string lMasterIP = ConfigurationSettings.GetAppSetingValue(Constants.MASTER_ITEM);
+                foreach (TreeStruct lMaster in Nodes.Traverse(n => IsUnitNode(n) && !string.IsNullOrEmpty(lMasterIP) && n.IP == lMasterIP))
+                {
+                    lMaster.IsMaster = true;
+                }
+                _statusBarService.DisplayMessage(string.Format(Resources.msgLoadView, pFileName));
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        #endregion
+
+        #region Drag and drop
+
+        /// <summary>
+        /// Only a unit may be dropped, and only on a group or subgroup that does not hold it yet.
+        /// </summary>
+        private static bool CanDrop(TreeStruct pNode, TreeStruct pTarget)
+        {
+            return pNode != null && pTarget != null && IsUnitNode(pNode) && !IsUnitNode(pTarget) && !pTarget.Children.Contains(pNode);
+        }
+
+        public void DragOver(IDropInfo dropInfo)
+        {
+            try
+            {
+                dropInfo.Effects = CanDrop(dropInfo.Data as TreeStruct, dropInfo.TargetItem as TreeStruct) ? DragDropEffects.Move : DragDropEffects.None;
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        public void Drop(IDropInfo dropInfo)
+        {
+            MoveNode(dropInfo.Data as TreeStruct, dropInfo.TargetItem as TreeStruct);
+        }
+
+        /// <summary>
+        /// Moves a unit into another group or subgroup.
+        /// </summary>
+        private void MoveNode(TreeStruct pNode, TreeStruct pTarget)
+        {
+            try
+            {
+                if (!CanDrop(pNode, pTarget))
+                {
+                    _dialogService.OpenErrorDialog(Resources.DragDrop_Fail);
+                    return;
+                }
+                ChildrenOf(FindParent(pNode)).Remove(pNode);
+                pNode.Parentname = pTarget.Name;
+                pTarget.Children.Add(pNode);
+                _loogingService.LogAction(string.Format(Resources.DragDrop_Node, pNode.Name, pTarget.Name));
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+                _dialogService.OpenErrorDialog(Resources.DragDrop_Fail);
+            }
+        }
+
+        #endregion
+
+        #region BaseViewModel Members
+
+        protected override void RegisterPropertyMap()
+        {
+        }
+
+        /// <summary>
+        /// The commands are always enabled, so there is nothing to raise.
+        /// </summary>
+        protected override void RaiseCommands()
+        {
+        }
+
+        /// <summary>
+        /// Nothing is typed into the tree, so there is nothing to validate.
+        /// </summary>
+        public override void Validate()
+        {
+        }
+
+        private bool CanExecute(object pValue)
+        {
+            return true;
+        }
+
+        private void HandleException(Exception ex)
+        {
+            RWExceptionHandler.HandleException(ex);
+            _logger.Log(Resources.msgException.ToString() + ex.ToString(), Category.Exception, Priority.High);
+        }
+
+        #endregion
+
         #region Scan thread
 
         /// <summary>

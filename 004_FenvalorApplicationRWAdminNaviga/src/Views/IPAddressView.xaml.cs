@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Navigation.ViewModels;
 using Unity;
-using Fenvalor.Application.RWAdmin.Common.Constant;
 
 namespace Fenvalor.Application.RWAdmin.Navigation.Views
 {
