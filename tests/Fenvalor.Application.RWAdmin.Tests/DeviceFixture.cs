@@ -20,6 +20,12 @@ namespace Fenvalor.Application.RWAdmin.Tests
 
         public DeviceFixture()
         {
+            // The test runner's application domain gives BaseDirectory without its final
+            // separator, so the code's BaseDirectory + @"Data\..." names "<folder>Data": link that
+            // name to the output's Data folder, as the program finds it.
+            string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            if (!baseDirectory.EndsWith("/") && !Directory.Exists(baseDirectory + "Data"))
+                Process.Start("ln", "-s \"" + Path.Combine(baseDirectory, "Data") + "\" \"" + baseDirectory + "Data\"").WaitForExit();
             Start(Sftp48, "RW20", "4.8.1.0", Sftp48Password, "sftp");
             Start(Ftp45, "RW20", "4.5.0.1", Ftp45Password, "ftp");
         }
