@@ -23,6 +23,11 @@ namespace Fenvalor.Application.RWAdmin.Common
         public const string MAIL_ADDRESS = "MailAddress";
         public const string SEARCH_TIME = "SearchTime";
         public const string REFRESH_TIME = "RefreshTime";
+        /// <summary>
+        /// The local address the network search sends from and listens on; "any" (or anything
+        /// that is not an IP address) means every local address.
+        /// </summary>
+        public const string SEARCH_BIND_ADDRESS = "SearchBindAddress";
         public const string FONT_FAMILY = "FontFamily";
         public const string FONT_SIZE = "FontSize";
         public const string MASTERFTP_SERVER = "MasterFTPServer";
@@ -233,5 +238,22 @@ namespace Fenvalor.Application.RWAdmin.Common
         /// </summary>
         public const string NO_CHANGE_PW = "_._._.n0-cHANGE-PW._._._";
         public const string NOT_SET = "_._._.n0t-s3T._._._";
+
+        /// <summary>
+        /// SSH commands of the older front-panel operations (ShellAccess.SendRequestAndParseResponse).
+        /// getProperty + "name=" prints the value of a device property, which the unit keeps in
+        /// websign/name.conf.
+        /// </summary>
+        public static class SSHCommandStrings
+        {
+            public const string getProperty = "f() { cat /home/root/data/websign/${1%=}.conf; }; f ";
+            public const string cmdPropertiesObjectKey = getProperty + "PropObjKey=";
+        }
+
+        /// <summary>
+        /// Object key of properties.txt the log-via-FTP body compares the device's key with; no
+        /// predefined value is known for the RW unit.
+        /// </summary>
+        public const long highvalueObjectkeyPropertiesTXT = 0;
     }
 }

@@ -28,9 +28,13 @@ namespace Fenvalor.Application.RWAdmin.Common
             set { SetValue(DataContextProperty, value); }
         }
 
+        /// <summary>
+        /// Freezable copies (Clone, resource lookups) start from a new spy, which binds itself to
+        /// the DataContext again.
+        /// </summary>
         protected override Freezable CreateInstanceCore()
         {
-            throw new NotImplementedException();
+            return new DataContextSpy();
         }
     }
 }

@@ -207,6 +207,9 @@ namespace Fenvalor.Application.RWAdmin.Common.Enum
             Default = 0,
             Downgrade,
             Nochange,
-            Upgrade
+            Upgrade,
+            // the firmware dialog's modes that wrote a status row (AUTO/FTP transfer, local FILE)
+            AutoUpgrade,
+            File
         }
 }

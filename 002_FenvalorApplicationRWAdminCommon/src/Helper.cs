@@ -118,6 +118,18 @@ namespace Fenvalor.Application.RWAdmin.Common
         }
 
         /// <summary>
+        /// This function converts a number read from a unit to Int64
+        /// </summary>
+        /// <param name="pValue">Number text</param>
+        /// <returns>The number, or 0 when the text is not a number (as VersionAsNumber does)</returns>
+        public static long ConvertToInt64(string pValue)
+        {
+            long lValue = 0;
+            long.TryParse(pValue, out lValue);
+            return lValue;
+        }
+
+        /// <summary>
         /// This function compares two RWUnit version strinsgs
         /// </summary>
         /// <param name="pV1">Version 1</param>

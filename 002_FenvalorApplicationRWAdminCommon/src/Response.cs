@@ -50,6 +50,19 @@ namespace Fenvalor.Application.RWAdmin.Common
 		/// </summary>
 		/// <value>The return information.</value>
 		public string ReturnInformation { get; set; }
+		/// <summary>
+		/// Gets or sets the configuration version; the older front-panel operations also return
+		/// their information text (connector, saved file) in it.
+		/// </summary>
+		public string ConfigVersion { get; set; }
+		/// <summary>
+		/// Gets or sets the local configuration checksum.
+		/// </summary>
+		public string LocalCRC { get; set; }
+		/// <summary>
+		/// Gets or sets the central configuration checksum.
+		/// </summary>
+		public string CentralCRC { get; set; }
 		#endregion
 	}
 }

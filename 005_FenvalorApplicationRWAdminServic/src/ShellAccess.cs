@@ -11,7 +11,7 @@ using System.ComponentModel.Design;
 using System.Web.Services;
 namespace Fenvalor.Application.RWAdmin.Services
 {
-    public class ShellAccess 
+    public partial class ShellAccess 
     {
         #region Fields
         public Response CommandResponse = new Response();

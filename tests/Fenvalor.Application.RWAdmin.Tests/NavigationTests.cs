@@ -23,7 +23,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
     /// </summary>
     public class NavigationTests
     {
-        private class Dialogs : IDialogService
+        internal class Dialogs : IDialogService
         {
             public List<string> Errors = new List<string>();
             public Action<object> Answer = view => { };
@@ -38,7 +38,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
             public void CloseEmptyDialog() { }
         }
 
-        private class Log : ILoggingService
+        internal class Log : ILoggingService
         {
             public ObservableCollection<string> ActionLogs { get; set; } = new ObservableCollection<string>();
             public ObservableCollection<string> ErrorLogs { get; set; } = new ObservableCollection<string>();

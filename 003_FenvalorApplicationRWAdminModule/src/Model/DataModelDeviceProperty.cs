@@ -1,4 +1,5 @@
 using Fenvalor.Application.RWAdmin.Common;
+using Fenvalor.Application.RWAdmin.Common.Enum;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
@@ -111,6 +112,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Model
         /// </summary>
         [XmlAttribute("ViewType")]
         public string ViewType { get; set; }
+
+        /// <summary>
+        /// Gets and sets the model (RW10 or RW20) the entry of the visibility list applies to
+        /// </summary>
+        [XmlAttribute("DeviceType")]
+        public UnitType DeviceType { get; set; }
 
         /// <summary>
         /// Gets and sets the Property control type

@@ -50,12 +50,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to 802.1x active.
+        /// </summary>
         internal static string _802dot1x {
             get {
                 return ResourceManager.GetString("802dot1x", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Network login by 802.1x; adjust opens the 802.1x settings.
+        /// </summary>
         internal static string _802dot1xtip {
             get {
                 return ResourceManager.GetString("802dot1xtip", resourceCulture);
@@ -74,24 +80,36 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Actual link speed.
+        /// </summary>
         internal static string actuallinkspeed {
             get {
                 return ResourceManager.GetString("actuallinkspeed", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Actual speed of the network link.
+        /// </summary>
         internal static string actuallinkspeedtooltip {
             get {
                 return ResourceManager.GetString("actuallinkspeedtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Admin page password.
+        /// </summary>
         internal static string adminpagepw {
             get {
                 return ResourceManager.GetString("adminpagepw", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Password of the administration pages.
+        /// </summary>
         internal static string adminpagepwtooltip {
             get {
                 return ResourceManager.GetString("adminpagepwtooltip", resourceCulture);
@@ -116,24 +134,36 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Caution error code.
+        /// </summary>
         internal static string caution_error_code {
             get {
                 return ResourceManager.GetString("caution_error_code", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Code of the caution the device reports.
+        /// </summary>
         internal static string caution_error_code_tooltip {
             get {
                 return ResourceManager.GetString("caution_error_code_tooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Caution error message.
+        /// </summary>
         internal static string caution_error_message {
             get {
                 return ResourceManager.GetString("caution_error_message", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Message of the caution the device reports.
+        /// </summary>
         internal static string caution_error_message_tooltip {
             get {
                 return ResourceManager.GetString("caution_error_message_tooltip", resourceCulture);
@@ -146,60 +176,90 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to CPU loading.
+        /// </summary>
         internal static string cpuloading {
             get {
                 return ResourceManager.GetString("cpuloading", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Load of the processor.
+        /// </summary>
         internal static string cpuloadingtooltip {
             get {
                 return ResourceManager.GetString("cpuloadingtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Current memory usage.
+        /// </summary>
         internal static string currentmemoryusage {
             get {
                 return ResourceManager.GetString("currentmemoryusage", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Memory in use.
+        /// </summary>
         internal static string currentmemoryusagetooltip {
             get {
                 return ResourceManager.GetString("currentmemoryusagetooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Device customized.
+        /// </summary>
         internal static string customized {
             get {
                 return ResourceManager.GetString("customized", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Front panel colour and logos customized; adjust opens the customization.
+        /// </summary>
         internal static string customizedtip {
             get {
                 return ResourceManager.GetString("customizedtip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Database memory usage.
+        /// </summary>
         internal static string databasememoryusage {
             get {
                 return ResourceManager.GetString("databasememoryusage", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Memory used by the database.
+        /// </summary>
         internal static string databasememoryusagetooltip {
             get {
                 return ResourceManager.GetString("databasememoryusagetooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Logging level.
+        /// </summary>
         internal static string debuglogging {
             get {
                 return ResourceManager.GetString("debuglogging", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Level of the device logs.
+        /// </summary>
         internal static string debugloggingtooltip {
             get {
                 return ResourceManager.GetString("debugloggingtooltip", resourceCulture);
@@ -212,12 +272,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Device language.
+        /// </summary>
         internal static string deviceLanguage {
             get {
                 return ResourceManager.GetString("deviceLanguage", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Language of the device (a change needs a reboot).
+        /// </summary>
         internal static string deviceLanguagetip {
             get {
                 return ResourceManager.GetString("deviceLanguagetip", resourceCulture);
@@ -476,6 +542,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Could not update {0}: no valid root password for device {1}..
+        /// </summary>
         internal static string errMsgPasswordDeviceProp {
             get {
                 return ResourceManager.GetString("errMsgPasswordDeviceProp", resourceCulture);
@@ -728,12 +797,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Code of the error the device reports.
+        /// </summary>
         internal static string error_code_tooltip {
             get {
                 return ResourceManager.GetString("error_code_tooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Message of the error the device reports.
+        /// </summary>
         internal static string error_message_tooltip {
             get {
                 return ResourceManager.GetString("error_message_tooltip", resourceCulture);
@@ -746,108 +821,162 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Facilities in the room.
+        /// </summary>
         internal static string facilitiesintheroom {
             get {
                 return ResourceManager.GetString("facilitiesintheroom", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Facilities in the room.
+        /// </summary>
         internal static string facilitiesintheroomtooltip {
             get {
                 return ResourceManager.GetString("facilitiesintheroomtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Free disk space on each partition.
+        /// </summary>
         internal static string freediskspaceoneachpartition {
             get {
                 return ResourceManager.GetString("freediskspaceoneachpartition", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Free disk space on each partition.
+        /// </summary>
         internal static string freediskspaceoneachpartitiontooltip {
             get {
                 return ResourceManager.GetString("freediskspaceoneachpartitiontooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware installation date.
+        /// </summary>
         internal static string fwinstallationdate {
             get {
                 return ResourceManager.GetString("fwinstallationdate", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Date the firmware was installed.
+        /// </summary>
         internal static string fwinstallationdatetooltip {
             get {
                 return ResourceManager.GetString("fwinstallationdatetooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware patches.
+        /// </summary>
         internal static string fwpatchesinstalled {
             get {
                 return ResourceManager.GetString("fwpatchesinstalled", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware patches installed.
+        /// </summary>
         internal static string fwpatchesinstalledtooltip {
             get {
                 return ResourceManager.GetString("fwpatchesinstalledtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware version.
+        /// </summary>
         internal static string fwversionsinstalled {
             get {
                 return ResourceManager.GetString("fwversionsinstalled", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware version installed.
+        /// </summary>
         internal static string fwversionsinstalledtooltip {
             get {
                 return ResourceManager.GetString("fwversionsinstalledtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Gateway.
+        /// </summary>
         internal static string gateway {
             get {
                 return ResourceManager.GetString("gateway", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Default gateway.
+        /// </summary>
         internal static string gatewaytooltip {
             get {
                 return ResourceManager.GetString("gatewaytooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Lookup host by ID.
+        /// </summary>
         internal static string general_authentication {
             get {
                 return ResourceManager.GetString("general_authentication", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Look up the host by ID in a directory (LDAP); adjust opens the settings.
+        /// </summary>
         internal static string general_authenticationtip {
             get {
                 return ResourceManager.GetString("general_authenticationtip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Host name.
+        /// </summary>
         internal static string hostname {
             get {
                 return ResourceManager.GetString("hostname", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Host name of the device.
+        /// </summary>
         internal static string hostnametooltip {
             get {
                 return ResourceManager.GetString("hostnametooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to HTTPS enforced.
+        /// </summary>
         internal static string httpsenforced {
             get {
                 return ResourceManager.GetString("httpsenforced", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Serve the web pages over HTTPS only.
+        /// </summary>
         internal static string httpsenforcedtooltip {
             get {
                 return ResourceManager.GetString("httpsenforcedtooltip", resourceCulture);
@@ -860,24 +989,36 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to IP address.
+        /// </summary>
         internal static string ipaddress {
             get {
                 return ResourceManager.GetString("ipaddress", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to IP address of the device.
+        /// </summary>
         internal static string ipaddresstooltip {
             get {
                 return ResourceManager.GetString("ipaddresstooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP enabled.
+        /// </summary>
         internal static string issnmpenabled {
             get {
                 return ResourceManager.GetString("issnmpenabled", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP agent of the device enabled.
+        /// </summary>
         internal static string issnmpenabledtip {
             get {
                 return ResourceManager.GetString("issnmpenabledtip", resourceCulture);
@@ -1190,6 +1331,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Root password of device {0}.
+        /// </summary>
         internal static string lblPasswordForDevice {
             get {
                 return ResourceManager.GetString("lblPasswordForDevice", resourceCulture);
@@ -1259,6 +1403,159 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
         internal static string lblRebuildHeader {
             get {
                 return ResourceManager.GetString("lblRebuildHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Connector status.
+        /// </summary>
+        internal static string lblConnectorStatus {
+            get {
+                return ResourceManager.GetString("lblConnectorStatus", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Customization.
+        /// </summary>
+        internal static string lblCustomization {
+            get {
+                return ResourceManager.GetString("lblCustomization", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Log via FTP.
+        /// </summary>
+        internal static string lblLogViaFTP {
+            get {
+                return ResourceManager.GetString("lblLogViaFTP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reboot.
+        /// </summary>
+        internal static string lblReboot {
+            get {
+                return ResourceManager.GetString("lblReboot", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rebuild indexes.
+        /// </summary>
+        internal static string lblRebuildIndexesHeader {
+            get {
+                return ResourceManager.GetString("lblRebuildIndexesHeader", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Configuration file copied from the device.
+        /// </summary>
+        internal static string msgProcessCommandForExist {
+            get {
+                return ResourceManager.GetString("msgProcessCommandForExist", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Log file copied from the device to.
+        /// </summary>
+        internal static string msgProcessLogsForExist {
+            get {
+                return ResourceManager.GetString("msgProcessLogsForExist", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Room sync.
+        /// </summary>
+        internal static string RoomSyncLbl {
+            get {
+                return ResourceManager.GetString("RoomSyncLbl", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clear logs and visitor data.
+        /// </summary>
+        internal static string sClearAppData {
+            get {
+                return ResourceManager.GetString("sClearAppData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Clear customization.
+        /// </summary>
+        internal static string sCustomization {
+            get {
+                return ResourceManager.GetString("sCustomization", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to General authentication.
+        /// </summary>
+        internal static string sGenAuthentication {
+            get {
+                return ResourceManager.GetString("sGenAuthentication", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Get version.
+        /// </summary>
+        internal static string sGetVersion {
+            get {
+                return ResourceManager.GetString("sGetVersion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Log via FTP.
+        /// </summary>
+        internal static string sLogViaFTP {
+            get {
+                return ResourceManager.GetString("sLogViaFTP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Reboot.
+        /// </summary>
+        internal static string sReboot {
+            get {
+                return ResourceManager.GetString("sReboot", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Rebuild indexes.
+        /// </summary>
+        internal static string sRebuildIndexes {
+            get {
+                return ResourceManager.GetString("sRebuildIndexes", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP.
+        /// </summary>
+        internal static string sSNMP {
+            get {
+                return ResourceManager.GetString("sSNMP", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 802.1x WPA.
+        /// </summary>
+        internal static string sWPA {
+            get {
+                return ResourceManager.GetString("sWPA", resourceCulture);
             }
         }
         
@@ -1400,18 +1697,27 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to MAC address.
+        /// </summary>
         internal static string macaddress {
             get {
                 return ResourceManager.GetString("macaddress", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to MAC address of the network card.
+        /// </summary>
         internal static string macaddresstooltip {
             get {
                 return ResourceManager.GetString("macaddresstooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The terminal client was not found at this path..
+        /// </summary>
         internal static string msg_PuttyNotFound {
             get {
                 return ResourceManager.GetString("msg_PuttyNotFound", resourceCulture);
@@ -1424,6 +1730,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Please enter an alias name for the certificate..
+        /// </summary>
         internal static string msgAliasName {
             get {
                 return ResourceManager.GetString("msgAliasName", resourceCulture);
@@ -1436,12 +1745,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to This is a test mail of the RWAdmin console..
+        /// </summary>
         internal static string msgBodyTest {
             get {
                 return ResourceManager.GetString("msgBodyTest", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Certificate files|*.pem;*.cer;*.crt;*.der|All files|*.*.
+        /// </summary>
         internal static string msgCACertFileFilter {
             get {
                 return ResourceManager.GetString("msgCACertFileFilter", resourceCulture);
@@ -1454,12 +1769,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Please select the certificate file..
+        /// </summary>
         internal static string msgCertificatePath {
             get {
                 return ResourceManager.GetString("msgCertificatePath", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The certificate file does not exist..
+        /// </summary>
         internal static string msgCertiNotFound {
             get {
                 return ResourceManager.GetString("msgCertiNotFound", resourceCulture);
@@ -1586,18 +1907,27 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Please enter a valid email address..
+        /// </summary>
         internal static string msgEmailValidation {
             get {
                 return ResourceManager.GetString("msgEmailValidation", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to An error occurred. Please see the error log..
+        /// </summary>
         internal static string msgError {
             get {
                 return ResourceManager.GetString("msgError", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Could not send the test mail. Please check the mail settings..
+        /// </summary>
         internal static string msgErrorTestMail {
             get {
                 return ResourceManager.GetString("msgErrorTestMail", resourceCulture);
@@ -1658,24 +1988,36 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Incorrect password. {0} tries left..
+        /// </summary>
         internal static string msgIncorrectPwd {
             get {
                 return ResourceManager.GetString("msgIncorrectPwd", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Loaded the configuration of device {0}..
+        /// </summary>
         internal static string msgLoadedConfiguration {
             get {
                 return ResourceManager.GetString("msgLoadedConfiguration", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Loaded the properties of device {0}..
+        /// </summary>
         internal static string msgLoadedProperties {
             get {
                 return ResourceManager.GetString("msgLoadedProperties", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Loaded the status of device {0}..
+        /// </summary>
         internal static string msgLoadedStatus {
             get {
                 return ResourceManager.GetString("msgLoadedStatus", resourceCulture);
@@ -1694,18 +2036,27 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Loading the properties of device {0} ....
+        /// </summary>
         internal static string msgLoadingProperties {
             get {
                 return ResourceManager.GetString("msgLoadingProperties", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Loading the status of device {0} ....
+        /// </summary>
         internal static string msgLoadingStatus {
             get {
                 return ResourceManager.GetString("msgLoadingStatus", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Image files|*.jpg;*.jpeg;*.bmp;*.png.
+        /// </summary>
         internal static string msgLogoFileFilter {
             get {
                 return ResourceManager.GetString("msgLogoFileFilter", resourceCulture);
@@ -1766,30 +2117,45 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Select the certificate file.
+        /// </summary>
         internal static string msgpathtoCertificate {
             get {
                 return ResourceManager.GetString("msgpathtoCertificate", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Select the CSV file of room IDs and passwords.
+        /// </summary>
         internal static string msgpathtoCSVFile {
             get {
                 return ResourceManager.GetString("msgpathtoCSVFile", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Select the terminal client program.
+        /// </summary>
         internal static string msgPathToPuttyExe {
             get {
                 return ResourceManager.GetString("msgPathToPuttyExe", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Private key files|*.pem;*.key;*.p12;*.pfx|All files|*.*.
+        /// </summary>
         internal static string msgPrivateKeyFileFilter {
             get {
                 return ResourceManager.GetString("msgPrivateKeyFileFilter", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Could not load the properties of device {0}..
+        /// </summary>
         internal static string msgPropertiesLoadingFailed {
             get {
                 return ResourceManager.GetString("msgPropertiesLoadingFailed", resourceCulture);
@@ -1928,12 +2294,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Changing {0} needs a reboot of the device..
+        /// </summary>
         internal static string msgRebootReallyRequired {
             get {
                 return ResourceManager.GetString("msgRebootReallyRequired", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The new {0} takes effect after a reboot of the device..
+        /// </summary>
         internal static string msgRebootRequire {
             get {
                 return ResourceManager.GetString("msgRebootRequire", resourceCulture);
@@ -2012,18 +2384,27 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to {0}: could not log in to device {1} with the root password given..
+        /// </summary>
         internal static string msgRootPwdLoginFail {
             get {
                 return ResourceManager.GetString("msgRootPwdLoginFail", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Select the CA certificate file.
+        /// </summary>
         internal static string msgSelectCertFile {
             get {
                 return ResourceManager.GetString("msgSelectCertFile", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Please select a device..
+        /// </summary>
         internal static string msgSelectDevice {
             get {
                 return ResourceManager.GetString("msgSelectDevice", resourceCulture);
@@ -2042,12 +2423,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Select the private key file.
+        /// </summary>
         internal static string msgSelectPrivateKeyFile {
             get {
                 return ResourceManager.GetString("msgSelectPrivateKeyFile", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Select the user certificate file.
+        /// </summary>
         internal static string msgSelectUserCertFile {
             get {
                 return ResourceManager.GetString("msgSelectUserCertFile", resourceCulture);
@@ -2066,6 +2453,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Please enter a valid SMTP server address..
+        /// </summary>
         internal static string msgSMTPValidation {
             get {
                 return ResourceManager.GetString("msgSMTPValidation", resourceCulture);
@@ -2078,6 +2468,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to RWAdmin test mail.
+        /// </summary>
         internal static string msgSubjectTest {
             get {
                 return ResourceManager.GetString("msgSubjectTest", resourceCulture);
@@ -2234,6 +2627,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The test mail was sent..
+        /// </summary>
         internal static string msgTestMail {
             get {
                 return ResourceManager.GetString("msgTestMail", resourceCulture);
@@ -2342,6 +2738,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Select the front panel logo file.
+        /// </summary>
         internal static string msgUploadFPLogoFile {
             get {
                 return ResourceManager.GetString("msgUploadFPLogoFile", resourceCulture);
@@ -2384,6 +2783,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Certificate files|*.pem;*.cer;*.crt;*.der|All files|*.*.
+        /// </summary>
         internal static string msgUserCertFileFilter {
             get {
                 return ResourceManager.GetString("msgUserCertFileFilter", resourceCulture);
@@ -2396,6 +2798,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Please select a valid certificate file..
+        /// </summary>
         internal static string msgValidCerti {
             get {
                 return ResourceManager.GetString("msgValidCerti", resourceCulture);
@@ -2414,18 +2819,27 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Network speed selected.
+        /// </summary>
         internal static string networkspeedselected {
             get {
                 return ResourceManager.GetString("networkspeedselected", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Network speed selected.
+        /// </summary>
         internal static string networkspeedselectedtooltip {
             get {
                 return ResourceManager.GetString("networkspeedselectedtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Use NTP server.
+        /// </summary>
         internal static string ntp {
             get {
                 return ResourceManager.GetString("ntp", resourceCulture);
@@ -2438,18 +2852,27 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to NTP server address.
+        /// </summary>
         internal static string ntpserveraddress {
             get {
                 return ResourceManager.GetString("ntpserveraddress", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Address of the NTP server.
+        /// </summary>
         internal static string ntpserveraddresstooltip {
             get {
                 return ResourceManager.GetString("ntpserveraddresstooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Synchronize the clock with an NTP server (a change needs a reboot).
+        /// </summary>
         internal static string ntptooltip {
             get {
                 return ResourceManager.GetString("ntptooltip", resourceCulture);
@@ -2492,24 +2915,36 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Ping latency (ms).
+        /// </summary>
         internal static string pinglatencyinmilliseconds {
             get {
                 return ResourceManager.GetString("pinglatencyinmilliseconds", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Ping latency in milliseconds.
+        /// </summary>
         internal static string pinglatencyinmillisecondstooltip {
             get {
                 return ResourceManager.GetString("pinglatencyinmillisecondstooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Protocol.
+        /// </summary>
         internal static string protocol {
             get {
                 return ResourceManager.GetString("protocol", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Protocol of the web pages (a change needs a reboot).
+        /// </summary>
         internal static string protocoltip {
             get {
                 return ResourceManager.GetString("protocoltip", resourceCulture);
@@ -2540,18 +2975,27 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The refresh time must be a whole number of at least 5..
+        /// </summary>
         internal static string refreshTimeoutValidation {
             get {
                 return ResourceManager.GetString("refreshTimeoutValidation", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Reservation length.
+        /// </summary>
         internal static string reservationLength {
             get {
                 return ResourceManager.GetString("reservationLength", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Default length of a reservation (a change needs a reboot).
+        /// </summary>
         internal static string reservationLengthtip {
             get {
                 return ResourceManager.GetString("reservationLengthtip", resourceCulture);
@@ -2564,156 +3008,234 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Room capacity.
+        /// </summary>
         internal static string roomcapacity {
             get {
                 return ResourceManager.GetString("roomcapacity", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Number of people the room holds.
+        /// </summary>
         internal static string roomcapacitytooltip {
             get {
                 return ResourceManager.GetString("roomcapacitytooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Room location.
+        /// </summary>
         internal static string roomlocation {
             get {
                 return ResourceManager.GetString("roomlocation", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Location of the room.
+        /// </summary>
         internal static string roomlocationtooltip {
             get {
                 return ResourceManager.GetString("roomlocationtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Room name.
+        /// </summary>
         internal static string roomname {
             get {
                 return ResourceManager.GetString("roomname", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Name of the room shown on the device.
+        /// </summary>
         internal static string roomnametooltip {
             get {
                 return ResourceManager.GetString("roomnametooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Room phone.
+        /// </summary>
         internal static string roomphone {
             get {
                 return ResourceManager.GetString("roomphone", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Phone number of the room.
+        /// </summary>
         internal static string roomphonetooltip {
             get {
                 return ResourceManager.GetString("roomphonetooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Root login password.
+        /// </summary>
         internal static string rootloginpw {
             get {
                 return ResourceManager.GetString("rootloginpw", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Password of the root login.
+        /// </summary>
         internal static string rootloginpwtooltip {
             get {
                 return ResourceManager.GetString("rootloginpwtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The search time must be a whole number of at least 1..
+        /// </summary>
         internal static string searchTimeValidation {
             get {
                 return ResourceManager.GetString("searchTimeValidation", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Send logs via FTP/SFTP.
+        /// </summary>
         internal static string sendlogsviaftp {
             get {
                 return ResourceManager.GetString("sendlogsviaftp", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Send the device logs via FTP/SFTP; adjust opens the settings.
+        /// </summary>
         internal static string sendlogsviaftptip {
             get {
                 return ResourceManager.GetString("sendlogsviaftptip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Serial number.
+        /// </summary>
         internal static string serialnumber {
             get {
                 return ResourceManager.GetString("serialnumber", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Serial number of the device.
+        /// </summary>
         internal static string serialnumbertooltip {
             get {
                 return ResourceManager.GetString("serialnumbertooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP active.
+        /// </summary>
         internal static string snmpactive {
             get {
                 return ResourceManager.GetString("snmpactive", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP active; adjust opens the SNMP settings.
+        /// </summary>
         internal static string snmpactivetip {
             get {
                 return ResourceManager.GetString("snmpactivetip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP community.
+        /// </summary>
         internal static string snmpcommunity {
             get {
                 return ResourceManager.GetString("snmpcommunity", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Community string of the SNMP agent.
+        /// </summary>
         internal static string snmpcommunitytip {
             get {
                 return ResourceManager.GetString("snmpcommunitytip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to SNMP manager.
+        /// </summary>
         internal static string snmpManager {
             get {
                 return ResourceManager.GetString("snmpManager", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to IP address of the SNMP manager.
+        /// </summary>
         internal static string snmpManagertip {
             get {
                 return ResourceManager.GetString("snmpManagertip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The SSH command time-out must be a whole number of at least 45..
+        /// </summary>
         internal static string sshCommandValidation {
             get {
                 return ResourceManager.GetString("sshCommandValidation", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Start button.
+        /// </summary>
         internal static string startbtn {
             get {
                 return ResourceManager.GetString("startbtn", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Start button shown (a change needs a reboot).
+        /// </summary>
         internal static string startbtntip {
             get {
                 return ResourceManager.GetString("startbtntip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Start early button.
+        /// </summary>
         internal static string startearlybtn {
             get {
                 return ResourceManager.GetString("startearlybtn", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Start early button shown (a change needs a reboot).
+        /// </summary>
         internal static string startearlybtntip {
             get {
                 return ResourceManager.GetString("startearlybtntip", resourceCulture);
@@ -2726,48 +3248,72 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Subnet mask.
+        /// </summary>
         internal static string subnetmask {
             get {
                 return ResourceManager.GetString("subnetmask", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Subnet mask.
+        /// </summary>
         internal static string subnetmasktooltip {
             get {
                 return ResourceManager.GetString("subnetmasktooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Swap partition usage.
+        /// </summary>
         internal static string swappartitionusageinformation {
             get {
                 return ResourceManager.GetString("swappartitionusageinformation", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Use of the swap partition.
+        /// </summary>
         internal static string swappartitionusageinformationtooltip {
             get {
                 return ResourceManager.GetString("swappartitionusageinformationtooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Connector name.
+        /// </summary>
         internal static string Sync_Connector_Name {
             get {
                 return ResourceManager.GetString("Sync_Connector_Name", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Name of the calendar connector.
+        /// </summary>
         internal static string Sync_Connector_Name_tooltip {
             get {
                 return ResourceManager.GetString("Sync_Connector_Name_tooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Connector sync mode.
+        /// </summary>
         internal static string SyncMode {
             get {
                 return ResourceManager.GetString("SyncMode", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Classic or calendar connector sync; adjust opens the connector settings.
+        /// </summary>
         internal static string SyncModetip {
             get {
                 return ResourceManager.GetString("SyncModetip", resourceCulture);
@@ -2786,24 +3332,36 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Time format.
+        /// </summary>
         internal static string timeFormat {
             get {
                 return ResourceManager.GetString("timeFormat", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to 12 or 24 hour clock (a change needs a reboot).
+        /// </summary>
         internal static string timeFormattip {
             get {
                 return ResourceManager.GetString("timeFormattip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Time zone.
+        /// </summary>
         internal static string timezone {
             get {
                 return ResourceManager.GetString("timezone", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Time zone of the device (a change needs a reboot).
+        /// </summary>
         internal static string timezonetooltip {
             get {
                 return ResourceManager.GetString("timezonetooltip", resourceCulture);
@@ -2846,33 +3404,108 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Uptime.
+        /// </summary>
         internal static string uptime {
             get {
                 return ResourceManager.GetString("uptime", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Time since the device started.
+        /// </summary>
         internal static string uptimetooltip {
             get {
                 return ResourceManager.GetString("uptimetooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Web browser memory usage.
+        /// </summary>
         internal static string webbrowsermemoryusage {
             get {
                 return ResourceManager.GetString("webbrowsermemoryusage", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Memory used by the web browser.
+        /// </summary>
         internal static string webbrowsermemoryusagetooltip {
             get {
                 return ResourceManager.GetString("webbrowsermemoryusagetooltip", resourceCulture);
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Error code.
+        /// </summary>
+        internal static string error_code {
+            get {
+                return ResourceManager.GetString("error_code", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Error message.
+        /// </summary>
+        internal static string error_message {
+            get {
+                return ResourceManager.GetString("error_message", resourceCulture);
+            }
+        }
+        
         internal static string WebPageLoad {
             get {
                 return ResourceManager.GetString("WebPageLoad", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Device status.
+        /// </summary>
+        internal static string devicestatus {
+            get {
+                return ResourceManager.GetString("devicestatus", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to File transfer protocol.
+        /// </summary>
+        internal static string File_Transfer_Protocol {
+            get {
+                return ResourceManager.GetString("File_Transfer_Protocol", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Time from calendar server.
+        /// </summary>
+        internal static string gettimefromserver {
+            get {
+                return ResourceManager.GetString("gettimefromserver", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Calendar server integration.
+        /// </summary>
+        internal static string integrated {
+            get {
+                return ResourceManager.GetString("integrated", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Model.
+        /// </summary>
+        internal static string model {
+            get {
+                return ResourceManager.GetString("model", resourceCulture);
             }
         }
     }

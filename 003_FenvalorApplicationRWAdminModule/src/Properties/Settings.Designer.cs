@@ -12,5 +12,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
                 return defaultInstance;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("root")]
+        public string DevicePuttyuser {
+            get {
+                return ((string)(this["DevicePuttyuser"]));
+            }
+        }
     }
 }

@@ -24,7 +24,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         private EnterpriseLibLoggerAdapter _logger;
         private IDevicePassWordService _DevicePassWordService;
         static private IEventAggregator _eventAggregator;
-        public DialogOperation _DialogOperation = DialogOperation.Default;
+        public DialogOperation _DialogOperation = DialogOperation.None;
 
         //dates submitted by user
         private string _SelectedStartDate;
@@ -310,8 +310,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 // throws, _DialogOperation keeps its previous value.
                 _dialogService.CloseEmptyDialog();
                 // Callers read _DialogOperation after the dialog closes to tell Save from Cancel;
-                // it starts as Default if neither ran.
-                _DialogOperation = DialogOperation.Save;
+                // it starts as None if neither ran.
+                _DialogOperation = DialogOperation.OK;
             }
             catch (Exception ex)
             {
@@ -327,7 +327,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             try
             {
                 _dialogService.CloseEmptyDialog();
-                _DialogOperation = DialogOperation.Cancelled;
+                _DialogOperation = DialogOperation.Cancel;
             }
             catch (Exception ex)
             {

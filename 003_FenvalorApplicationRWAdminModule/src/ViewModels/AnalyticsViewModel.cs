@@ -2196,6 +2196,39 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
             catch { }
         }
+
+        /// <summary>
+        /// The SaveDataToFile: writes the values behind the chart, one line for each checked unit
+        /// (its name, then the values of its series), to a CSV file the user picks.
+        /// </summary>
+        /// <param name="sender">The sender<see cref="object"/>.</param>
+        public void SaveDataToFile(object sender)
+        {
+            try
+            {
+                System.Windows.Forms.SaveFileDialog saveDialog = new System.Windows.Forms.SaveFileDialog();
+                saveDialog.Filter = "csv files (*.csv)|*.csv";
+                saveDialog.RestoreDirectory = true;
+                if (saveDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    using (System.IO.StreamWriter writer = new System.IO.StreamWriter(saveDialog.FileName))
+                    {
+                        writer.WriteLine(chart_title);
+                        int count = 0;
+                        foreach (RWMeetings RWM in RWMeetings.MeetingsForAllRWs)
+                        {
+                            if (bIsEnabled(count))
+                            {
+                                List<string> values = GlobalDataSet.SeriesSets[count].Values.ConvertAll(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                                writer.WriteLine(RWM.Name + " (" + RWM.ID + ")," + string.Join(",", values));
+                            }
+                            count++;
+                        }
+                    }
+                }
+            }
+            catch { }
+        }
         #endregion
 
         #region Commands
@@ -2294,7 +2327,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             try
             {
                 _dialogService.CloseEmptyDialog();
-                _DialogOperation = DialogOperation.Cancelled;
+                _DialogOperation = DialogOperation.Cancel;
             }
             catch (Exception ex)
             {

@@ -75,13 +75,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // named cases.
                     switch (lVersionStatus)
                     {
-                        case UpgradeType.UpGrade:
+                        case UpgradeType.Upgrade:
                             _ImageSource = @"/Fenvalor.Application.RWAdmin.Modules.RWDevice;component/Images/Upgrade.png";
                             break;
-                        case UpgradeType.NoUpgrade:
+                        case UpgradeType.Nochange:
                             _ImageSource = @"/Fenvalor.Application.RWAdmin.Modules.RWDevice;component/Images/Nochange.png";
                             break;
-                        case UpgradeType.DownGrade:
+                        case UpgradeType.Downgrade:
                             _ImageSource = @"/Fenvalor.Application.RWAdmin.Modules.RWDevice;component/Images/Downgrade.png";
                             break;
                         default:

@@ -107,7 +107,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 DeviceLog = string.Empty;
                 // LogName cannot have been set by a caller yet, so this compares its default enum
                 // value.
-                if (this.LogName == MenuItemSelection.AppLogFile)
+                if (this.LogName == MenuItemSelection.View_Application_Log)
                 {
 
                     ShowApplicationLogs();
@@ -156,7 +156,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 switch (_result.OperationStatus)
                 {
-                    case Status.Failure: //could not connect to client
+                    case Status.ConnectionFailed: //could not connect to client
                         _dialogService.OpenErrorDialog("Clearing the log file(s) failed. Could not connect to client.");
                         _loogingService.LogAction("Clearing the  log file(s) failed. Could not connect to client.");
                         _loogingService.LogError("Clearing the  log file(s) failed. Could not connect to client : " + _DeviceIP + Helper.GetName(_DeviceIP, _DeviceName));
@@ -166,7 +166,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // host is dropped.
                         _DevicePassWordService.RemoveDevicePassword(_ShellAccess.Host);
                         break;
-                    case Status.Successful: //Executed command successfully
+                    case Status.Success: //Executed command successfully
                         // On success the view shows the text returned by the clear call rather
                         // than staying empty.
                         DeviceLog = _result.Result;
@@ -174,7 +174,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         _statusBarService.DisplayMessage("Cleared the log file(s) for device : " + _DeviceIP + Helper.GetName(_DeviceIP, _DeviceName));
                         _logger.Log("Cleared the log file(s). Executed command successfully.\\n Command:\n" + "Host:" + _DeviceIP, Category.Info, Priority.None);
                         break;
-                    case Status.Failed: //Executing command failed
+                    case Status.Failure: //Executing command failed
                         _dialogService.OpenErrorDialog("Clearing the log file failed for device\n" + _result.ErrorInfo);
                         _loogingService.LogAction("Clearing the log file failed for device\n");
                         _loogingService.LogError("Clearing the log file failed for device\n");
@@ -209,13 +209,19 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         {
             try
             {
+                // The application log is read again from trace.log; it has no device behind it.
+                if (this.LogName == MenuItemSelection.View_Application_Log)
+                {
+                    ShowApplicationLogs();
+                    return;
+                }
                 // The current text is not cleared first, so on any failure the previously shown
                 // log stays visible.
                 Response _result = _ShellAccess.DownloadLog(this.LogName);
 
                 switch (_result.OperationStatus)
                 {
-                    case Status.Failure: //could not connect to client
+                    case Status.ConnectionFailed: //could not connect to client
                         _dialogService.OpenErrorDialog("Downloading the log file(s) failed. Could not connect to client.");
                         _loogingService.LogAction("Downloading the log file(s) failed. Could not connect to client.");
                         _loogingService.LogError("Downloading the log file(s) failed. Could not connect to client :" + _DeviceIP + Helper.GetName(_DeviceIP, _DeviceName));
@@ -225,13 +231,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // host.
                         _DevicePassWordService.RemoveDevicePassword(_ShellAccess.Host);
                         break;
-                    case Status.Successful: //Executed command successfully
+                    case Status.Success: //Executed command successfully
                         DeviceLog = _result.Result;
                         _loogingService.LogAction("Downloaded the log file(s) for device : " + _DeviceIP + Helper.GetName(_DeviceIP, _DeviceName));
                         _statusBarService.DisplayMessage("Downloaded the log file(s) for device : " + _DeviceIP + Helper.GetName(_DeviceIP, _DeviceName));
                         _logger.Log("Downloaded the log file(s). Executed command successfully.\\n Command:\n" + "Host:" + _DeviceIP, Category.Info, Priority.None);
                         break;
-                    case Status.Failed: //Executing command failed
+                    case Status.Failure: //Executing command failed
                         _dialogService.OpenErrorDialog("Could not downloaded the log file(s) for device" + "\n" + _result.ErrorInfo);
                         _loogingService.LogAction("Could not downloaded the log file(s) for device");
                         _loogingService.LogError("Could not downloaded the log file(s) for device : " + _DeviceIP + Helper.GetName(_DeviceIP, _DeviceName));
@@ -338,6 +344,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
             try
             {
+                // Shared read, so the log can be read while the logger still holds it open.
+                using (FileStream lStream = new FileStream(System.AppDomain.CurrentDomain.BaseDirectory + @"trace.log", FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                using (StreamReader lReader = new StreamReader(lStream))
+                {
+                    DeviceLog = lReader.ReadToEnd();
+                }
             }
             catch (Exception ex)
             {

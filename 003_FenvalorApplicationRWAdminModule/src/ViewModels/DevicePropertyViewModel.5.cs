@@ -45,7 +45,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // The local visibility file lists every property the tool knows about, with
                     // its category, control type and device type. Only entries marked visible take
                     // part in the rest of the method.
-                    DeviceProperties deviceProp = Helper.DeserializeObject<DeviceProperties>(AppDomain.CurrentDomain.BaseDirectory + DEVICE_PROPERTY_VISIBLITY_PATH);
+                    Model.DeviceProperties deviceProp = Helper.DeserializeObject<Model.DeviceProperties>(AppDomain.CurrentDomain.BaseDirectory + DEVICE_PROPERTY_VISIBLITY_PATH);
                     deviceProp.lstDeviceProperty = deviceProp.lstDeviceProperty.Where(x => x.IsVisibleProperty == Convert.ToBoolean(1)).ToList();
                     SelectedDeviceProperties = new ObservableCollection<DeviceProperty>();
                     // The raw response is text, and its tag names are adjusted before XML parsing.
@@ -69,7 +69,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     if (string.IsNullOrEmpty(lResult))
                     {
                         string lCompare = Convert.ToString(pSelectedSection);
-                        List<DeviceProperty> lstdp = deviceProp.lstDeviceProperty.Where(x => x.PropertyCategory!= null && x.PropertyCategory.Contains(lCompare)).ToList();
+                        List<DeviceProperty> lstdp = deviceProp.lstDeviceProperty.Where(x => x.ViewType != null && x.ViewType.Contains(lCompare)).ToList();
                         foreach (DeviceProperty dp in lstdp)
                         {
                             DeviceProperty lDP = dp;
@@ -147,7 +147,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // The second list holds the panel's actual values. A property is shown only if
                     // its name and the selected device type also match an entry in the local
                     // visibility list.
-                    DeviceProperties deviceProp1 = Helper.DeserializeXml<DeviceProperties>(lResult);
+                    Model.DeviceProperties deviceProp1 = Helper.DeserializeXml<Model.DeviceProperties>(lResult);
                     if (deviceProp != null && deviceProp.lstDeviceProperty != null && deviceProp.lstDeviceProperty.Count > 0 && deviceProp1 != null && deviceProp1.lstDeviceProperty != null && deviceProp1.lstDeviceProperty.Count > 0)
                     {
                         Boolean bUseDefDefault = true;
@@ -229,7 +229,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                             // A value equal to the known default hash is published
                                             // as not secure ("false"). Any other value is
                                             // published as secure.
-                                            if (_Property.Value.ToString().Equals("<DEFAULT_ROOT_PW_HASH>"))
+                                            if (_Property.Value.ToString().Equals(DEFAULT_ROOT_PW_HASH))
                                                 lpw.Add(Constants.PWD, "false");
                                             else
                                                 lpw.Add(Constants.PWD, "true");
@@ -1120,6 +1120,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             SelectedTabIndex = Convert.ToInt16(pSelectedSection);
                         }
                     }));
+                    // The rows loaded for the selected device go into the section's tab; loads
+                    // for other IPs only publish their events.
+                    if (targetIP.Equals(((RoomWizardDeviceProperties)_SelectedDevice).IP))
+                    {
+                        NotifyResult(pSelectedSection);
+                    }
                     NotifyResult(pSelectedSection, targetUnit);
                 }
                 else

@@ -30,67 +30,36 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
             try
             {
+                // The load itself runs in PropertiesWorker: its DoWork calls the full loader and
+                // hands "ip|result|patch" on in e.Result, its completion publishes FWPatchUpdate,
+                // StatusUpdate and SignalComplete.
+                var worker = new PropertiesWorker
+                {
+                    ViewModel = this,
+                    targetIP = targetIP,
+                    lPatch = lPatch,
+                    Result = Result,
+                    targetUnit = targetUnit,
+                    pSelectedSection = pSelectedSection,
+                    pWebPageRefresh = pWebPageRefresh,
+                    pSetSelectedTab = pSetSelectedTab
+                };
                 var bw = new BackgroundWorker();
 
-                // GetServiceResponse handles its own exceptions and returns an empty string, so
-                // DoWork does not fail because of the remote call.
-                bw.DoWork += delegate
+                bw.DoWork += delegate(object o, DoWorkEventArgs e)
                 {
                     ShowStatusBarProcess(targetUnit);
-                    Result = GetServiceResponse(targetUnit, pSelectedSection);
+                    worker.UpdateDevicePropertyWorker_DoWork(o, e);
                 };
 
                 bw.RunWorkerCompleted += (o, e) =>
                         {
-                            int Pos;
-                            string Password2 = (string)e.Result;
-                            string Password1 = "";
-                            string password = "";
-                            string patch = "";
-
-                            try
-                            {
-                                // The result text is split on the first two '|' characters into an
-                                // IP, a status password and a patch password. For example, "a|b|c"
-                                // gives Password1 "a", password "b" and patch "c". With no '|' at
-                                // all, every part stays empty and nothing is published below.
-                                Pos=Password2.IndexOf('|');
-                                if (Pos >= 0)
-                                {
-                                    Password1 = Password2.Substring(0, Pos);
-                                    Password2 = Password2.Substring(Pos + 1);
-                                }
-                                Pos = Password2.IndexOf('|');
-                                if (Pos >= 0)
-                                {
-                                    password = Password2.Substring(0, Pos);
-                                    patch = Password2.Substring(Pos + 1);
-                                }
-                            }
-                            catch { }
                             // Turns off the busy indicator started by ShowStatusBarProcess in
                             // DoWork. This runs on the thread that started the worker.
                             _statusBarService.ProcessingOff();
                             _statusBarService.SetIndeterminent(false);
 
-                            Dictionary<string, string> dpassword;
-
-                            // The patch event is published before the status event. Each one goes
-                            // out only when its own part is non-empty.
-                            if (patch != null && !String.IsNullOrEmpty(patch))
-                            {
-                                dpassword = new Dictionary<string, string>();
-                                dpassword.Add(Constants.IP, Password1);
-                                dpassword.Add(Constants.PWD, patch);
-                                _eventAggregator.GetEvent<FWPatchUpdate>().Publish(dpassword);
-                            }   
-                            if (!String.IsNullOrEmpty(password))
-                            {
-                                dpassword = new Dictionary<string, string>();
-                                dpassword.Add(Constants.IP, Password1);
-                                dpassword.Add(Constants.PWD, password);
-                                _eventAggregator.GetEvent<StatusUpdate>().Publish(dpassword);
-                            }  
+                            worker.UpdateDevicePropertyWorker_RunWorkerCompleted(o, e);
                         };
 
                 bw.RunWorkerAsync();
@@ -228,13 +197,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 switch (pSelectedSection)
                     {
                         case DevicePropertySelected.CONFIGURATION:
-                            lResult = DeviceProperties.GetDeviceConfiguration(pSelectedDevice);
+                            lResult = Fenvalor.Application.RWAdmin.Services.DeviceProperties.GetDeviceConfiguration(pSelectedDevice);
                             break;
                         case DevicePropertySelected.PROPERTY:
-                            lResult = DeviceProperties.GetDeviceProperties(pSelectedDevice);
+                            lResult = Fenvalor.Application.RWAdmin.Services.DeviceProperties.GetDeviceProperties(pSelectedDevice);
                             break;
                         case DevicePropertySelected.STATUS:
-                            lResult = DeviceProperties.GetDeviceStatus(pSelectedDevice);
+                            lResult = Fenvalor.Application.RWAdmin.Services.DeviceProperties.GetDeviceStatus(pSelectedDevice);
                             break;
                     }
                 return lResult;
@@ -246,6 +215,25 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                 Category.Exception,
                                                 Priority.High);
                 return string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// Moves the rows just loaded (SelectedDeviceProperties) into the tab of the section and
+        /// marks that section loaded.
+        /// </summary>
+        private void NotifyResult(DevicePropertySelected pSelectedSection)
+        {
+            try
+            {
+                UpdateDeviceStatus(SelectedDeviceProperties, true, true, true, pSelectedSection);
+            }
+            catch (Exception ex)
+            {
+                RWExceptionHandler.HandleException(ex);
+                _logger.Log("Exception occurred :" + ex.ToString(),
+                                                Category.Exception,
+                                                Priority.High);
             }
         }
 
@@ -353,6 +341,26 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         }
 
         /// <summary>
+        /// Starts the busy indicator of the status bar while a section of targetUnit loads in the
+        /// background; the worker's completion turns it off.
+        /// </summary>
+        private void ShowStatusBarProcess(RWUnit targetUnit)
+        {
+            try
+            {
+                _statusBarService.ProcessingOn();
+                _statusBarService.SetIndeterminent(true);
+            }
+            catch (Exception ex)
+            {
+                RWExceptionHandler.HandleException(ex);
+                _logger.Log("Exception occurred :" + ex.ToString(),
+                                                Category.Exception,
+                                                Priority.High);
+            }
+        }
+
+        /// <summary>
         /// Enables or disables all three section views together.
         /// </summary>
         public void EnableProperties(bool pEnable)
@@ -440,7 +448,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // Publishes "false" when the new root password equals the literal
                             // default value and "true" otherwise. Listeners receive the flag in
                             // the PWD slot.
-                            if (_SelectedItem.Value.ToString().Equals("<DEFAULT_ROOT_PASSWORD>"))
+                            if (_SelectedItem.Value.ToString().Equals(DEFAULT_ROOT_PASSWORD))
                             {
                                 dname.Add(Constants.PWD, "false");
                             }

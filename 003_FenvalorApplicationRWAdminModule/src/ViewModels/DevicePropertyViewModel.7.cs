@@ -171,7 +171,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                         // Only the root password is compared with this fixed
                                         // value. A match is reported as "false" to PWSecureUpdate,
                                         // and any other value is reported as "true".
-                                        if (_DeviceProperty.Value.ToString().Equals("DEFAULT_ROOT_PASSWORD_HASH_PLACEHOLDER"))
+                                        if (_DeviceProperty.Value.ToString().Equals(DEFAULT_ROOT_PASSWORD_HASH))
                                         {
                                             dict.Add(Constants.PWD, "false");
                                         }

@@ -56,6 +56,21 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         private const string INVALIDCHARACTERSNOTE = "InvalidCharactersNote";
 
         private const string TIMEZONESETTINGS_PATH = "Data\\TimeZoneSettings.xml";
+        private const string SELECTEDTABINDEX = "SelectedTabIndex";
+
+        /// <summary>
+        /// Placeholders for the device's default root password, compared with the loaded and the
+        /// edited value; they stay placeholders here.
+        /// </summary>
+        private const string DEFAULT_ROOT_PW_HASH = "<DEFAULT_ROOT_PW_HASH>";
+        private const string DEFAULT_ROOT_PASSWORD = "<DEFAULT_ROOT_PASSWORD>";
+        private const string DEFAULT_ROOT_PASSWORD_HASH = "DEFAULT_ROOT_PASSWORD_HASH_PLACEHOLDER";
+
+        /// <summary>
+        /// Texts of the licence form shown for a purchased copy.
+        /// </summary>
+        private const string Paypal_Lic_Left = "Licensed copy";
+        private const string Paypal_Lic_Right = "Thank you for your purchase.";
 
 
         #endregion
@@ -201,6 +216,46 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             set { _ShellAccess = value; }
         }
 
+        /// <summary>
+        /// Rows of the section being loaded, moved into the section's tab by NotifyResult. Kept
+        /// per thread, so sections loading side by side on their workers keep their rows apart.
+        /// </summary>
+        public ObservableCollection<DeviceProperty> SelectedDeviceProperties
+        {
+            get { return tSelectedDeviceProperties; }
+            set { tSelectedDeviceProperties = value; }
+        }
+
+        /// <summary>
+        /// Rows loaded earlier in the background, added to the section once
+        /// IsPropertyRemainingDataLoaded is set.
+        /// </summary>
+        public ObservableCollection<DeviceProperty> RemainingDeviceProperties
+        {
+            get { return _RemainingDeviceProperties; }
+            set { _RemainingDeviceProperties = value; }
+        }
+
+        public bool IsPropertyRemainingDataLoaded { get; set; }
+
+        /// <summary>
+        /// The unit whose properties are shown.
+        /// </summary>
+        public RWUnit SelectedDevice
+        {
+            get { return _SelectedDevice; }
+        }
+
+        /// <summary>
+        /// Index of the tab shown: 0 configuration, 1 property, 2 status (the order of
+        /// DevicePropertySelected).
+        /// </summary>
+        public int SelectedTabIndex
+        {
+            get { return _SelectedTabIndex; }
+            set { SetPropertyValue(ref _SelectedTabIndex, value, SELECTEDTABINDEX); }
+        }
+
         public string InvalidCharactersNote
         {
             get
@@ -267,6 +322,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         private StringBuilder invalidCharacters = new StringBuilder();
         private bool _IsSearchOn = false;
         private bool _IsUpdateOn = false;
+        [ThreadStatic]
+        private static ObservableCollection<DeviceProperty> tSelectedDeviceProperties;
+        private ObservableCollection<DeviceProperty> _RemainingDeviceProperties = new ObservableCollection<DeviceProperty>();
+        private int _SelectedTabIndex = 0;
+        /// <summary>
+        /// Purchase state of this copy: unpaid unless set; nothing in the program sets it.
+        /// </summary>
+        internal bool bPurchased = false;
 
         #endregion
 

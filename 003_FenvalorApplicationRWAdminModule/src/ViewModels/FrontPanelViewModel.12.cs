@@ -127,15 +127,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 }
                 else
                 {
-                    // With the update skipped, the remaining completion steps are registered here
-                    // so the command's progress still reaches its end.
+                    // With the update skipped, the one remaining completion step is registered
+                    // here so the command's progress still reaches its end.
                     status = Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.OperationFailed;
-                    pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
-                    pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
-                    pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
-                    pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
-                    pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
-                    pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
                     pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
                 }
 

@@ -113,7 +113,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
             else
             {
-                _loogingService.LogAction(string.Format(Resources.errMsgPassword, pIP + Helper.GetName(pIP, pName)));
+                _loogingService.LogAction(Resources.errMsgPassword + " " + pIP + Helper.GetName(pIP, pName));
                 _DeferLock.WaitOne();
                 DeferredOps.Add(new OpStatus(pIP, pName, Resources.OperationFailed, Resources.errMsgPassword));
                 _DeferLock.Release();

@@ -103,8 +103,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 try
                 {
-                    // Clears handlers registered by an earlier command before this device's shell
-                    // call.
+                    // No handlers are registered per command; see ResetRegistertedEvents.
                     this.ResetRegistertedEvents();
                     Response lResponse = new Response();
                     lResponse = lShellAccess.GetBVersion();
@@ -117,9 +116,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     }
                     else
                     {
-                        // On failure the text comes from lShellAccess.Response, not from
+                        // On failure the text comes from lShellAccess.CommandResponse, not from
                         // lResponse, so it shows the error the shell object recorded.
-                        lDetailing = "   " + lShellAccess.Response.ErrorMessage.ToString();
+                        lDetailing = "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
                     }
                                      
                     this.AddCompletedMessage(ip, name, Properties.Resources.sGetVersion.ToString(), lDetailing);
@@ -154,7 +153,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     this.ResetRegistertedEvents();
                     Response lResponse = new Response();
-                    lResponse = lShellAccess.RebuildIndexes();
+                    lResponse = lShellAccess.RebuildUnit();
                     string lDetailing = "";
                     if (lResponse.OperationStatus == Status.Success)
                     {
@@ -162,7 +161,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     }
                     else
                     {
-                        lDetailing = "   " + lShellAccess.Response.ErrorMessage.ToString();
+                        lDetailing = "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
                     }
                     _loogingService.LogAction(Properties.Resources.lblRebuildIndexesHeader.ToString() + "  \n " + lDetailing);
                     this.AddCompletedMessage(ip, name, Properties.Resources.sRebuildIndexes.ToString(), lDetailing);
@@ -202,7 +201,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     }
                     else
                     {
-                        lDetailing = "   " + lShellAccess.Response.ErrorMessage.ToString();
+                        lDetailing = "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
                     }
 
                     _loogingService.LogAction(Properties.Resources.lblReboot.ToString() + "  \n " + lDetailing);
@@ -243,13 +242,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     }
                     else
                     {
-                        lDetailing = "   " + lShellAccess.Response.ErrorMessage.ToString();
+                        lDetailing = "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
                     }
                                         
                     this.AddCompletedMessage(ip, name, Properties.Resources.sCustomization.ToString(), lDetailing);
 
-                    // Handlers are reset again because a second shell command follows on the same
-                    // ShellAccess.
                     this.ResetRegistertedEvents();
                     // Runs even when clearing customization failed; the first result is already
                     // reported above.
@@ -261,7 +258,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     }
                     else
                     {
-                        lDetailing = "   " + lShellAccess.Response.ErrorMessage.ToString();
+                        lDetailing = "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
                     }
 
                     // Only the second step's detail text goes to the action log.
@@ -643,29 +640,29 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         if (lNode.SelectSingleNode("/Command/value").InnerText == "0")
                         {
                             lDetailing = "   Device is not synchronized ";
-                            this.AddCompletedMessage(ip, name, Common.Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
+                            this.AddCompletedMessage(ip, name, Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
                         }
                         else
                         {
                             lDetailing = "   Device synchronization:" + (lResponse.ConfigVersion);
-                            this.AddCompletedMessage(ip, name, Common.Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
+                            this.AddCompletedMessage(ip, name, Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
                             lResponse = lShellAccess.GetConnectorStatus();
                             if (lResponse.OperationStatus == Status.Success)
                             {
                                 lDetailing = "   " + lResponse.ConfigVersion;
-                                this.AddCompletedMessage(ip, name, Common.Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
+                                this.AddCompletedMessage(ip, name, Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
                             }
                             else
                             {
-                                lDetailing = "   " + lShellAccess.Response.ErrorMessage.ToString();
-                                this.AddCompletedMessage(ip, name, Common.Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
+                                lDetailing = "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
+                                this.AddCompletedMessage(ip, name, Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
                             }
                         }
                     }
                     else
                     {
-                        lDetailing = "   " + lShellAccess.Response.ErrorMessage.ToString();
-                        this.AddCompletedMessage(ip, name, Common.Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
+                        lDetailing = "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
+                        this.AddCompletedMessage(ip, name, Properties.Resources.RoomSyncLbl.ToString(), lDetailing);
                     }
 
                     // Only the last detail text written is logged, so for a configured device the
@@ -809,7 +806,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         lDetailing = "  RW Log Archives Moved Successfully to FTP Location";
                     }
                     Response lResponse = new Response();
-                    lResponse = lShellAccess.CopyLogsToFTP();
+                    lResponse = lShellAccess.DownloadAllLogs();
                     if (lResponse.OperationStatus == Status.Success)
                     {
                         if (lResponse.ErrorMessage != null)
@@ -836,7 +833,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         // The shell error is appended to the text from the key check, so both
                         // lines reach the log and the dialog.
-                        lDetailing = lDetailing.ToString() + "\n" + "   " + lShellAccess.Response.ErrorMessage.ToString();
+                        lDetailing = lDetailing.ToString() + "\n" + "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
                     }
                     _loogingService.LogAction(Properties.Resources.lblLogViaFTP.ToString() + "  \n " + lDetailing );
                     this.AddCompletedMessage(ip, name, Properties.Resources.sLogViaFTP.ToString(), lDetailing);
@@ -878,7 +875,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     }
                     else
                     {
-                        lDetailing = "   " + lShellAccess.Response.ErrorMessage.ToString();
+                        lDetailing = "   " + lShellAccess.CommandResponse.ErrorMessage.ToString();
                     }
                                         
                     this.AddCompletedMessage(ip, name, Properties.Resources.sGenAuthentication.ToString(), lDetailing);

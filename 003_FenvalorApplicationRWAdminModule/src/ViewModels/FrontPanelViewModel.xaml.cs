@@ -686,9 +686,6 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                 {
                     strresult = Properties.Resources.OperationFailed;
                     RegisterComplete(_pContextMenuCommandEventsArgs.Command);
-                    RegisterComplete(_pContextMenuCommandEventsArgs.Command);
-                    RegisterComplete(_pContextMenuCommandEventsArgs.Command);
-                    RegisterComplete(_pContextMenuCommandEventsArgs.Command);
                 }
                 OpStatus lopstat = new OpStatus(ip, name, strresult, strDevFail);
                 _DeferLock.WaitOne();

@@ -422,7 +422,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         StatusColor = "White";
                     }
                     if (!(FLASH_Ticks > 0))
-                        StatusColor.Equals(SavedColor);
+                        StatusColor = SavedColor;
                 }
                 // PW_Ticks counts down the peek window; reaching zero calls ToggleShowPW to hide
                 // the password again.
@@ -670,7 +670,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         }
         /// <summary>
         /// Runs on a worker thread and reads RootPassword from it; any exception becomes an
-        /// ApplicationError response so the completion handler always has a result.
+        /// Error response so the completion handler always has a result.
         /// </summary>
         void UpdateDevices(object sender, DoWorkEventArgs e)
         {
@@ -686,7 +686,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
             catch (Exception ex)
             {
-                lResponse.OperationStatus = Fenvalor.Application.RWAdmin.Common.Enum.Status.ApplicationError;
+                lResponse.OperationStatus = Fenvalor.Application.RWAdmin.Common.Enum.Status.Error;
                 lResponse.ErrorMessage = lResponse.ErrorMessage + ex.Message;
                 lThreadParameters.SSHCommandResponse = lResponse;
                 e.Result = lThreadParameters;
@@ -708,7 +708,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 int index = 0;
                 switch (lResponse.OperationStatus)
                 {
-                    case Fenvalor.Application.RWAdmin.Common.Enum.Status.SSHException:                        
+                    case Fenvalor.Application.RWAdmin.Common.Enum.Status.ConnectionFailed:                        
                         _loogingService.LogAction(String.Format(Resources.errMsgSetPwdColuldNotConnectToClient, lThreadParameters.Device.IP + Helper.GetName(lThreadParameters.Device.IP, lThreadParameters.Device.Name)));
                         _loogingService.LogError(String.Format(Resources.errMsgSetPwdColuldNotConnectToClient, lThreadParameters.Device.IP + Helper.GetName(lThreadParameters.Device.IP, lThreadParameters.Device.Name)));
                         _logger.Log(String.Format(Resources.errMsgDetailUpdateRootPasswordFailedCouldNotConnectClient, lThreadParameters.Device.IP + Helper.GetName(lThreadParameters.Device.IP, lThreadParameters.Device.Name), lThreadParameters.SSHCommandResponse.ErrorInfo, lThreadParameters.SSHCommandResponse.ErrorMessage, Convert.ToString(lThreadParameters.SSHCommandResponse.ExitStatus)), Category.Exception, Priority.High);
@@ -732,7 +732,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // The published value is "IP:HTTP" or "IP:HTTPS" by the device protocol.
                         _eventAggregator.GetEvent<IPGetConfig>().Publish(lThreadParameters.Device.IP + ":" + ((lThreadParameters.Device.Protocol == UnitProtocol.HTTP) ? "HTTP" : "HTTPS"));
                         break;
-                    case Fenvalor.Application.RWAdmin.Common.Enum.Status.Failed:
+                    case Fenvalor.Application.RWAdmin.Common.Enum.Status.Failure:
                         _loogingService.LogAction(String.Format(Resources.errMsgSetPwdCommandError, lThreadParameters.Device.IP + Helper.GetName(lThreadParameters.Device.IP, lThreadParameters.Device.Name)));
                         _loogingService.LogError(String.Format(Resources.errMsgSetPwdCommandError, lThreadParameters.Device.IP + Helper.GetName(lThreadParameters.Device.IP, lThreadParameters.Device.Name)));
                         _logger.Log(String.Format(Resources.errMsgUpdateDeviceRootPasswordFailedCommandError, lThreadParameters.Device.IP, lThreadParameters.SSHCommandResponse.ErrorInfo, lThreadParameters.SSHCommandResponse.ErrorMessage, Convert.ToString(lThreadParameters.SSHCommandResponse.ExitStatus)), Category.Exception, Priority.High);
@@ -740,7 +740,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         UpdateRootPasswordStatusStatusOfDevices.RemoveAt(index);
                         UpdateRootPasswordStatusStatusOfDevices.Insert(index, new UpdateRootPasswordStatus(lThreadParameters.Device.IP, Resources.DeviceStatusFailed, lThreadParameters.Device.Name,"Executing command on device failed.For details check logs."));
                         break;
-                    case Fenvalor.Application.RWAdmin.Common.Enum.Status.ApplicationError:
+                    case Fenvalor.Application.RWAdmin.Common.Enum.Status.Error:
                         _loogingService.LogAction(String.Format(Resources.errMsgSetPwdFailedApplicationError, lThreadParameters.Device.IP + Helper.GetName(lThreadParameters.Device.IP, lThreadParameters.Device.Name)));
                         _loogingService.LogError(String.Format(Resources.errMsgSetPwdFailedApplicationError, lThreadParameters.Device.IP + Helper.GetName(lThreadParameters.Device.IP, lThreadParameters.Device.Name)));
                         _logger.Log(String.Format(Resources.errMsgUpdateRootDevicePasswordFailedApplication, lThreadParameters.Device.IP, lThreadParameters.SSHCommandResponse.ErrorInfo, lThreadParameters.SSHCommandResponse.ErrorMessage, Convert.ToString(lThreadParameters.SSHCommandResponse.ExitStatus)), Category.Exception, Priority.High);

@@ -20,6 +20,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         private string FileServerUrl;
         private string lPassword;
         private Response ftpResponse;
+        /// <summary>
+        /// The AUTO upload worker (UpgradeFirmwareViaAUTO): runs upgradeFile_DoWork to the first
+        /// device and uploadFileWorker_RunWorkerCompleted, which restarts it for a retry or the next
+        /// device.
+        /// </summary>
+        private BackgroundWorker uploadFileWorker;
+        private bool _hasUploadingError;
 
         /// <summary>
         /// This is the background worker body. e.Result is set to true or false for the completion
@@ -37,7 +44,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 // The device password is looked up for the first target device. When this returns
                 // false, no shell session is opened and device preparation is skipped.
-                bool Result = _DevicePassWordService.GetDevicePasswords(DeviceIpToUpgrade[0],out lPassword, "Upgrade firmware", true, Helper.GetName(DeviceIpToUpgrade[0], SelectedDevices.FirstOrDefault(p => (p.Name.Equals("Name"))).Name.ToString()));
+                bool Result = _DevicePassWordService.GetDevicePasswords(DeviceIpToUpgrade[0], ref lPassword, "Upgrade firmware", true, Helper.GetName(DeviceIpToUpgrade[0], SelectedDevices.FirstOrDefault(p => (p.IP.Equals(DeviceIpToUpgrade[0]))).Name.ToString()));
                 if (Result)
                 {
                     setSSH = new ShellAccess(DeviceIpToUpgrade[0], lPassword, _dialogService);
@@ -89,7 +96,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 _logger.Log(logMsg, Category.Exception, Priority.High);
                 _loogingService.LogAction(Resources.errMsgUploadFileFailed);
-                _loogingService.LogError("Could not upload file to device: " + DeviceIpToUpgrade[0] + Helper.GetName(DeviceIpToUpgrade[0], SelectedDevices.FirstOrDefault(p => (p.Name.Equals("Name"))).Name.ToString()));
+                _loogingService.LogError("Could not upload file to device: " + DeviceIpToUpgrade[0] + Helper.GetName(DeviceIpToUpgrade[0], SelectedDevices.FirstOrDefault(p => (p.IP.Equals(DeviceIpToUpgrade[0]))).Name.ToString()));
                 isFileUploadSucceed = false;
                 e.Result = false;
                 // A preparation failure drops this device and returns at once, so no upload is
@@ -220,7 +227,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 _logger.Log(logMsg, Category.Exception, Priority.High);
                 _loogingService.LogAction(Resources.errMsgUploadFileFailed);
-                _loogingService.LogError("Could not upload file to device: " + DeviceIpToUpgrade[0] + Helper.GetName(DeviceIpToUpgrade[0], SelectedDevices.FirstOrDefault(p => (p.Name.Equals("Name"))).Name.ToString()));
+                _loogingService.LogError("Could not upload file to device: " + DeviceIpToUpgrade[0] + Helper.GetName(DeviceIpToUpgrade[0], SelectedDevices.FirstOrDefault(p => (p.IP.Equals(DeviceIpToUpgrade[0]))).Name.ToString()));
                 isFileUploadSucceed = false;
                 // A failure during transfer is reported through e.Result. This path does not drop
                 // the device, unlike a failure during preparation.

@@ -49,7 +49,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // several match, and IndexOf returns -1 if none match, so indexing then
                     // throws. Either exception goes to the empty catch, leaving the display
                     // unchanged.
-                    int index = FirmwareUpgradationStatusOfDevices.IndexOf(FirmwareUpgradationStatusOfDevices.SingleOrDefault(Upgrading => Upgrading.UpgradationStatus == Resources.DeviceStatusInProgress));
+                    int index = FirmwareUpgradationStatusOfDevices.IndexOf(FirmwareUpgradationStatusOfDevices.SingleOrDefault(Upgrading => Upgrading.UpgradeStatus == Resources.DeviceStatusInProgress));
                     String DeviceName = FirmwareUpgradationStatusOfDevices[index].DeviceName;
                     FirmwareUpgradationStatusOfDevices.RemoveAt(index);
                     // A true return from AbandonDevice is handled as "retry this device". The row
@@ -160,6 +160,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     if (_DevicePassWordService.GetDevicePasswords(lDeviceIP, ref password, "Upgrade firmware", true, Helper.GetName(lDeviceIP, SelectedDevices.FirstOrDefault(d => d.IP == lDeviceIP).Name.ToString())))
                     {
                         DeviceIpToUpgrade.Add(lDeviceIP);
+                        // Kept so that worker_ReadyWorkerCompleted puts the root password back when
+                        // the upgrade has reset it (as the FILE mode does).
+                        try
+                        {
+                            SelectedDevices.FirstOrDefault(d => d.IP == lDeviceIP).OriginalPW = password;
+                        }
+                        catch { }
                     }
                     else
                     { 
@@ -251,7 +258,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             {
                                 // Only the root receives the with-mount command. Every other
                                 // device gets String.Empty for it.
-                                lRootDeviceThreadParameters = new ThreadParameters(sUploadAndUpgradeWithoutMountCommand, sUploadAndUpgradeWithMountCommand, shellInstance, DeviceIP, UnitType.RWStandard);
+                                lRootDeviceThreadParameters = new ThreadParameters(sUploadAndUpgradeWithoutMountCommand, sUploadAndUpgradeWithMountCommand, shellInstance, DeviceIP, UnitType.RW20);
                                 try
                                 {
                                     _DisplayLock.WaitOne();
@@ -298,7 +305,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 {
                                 }
                                 _DisplayLock.Release();
-                                ThreadParameters lThreadParameters = new ThreadParameters(sUploadAndUpgradeWithoutMountCommand, String.Empty, shellInstance, DeviceIP, UnitType.RWStandard);
+                                ThreadParameters lThreadParameters = new ThreadParameters(sUploadAndUpgradeWithoutMountCommand, String.Empty, shellInstance, DeviceIP, UnitType.RW20);
                                 // Each non-root device gets its own worker, so these upgrades run
                                 // concurrently. All of them share worker_RunWorkerCompleted.
                                 BackgroundWorker worker = new BackgroundWorker();

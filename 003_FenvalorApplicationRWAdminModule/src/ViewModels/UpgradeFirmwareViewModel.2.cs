@@ -114,7 +114,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 for (int i = 0; i < lDevicesIP.Count; i++)
                 {
-                    lUpgradeType = Enum.UpgradeType.Equal;
+                    lUpgradeType = Enum.UpgradeType.Nochange;
 
                     var lDeviceIP = lDevicesIP[i];
 
@@ -135,7 +135,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         lComparison = Helper.CompareVersions(VString, lDeviceVersion);
                         if (lComparison == 0)
                         {
-                            lUpgradeType = Enum.UpgradeType.Equal;
+                            lUpgradeType = Enum.UpgradeType.Nochange;
                         }
                         else if (lComparison > 0)
                         {
@@ -155,7 +155,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     if (false == IsDowngradeEnabled && lUpgradeType != Enum.UpgradeType.Upgrade)
                     {
                         lStatus = Resources.DeviceStatusNotInvolved;
-                        lUpgradeType = Enum.UpgradeType.Equal;
+                        lUpgradeType = Enum.UpgradeType.Nochange;
                     }
 
                     // An empty version is normalised to the "Unknown Version" text and is never
@@ -164,7 +164,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         lDeviceVersion = "Unknown Version";
                         lStatus = Resources.DeviceStatusNotInvolved;
-                        lUpgradeType = Enum.UpgradeType.Equal;
+                        lUpgradeType = Enum.UpgradeType.Nochange;
                     }
                     else
                     {
@@ -230,7 +230,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 for (int i = 0; i < lDevicesIP.Count; i++)
                 {
-                    lUpgradeType = Enum.UpgradeType.Equal;
+                    lUpgradeType = Enum.UpgradeType.Nochange;
 
                     var lDeviceIP = lDevicesIP[i];
 
@@ -251,7 +251,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             lComparison = Helper.CompareVersions(VString, lDeviceVersion);
                             if (lComparison == 0)
                             {
-                                lUpgradeType = Enum.UpgradeType.Equal;
+                                lUpgradeType = Enum.UpgradeType.Nochange;
                             }
                             else if (lComparison > 0)
                             {
@@ -265,7 +265,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         if (false == IsDowngradeEnabled && lUpgradeType != Enum.UpgradeType.Upgrade)
                         {
                             lStatus = Resources.DeviceStatusNotInvolved;
-                            lUpgradeType = Enum.UpgradeType.Equal;
+                            lUpgradeType = Enum.UpgradeType.Nochange;
                         }
                     }
                     else

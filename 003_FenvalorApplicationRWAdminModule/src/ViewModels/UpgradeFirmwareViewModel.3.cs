@@ -164,11 +164,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 }
                 else if (UpgradeFirmwareByAUTO)
                 {
-                    UnitType lType = UnitType.RW620;
+                    UnitType lType = UnitType.RW20;
 
                     if (SafeFileName.EndsWith("tar.gz"))
                     {
-                        lType = UnitType.RWChief;
+                        lType = UnitType.RW10;
                     }
 
                     DeviceIpToUpgrade = FilterDevicesByVersionAndType(DeviceIpToUpgrade, TargetVersion, lType);
@@ -431,12 +431,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             for(int lpassby =0; lpassby<pDeviceIP.Count; lpassby++)
             {
                 string lDeviceIP = pDeviceIP[lpassby];
-                if (SelectedDevices.FirstOrDefault(x => x.IpAddress == lDeviceIP).IsAbandoned)
+                if (SelectedDevices.FirstOrDefault(x => x.IP == lDeviceIP).IsAbandoned)
                 {
                     continue;
                 }
 
-                RWUnit lUnit = SelectedDevices.FirstOrDefault(x => x.IpAddress == lDeviceIP);
+                RWUnit lUnit = SelectedDevices.FirstOrDefault(x => x.IP == lDeviceIP);
                 string lVersion = AssessedVersion(lUnit.Version, lUnit.Patch);
 
                 if (Helper.CompareVersions(lLowestVersion, lVersion) > 0)
@@ -457,14 +457,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             for (int lpassby = 0; lpassby < pDeviceIP.Count; lpassby++)
             {
                 string lDeviceIP = pDeviceIP[lpassby];
-                if (SelectedDevices.FirstOrDefault(x => x.IpAddress == lDeviceIP).IsAbandoned)
+                if (SelectedDevices.FirstOrDefault(x => x.IP == lDeviceIP).IsAbandoned)
                 {
                     continue;
                 }
 
-                if (Helper.CompareVersions(lHighestVersion, SelectedDevices.FirstOrDefault(x => x.IpAddress == lDeviceIP).Version) < 0)
+                if (Helper.CompareVersions(lHighestVersion, SelectedDevices.FirstOrDefault(x => x.IP == lDeviceIP).Version) < 0)
                 {
-                    lHighestVersion = SelectedDevices.FirstOrDefault(x => x.IpAddress == lDeviceIP).Version;
+                    lHighestVersion = SelectedDevices.FirstOrDefault(x => x.IP == lDeviceIP).Version;
                 }
             }
             return lHighestVersion;
@@ -484,11 +484,15 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     Status = Properties.Resources.msgUploadingFile + "(" + DeviceIpToUpgrade[0].ToString() + ")...";
                     ShowProcessing = true;
 
+                    // The upload (.10) fills the FileServerUrl and ftpResponse fields that the
+                    // completion (.9) turns into the upgrade commands.
                     uploadFileWorker.DoWork += (o,e) =>
                     {
+                        upgradeFile_DoWork(o, e);
                     };
                     uploadFileWorker.RunWorkerCompleted += (o,e) =>
                     {
+                        UploadFileWorker_RunWorkerCompleted(o, e, uploadFileWorker, ref this.FileServerUrl, ref this.ftpResponse);
                     };
 
                     uploadFileWorker.RunWorkerAsync();

@@ -57,8 +57,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         this.DeviceIpToUpgrade[0] = this.MasterFTPRW;
                     }
 
-                    CommandResponse ftpResponse = null;
-                    BackgroundWorker uploadFileWorker = new BackgroundWorker();
+                    // The AUTO upload worker (a field, so its completion can start it again for a
+                    // retry or for the next device).
+                    uploadFileWorker = new BackgroundWorker();
 
                     // This event will be raised when we start the execution of the BackgroundWorker by calling RunWorkerAsync. 
 
@@ -69,22 +70,6 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         try
                         {
-                            string localFile = FilePath;
-
-                            // Create image name
-                            SSHFTPUploadService fileUploadService = new SSHFTPUploadService(this.DeviceIpToUpgrade[0],
-                                                                     Constant.FTPName,
-                                                                     Constant.FTPPassword,
-                                                                     Constant.FTPPort,
-                                                                     localFile,
-                                                                     SafeFileName,
-                                                                     Constant.RResponderFirmwareFilePath,
-                                                                     "upload", SafeFileName);
-                            new BackgroundWorker
-                            {
-                                WorkerReportsProgress = true
-                            };
-                            new BackgroundWorker();
                             _DisplayLock.WaitOne();
                             try
                             {
@@ -98,7 +83,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                             }
                             _DisplayLock.Release();
-                            fileUploadService.ExecuteFTP();
+                            // Uploads the image (FilePath) and its .md5 to the first device, logged in
+                            // as root with that device's password; e.Result tells whether it went through.
+                            upgradeFile_DoWork(o, ea);
                         }
                         catch (Exception ex)
                         {
@@ -110,82 +97,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     };
 
                     // This event handler will be raised after the job on the BackgroundWorker's thread ends, or it's cancelled or abandoned due to an unhandled exception. 
-                    uploadFileWorker.RunWorkerCompleted += (o, ea) =>
-                    {
-                        _loogingService.LogAction("RunWorkerCompleted: CommandResponse.ExitStatus : " + this.DeviceIpToUpgrade[0] + " : " + "upload complete!");
-                        CommandResponse s = new CommandResponse();
-                        s.OperationStatus = Common.Enum.Status.Success;
-                        s.ExitStatus = 0;
-                        s.UpdateUI = false;
-
-                        BackgroundWorker NewBackgroundWorker1 = new BackgroundWorker();
-                        new BackgroundWorker
-                        {
-                            WorkerReportsProgress = true
-                        };
-
-                        try
-                        {
-                            // Update the firmware update status to the UI list.
-                            #region UPDATE UI COLLECTION
-
-                            // Get the old value of the device and the device name.
-                            _DisplayLock.WaitOne();
-                            try
-                            {
-                                int changetoValidate = FirmwareUpgradationStatusOfDevices.IndexOf(FirmwareUpgradationStatusOfDevices.SingleOrDefault(x => x.DeviceIP == this.DeviceIpToUpgrade[0]));
-                                string devicename = FirmwareUpgradationStatusOfDevices[changetoValidate].DeviceName;
-
-                                // Remove the old value from the device.
-                                FirmwareUpgradationStatusOfDevices.RemoveAt(changetoValidate);
-
-                                // Update the value with new status and add it again.
-                                FirmwareUpgradationStatusOfDevices.Insert(changetoValidate, new DeviceFirmwareUpgradationStatus(this.DeviceIpToUpgrade[0], devicename, Properties.Resources.DeviceStatusInProgress, string.Empty, "", UpgradeType.AutoUpgrade, true));
-
-                            }
-                            catch
-                            {
-
-                            }
-                            _DisplayLock.Release();
-
-                            #endregion
-
-#pragma warning disable 219
-                            var worker1 = new BackgroundWorker
-                            {
-                                WorkerSupportsCancellation = true
-                            };
-
-                            var mainParameters = new ThreadParameters(string.Empty, string.Empty, new ShellAccess(this.DeviceIpToUpgrade[0], Properties.Resources.defaultPassword, this._dialogService), this.DeviceIpToUpgrade[0], UnitType.RoomWizard20);
-                            worker1.DoWork += AbortDevice;
-
-                            worker1.RunWorkerCompleted += FTPWorkderCompleted;
-                            worker1.RunWorkerAsync(mainParameters);
-#pragma warning restore 219
-
-                            try
-                            {
-                                _DisplayLock.WaitOne();
-                                int changetoPast = FirmwareUpgradationStatusOfDevices.IndexOf(FirmwareUpgradationStatusOfDevices.SingleOrDefault(x => x.DeviceIP == this.DeviceIpToUpgrade[0]));
-                                string devicename = FirmwareUpgradationStatusOfDevices[changetoPast].DeviceName;
-                                FirmwareUpgradationStatusOfDevices.RemoveAt(changetoPast);
-                                FirmwareUpgradationStatusOfDevices.Insert(changetoPast, new DeviceFirmwareUpgradationStatus(this.DeviceIpToUpgrade[0], devicename, Properties.Resources.upgradetransfered + " " + Alias(RequiredUpgradeVersion), string.Empty, "", UpgradeType.AutoUpgrade, true));
-                            }
-                            catch
-                            {
-
-                            }
-                            _DisplayLock.Release();
-                        }
-                        catch (Exception ex)
-                        {
-                            _logger.Log(Properties.Resources.errMsgPostFirmwareUpgradationFailed + ex.Message, Category.Exception, Priority.High);
-                            _loogingService.LogError(Properties.Resources.errMsgPostFirmwareUpgradationFailed);
-                            _loogingService.LogAction(Properties.Resources.errMsgPostFirmwareUpgradationFailed + ex.Message);
-                            RWExceptionHandler.HandleException(ex);
-                        }
-                    };
+                    // On success the first device gets the local-image command and the others fetch the
+                    // image from it; on failure the upload is retried or moves to the next device.
+                    uploadFileWorker.RunWorkerCompleted += uploadFileWorker_RunWorkerCompleted;
 
                     uploadFileWorker.RunWorkerAsync();
                 }
@@ -214,7 +128,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 _loogingService.LogAction("UpgradeFirmwareViaFile...");
                 if (!string.IsNullOrEmpty(FTPServerAddress) && !string.IsNullOrEmpty(FTPPassword))
                 {
-                    UnitType rwType = UnitType.RoomWizard20;
+                    UnitType rwType = UnitType.RW20;
                     string RW20HTTP = string.Empty;
                     string RW10HTTP = string.Empty;
                     string NetworkSettings = string.Empty;
@@ -247,7 +161,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                     if (FTPServerAddress.EndsWith(".tar.gz"))
                     {
-                        rwType = UnitType.RoomWizard10;
+                        rwType = UnitType.RW10;
                         DevicePropertyCommands.GetInstance().UpdateRW10PropertyCommands.TryGetValue("FTPRW10FirmwareUpgrade", out RW20HTTP);
                     }
                     else
@@ -267,17 +181,17 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             string originalPassword = string.Empty;
 
-                            if (this._DevicePassWordService.GetDevicePasswords(deviceIp, ref originalPassword, "Upgrade Firmware", true, Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())))
+                            if (this._DevicePassWordService.GetDevicePasswords(deviceIp, ref originalPassword, "Upgrade Firmware", true, Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())))
                             {
                                 try
                                 {
-                                    this.SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).OriginalPW = originalPassword;
+                                    this.SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).OriginalPW = originalPassword;
                                 }
                                 catch
                                 {
                                 }
 
-                                if (rwType == UnitType.RoomWizard20 && !upgradeFileTransferProtocol.Equals(FileTransferProtocol.NotSpecified))
+                                if (rwType == UnitType.RW20 && !upgradeFileTransferProtocol.Equals(FileTransferProtocol.NotSpecified))
                                 {
                                     // check the device support the header file transfer protocol.
                                     ShellAccess newShellAccess = new ShellAccess(deviceIp, originalPassword, this._dialogService);
@@ -290,8 +204,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     }
                                     else
                                     {
-                                        _loogingService.LogAction(String.Format(Properties.Resources.errMsgSkippedUpgradationFileTransferProtocolNotSupportingDevice, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())));
-                                        _loogingService.LogError(String.Format(Properties.Resources.errMsgSkippedUpgradationFileTransferProtocolNotSupportingDevice, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())));
+                                        _loogingService.LogAction(String.Format(Properties.Resources.errMsgSkippedUpgradationFileTransferProtocolNotSupportingDevice, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())));
+                                        _loogingService.LogError(String.Format(Properties.Resources.errMsgSkippedUpgradationFileTransferProtocolNotSupportingDevice, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())));
                                         _DisplayLock.WaitOne();
                                         try
                                         {
@@ -317,9 +231,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             }
                             else
                             {
-                                _loogingService.LogAction(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())));
-                                _loogingService.LogError(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())));
-                                _logger.Log(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())), Category.Exception, Priority.High);
+                                _loogingService.LogAction(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())));
+                                _loogingService.LogError(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())));
+                                _logger.Log(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())), Category.Exception, Priority.High);
                                 _DisplayLock.WaitOne();
 
                                 try
@@ -360,7 +274,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         string deviceIp = this.DeviceIpToUpgrade[slot];
                         string originalPassword = string.Empty;
 
-                        if (this._DevicePassWordService.GetDevicePasswords(deviceIp, ref originalPassword, "Upgrade Firmware", true, Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())))
+                        if (this._DevicePassWordService.GetDevicePasswords(deviceIp, ref originalPassword, "Upgrade Firmware", true, Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())))
                         {
                             ShellAccess newShellAccess = new ShellAccess(deviceIp, originalPassword, this._dialogService);
 
@@ -398,16 +312,16 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             _DisplayLock.Release();
                             var worker = new BackgroundWorker();
 
-                            var mainParameters = new ThreadParameters(RW20HTTP, string.Empty, newShellAccess, deviceIp, UnitType.RoomWizard20);
+                            var mainParameters = new ThreadParameters(RW20HTTP, string.Empty, newShellAccess, deviceIp, UnitType.RW20);
                             worker.DoWork += UpgradeDevices;
                             worker.RunWorkerCompleted += worker_RunWorkerCompleted;
                             worker.RunWorkerAsync(mainParameters);
                         }
                         else
                         {
-                            _loogingService.LogAction(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())));
-                            _loogingService.LogError(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())));
-                            _logger.Log(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.DeviceIP == deviceIp).Name.ToString())), Category.Exception, Priority.High);
+                            _loogingService.LogAction(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())));
+                            _loogingService.LogError(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())));
+                            _logger.Log(string.Format(Properties.Resources.errMsgPasswordOrNetworkDown, deviceIp + Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())), Category.Exception, Priority.High);
                             _DisplayLock.WaitOne();
                             try
                             {

@@ -387,8 +387,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             e.Result = lThreadParameters;
         }
         /// <summary>
-        /// Reads the device patch list. An Error status from the shell is turned into Unsuccessful
-        /// with a fixed message. An exception produces Failed with the exception text. This method
+        /// Reads the device patch list. An Error status from the shell is turned into Failure
+        /// with a fixed message. An exception produces Failure with the exception text. This method
         /// always returns a Response and never throws.
         /// </summary>
         public Response GetDevicePatch(ShellAccess lShellAccess)
@@ -402,7 +402,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 response = lShellAccess.ExecuteSimple(filepath, false);
                 if (response.OperationStatus == Common.Enum.Status.Error) {
                     response.Result = "Could not determine the device patch(es)";
-                    response.OperationStatus = Common.Enum.Status.Unsuccessful;
+                    response.OperationStatus = Common.Enum.Status.Failure;
                     response.ErrorInfo = "Could not determine the device patch(es)";
                 }
                 return response;
@@ -410,7 +410,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             catch (Exception ex)
             {
                 response.Result = "Could not determine the device patch(es)";
-                response.OperationStatus = Common.Enum.Status.Failed;
+                response.OperationStatus = Common.Enum.Status.Failure;
                 response.ErrorInfo = ex.Message;
                 response.ErrorMessage = ex.Message;
                 return response;
@@ -418,7 +418,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         }
         /// <summary>
         /// Reads the installed firmware version, using the same status mapping as GetDevicePatch:
-        /// Error becomes Unsuccessful, and an exception becomes Failed.
+        /// Error becomes Failure, and an exception becomes Failure.
         /// </summary>
         public Response GetDeviceVersion(ShellAccess lShellAccess)
         {
@@ -428,7 +428,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 response = lShellAccess.ExecuteSimple("cat /etc/firmware.version", false);
                 if (response.OperationStatus == Common.Enum.Status.Error) {
                     response.Result = "Could not determine the device type";
-                    response.OperationStatus = Common.Enum.Status.Unsuccessful;
+                    response.OperationStatus = Common.Enum.Status.Failure;
                     response.ErrorInfo = "Could not determine the device type";
                 }
                 return response;
@@ -436,7 +436,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             catch (Exception ex)
             {
                 response.Result = "Could not determine the device type";
-                response.OperationStatus = Common.Enum.Status.Failed;
+                response.OperationStatus = Common.Enum.Status.Failure;
                 response.ErrorInfo = ex.Message;
                 response.ErrorMessage = ex.Message;
                 return response;

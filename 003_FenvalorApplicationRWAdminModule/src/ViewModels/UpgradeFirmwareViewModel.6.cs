@@ -261,7 +261,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // In auto mode the row shows this round's required version and counts as
                         // final only when that equals the target; in manual mode it always counts
                         // as final.
-                        FirmwareUpgradationStatusOfDevices.Insert(lIndex, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, lDeviceName, Properties.Resources.DeviceStatusFoundToBeAlive, UpgradeFirmwareByAUTO ? Alias(RequiredUpgradeVersion) : "Target Firmware Loaded", string.Empty, UpgradeType.SameVersionUpgrade, UpgradeFirmwareByAUTO ? Helper.CompareVersions(RequiredUpgradeVersion, TargetVersion) == 0 : true));
+                        FirmwareUpgradationStatusOfDevices.Insert(lIndex, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, lDeviceName, Properties.Resources.DeviceStatusFoundToBeAlive, UpgradeFirmwareByAUTO ? Alias(RequiredUpgradeVersion) : "Target Firmware Loaded", string.Empty, UpgradeType.Nochange, UpgradeFirmwareByAUTO ? Helper.CompareVersions(RequiredUpgradeVersion, TargetVersion) == 0 : true));
                     }
                     catch
                     {
@@ -291,8 +291,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 // Devices at or above these version thresholds for their type
                                 // publish nothing here; older ones have the assumed version pushed
                                 // as a version event.
-                                if ((lDevice1.Type == UnitType.RoomWizard && Helper.CompareVersions(lDevice1.Version, "3.5.2") >= 0) ||
-                                    (lDevice1.Type == UnitType.RW832Polycom && Helper.CompareVersions(lDevice1.Version, "4.1.0") >= 0))
+                                if ((lDevice1.Type == UnitType.RW10 && Helper.CompareVersions(lDevice1.Version, "3.5.2") >= 0) ||
+                                    (lDevice1.Type == UnitType.RW20 && Helper.CompareVersions(lDevice1.Version, "4.1.0") >= 0))
                                 {
                                 }
                                 else
@@ -335,7 +335,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             FirmwareUpgradationStatusOfDevices.RemoveAt(lIndex);
 
                             // Add the device to end of the list as the device is not able to accept Firmware upgradation request (that means device has problem like it is down, not got initiated etc...
-                            FirmwareUpgradationStatusOfDevices.Insert(FirmwareUpgradationStatusOfDevices.Count, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, lDeviceName, Properties.Resources.Abandoned, lCurrentMessage, "", UpgradeType.None, true));
+                            FirmwareUpgradationStatusOfDevices.Insert(FirmwareUpgradationStatusOfDevices.Count, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, lDeviceName, Properties.Resources.Abandoned, lCurrentMessage, "", UpgradeType.Default, true));
                             _loogingService.LogAction(lThreadParameters.DeviceIP + "(" + DeviceCountToUpgrade.ToString(CultureInfo.InvariantCulture) + "): Mark as ABANDONED at index " + lIndex.ToString(CultureInfo.InvariantCulture));
                             AbandonDevice(lThreadParameters.DeviceIP, true, false);
                         }

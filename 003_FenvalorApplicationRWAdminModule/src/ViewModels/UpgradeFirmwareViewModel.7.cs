@@ -105,7 +105,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 // index, so the device keeps its place in the list and the new
                                 // status appears as a fresh item.
                                 FirmwareUpgradationStatusOfDevices.RemoveAt(lIndex);
-                                FirmwareUpgradationStatusOfDevices.Insert(lIndex, new DeviceFirmwareUpgradationStatus(lRootDeviceThreadParameters.DeviceIP, lDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.DeviceStatusInProgress, lVersionInfo, "", UpgradeType.False, true));
+                                FirmwareUpgradationStatusOfDevices.Insert(lIndex, new DeviceFirmwareUpgradationStatus(lRootDeviceThreadParameters.DeviceIP, lDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.DeviceStatusInProgress, lVersionInfo, "", UpgradeType.Default, true));
                             }
                         }
                         catch { }
@@ -143,13 +143,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 try
                 {
-                    SSHCommandResponse lCommandResponse = lThreadParameters.SSHCommandResponse;
+                    Response lCommandResponse = lThreadParameters.SSHCommandResponse;
 
                     _loogingService.LogAction(lThreadParameters.DeviceIP + "(" + CountLocal.ToString() + "): (" + lNow.ToString() + "): " + "Operation Status = " + lCommandResponse.OperationStatus.ToString());
 
                     switch (lCommandResponse.OperationStatus)
                     {
-                        case Fenvalor.Application.RWAdmin.Common.Enum.Status.WRONGCREDENTIAL:
+                        case Fenvalor.Application.RWAdmin.Common.Enum.Status.ConnectionFailed:
                             _loogingService.LogAction(string.Format(Resources.errMsgFirmwareColuldNotConnectToClient, lThreadParameters.DeviceIP + Helper.GetName(lThreadParameters.DeviceIP, SelectedDevices.FirstOrDefault(x => x.IP == lThreadParameters.DeviceIP).Name.ToString())));
                             _loogingService.LogError(string.Format(Resources.errMsgFirmwareColuldNotConnectToClient, lThreadParameters.DeviceIP + Helper.GetName(lThreadParameters.DeviceIP, SelectedDevices.FirstOrDefault(x => x.IP == lThreadParameters.DeviceIP).Name.ToString())));
 
@@ -170,7 +170,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 _DisplayLock.WaitOne();
 
                                 FirmwareUpgradationStatusOfDevices.RemoveAt(index);
-                                FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, lDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Retrying, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.errMsgCouldNotAuthenticate, "", UpgradeType.False, true));
+                                FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, lDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Retrying, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.errMsgCouldNotAuthenticate, "", UpgradeType.Default, true));
                             }
                             catch
                             {
@@ -197,7 +197,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             }
                             break;
 
-                        case Fenvalor.Application.RWAdmin.Common.Enum.Status.SUCCESS:
+                        case Fenvalor.Application.RWAdmin.Common.Enum.Status.Success:
 
                             _loogingService.LogAction(string.Format(Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.msgUpgradedFirmwareOfDevice, lThreadParameters.DeviceIP + Helper.GetName(lThreadParameters.DeviceIP, SelectedDevices.FirstOrDefault(x => x.IP == lThreadParameters.DeviceIP).Name.ToString())));
                             _logger.Log(string.Format(Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.msgUpgradedDeviceFirmware,
@@ -225,7 +225,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 {
                                     aVerInfo = Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.DeviceStatusUpgradedTo + Alias(RequiredUpgradeVersion);
                                 }
-                                FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Rebooting, aVerInfo, "", UpgradeType.False, true));
+                                FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Rebooting, aVerInfo, "", UpgradeType.Default, true));
                             }
                             catch
                             {
@@ -296,7 +296,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             }
                             break;
 
-                        case Fenvalor.Application.RWAdmin.Common.Enum.Status.FAILURE:
+                        case Fenvalor.Application.RWAdmin.Common.Enum.Status.Failure:
                             string lReason = GetResasonBasedOnExitStatus(lCommandResponse.ExitStatus);
 
                             _loogingService.LogAction(string.Format(Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.errMsgFirmwareCommandError, lThreadParameters.DeviceIP + Helper.GetName(lThreadParameters.DeviceIP, SelectedDevices.FirstOrDefault(x => x.IP == lThreadParameters.DeviceIP).Name.ToString())));
@@ -318,7 +318,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                                 string aDeviceName = FirmwareUpgradationStatusOfDevices[index].DeviceName;
                                 FirmwareUpgradationStatusOfDevices.RemoveAt(index);
-                                FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Retrying, "Executing command on device failed.For details check logs.", lReason, UpgradeType.False, true));
+                                FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Retrying, "Executing command on device failed.For details check logs.", lReason, UpgradeType.Default, true));
                             }
                             catch
                             {
@@ -345,7 +345,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                                     string aDeviceName = FirmwareUpgradationStatusOfDevices[index].DeviceName;
                                     FirmwareUpgradationStatusOfDevices.RemoveAt(index);
-                                    FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Ignoring, "Executing command on device failed.For details check logs.", lReason, UpgradeType.False, true));
+                                    FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Ignoring, "Executing command on device failed.For details check logs.", lReason, UpgradeType.Default, true));
                                 }
                                 catch
                                 {
@@ -439,7 +439,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                                     string aDeviceName = FirmwareUpgradationStatusOfDevices[index].DeviceName;
                                     FirmwareUpgradationStatusOfDevices.RemoveAt(index);
-                                    FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Retrying, "Insufficient Space on Device. Removing files to make room.", lReason, UpgradeType.False, true));
+                                    FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Retrying, "Insufficient Space on Device. Removing files to make room.", lReason, UpgradeType.Default, true));
                                 }
                                 catch
                                 {
@@ -493,7 +493,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                                     string aDeviceName = FirmwareUpgradationStatusOfDevices[index].DeviceName;
                                     FirmwareUpgradationStatusOfDevices.RemoveAt(index);
-                                    FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Unlocking, "Executing command on device failed.For details check logs.", lReason, UpgradeType.False, true));
+                                    FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Unlocking, "Executing command on device failed.For details check logs.", lReason, UpgradeType.Default, true));
                                 }
                                 catch
                                 {
@@ -549,7 +549,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                             break;
 
-                        case Fenvalor.Application.RWAdmin.Common.Enum.Status.EXECUTIONERROR:
+                        case Fenvalor.Application.RWAdmin.Common.Enum.Status.Error:
                             _loogingService.LogAction(string.Format(Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.errMsgFirmwareUpgradationFailedApplicationError, lThreadParameters.DeviceIP + Helper.GetName(lThreadParameters.DeviceIP, SelectedDevices.FirstOrDefault(x => x.IP == lThreadParameters.DeviceIP).Name.ToString())));
                             _loogingService.LogError(string.Format(Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.errMsgFirmwareUpgradationFailedApplicationError, lThreadParameters.DeviceIP + Helper.GetName(lThreadParameters.DeviceIP, SelectedDevices.FirstOrDefault(x => x.IP == lThreadParameters.DeviceIP).Name.ToString())));
 
@@ -569,7 +569,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                                 string aDeviceName = FirmwareUpgradationStatusOfDevices[index].DeviceName;
                                 FirmwareUpgradationStatusOfDevices.RemoveAt(index);
-                                FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Retrying, "Application error occurred.For detail check logs.", GetResasonBasedOnExitStatus(lCommandResponse.ExitStatus), UpgradeType.False, true));
+                                FirmwareUpgradationStatusOfDevices.Insert(index, new DeviceFirmwareUpgradationStatus(lThreadParameters.DeviceIP, aDeviceName, Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.Retrying, "Application error occurred.For detail check logs.", GetResasonBasedOnExitStatus(lCommandResponse.ExitStatus), UpgradeType.Default, true));
                             }
                             catch
                             {

@@ -288,8 +288,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             // Only an RW300 at 3.5.2 or later, or an RW500 at 4.1.0 or later, already reports its
             // full version. Every other unit, including any other type, has its version published
             // below.
-            if (((lDevice.Type == Fenvalor.Application.RWAdmin.Common.Enum.UnitType.RW300) && (Helper.CompareVersions(lDevice.Version, "3.5.2") >= 0)) ||
-                ((lDevice.Type == Fenvalor.Application.RWAdmin.Common.Enum.UnitType.RW500) && (Helper.CompareVersions(lDevice.Version, "4.1.0") >= 0)))
+            if (((lDevice.Type == Fenvalor.Application.RWAdmin.Common.Enum.UnitType.RW10) && (Helper.CompareVersions(lDevice.Version, "3.5.2") >= 0)) ||
+                ((lDevice.Type == Fenvalor.Application.RWAdmin.Common.Enum.UnitType.RW20) && (Helper.CompareVersions(lDevice.Version, "4.1.0") >= 0)))
             {
 
                  //do nothing, full version is already available

@@ -190,7 +190,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         //Clear StatusOfDevices if NemFileItem,FTP,Auto checked
                         FirmwareUpgradationStatusOfDevices = new ObservableCollection<DeviceFirmwareUpgradationStatus>();
 
-                        DeviceIpToUpgrade = FilterDevicesByType(DeviceIpToUpgrade, UnitType.RW200Classic);
+                        DeviceIpToUpgrade = FilterDevicesByType(DeviceIpToUpgrade, UnitType.RW20);
 
                         FilePath = string.Empty;
                         FTPServerAddress = string.Empty;
@@ -225,7 +225,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     //Clear StatusOfDevices if NemFileItem,FTP,Auto checked
                     FirmwareUpgradationStatusOfDevices = new ObservableCollection<DeviceFirmwareUpgradationStatus>();  
 
-                    DeviceIpToUpgrade = FilterDevicesByType(DeviceIpToUpgrade, UnitType.RW200Classic);
+                    DeviceIpToUpgrade = FilterDevicesByType(DeviceIpToUpgrade, UnitType.RW20);
 
                     FilePath = string.Empty;
                     FTPServerAddress = string.Empty;
@@ -652,14 +652,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     }
                 }
 
-                UnitType type = UnitType.RW200Classic; //Default value
+                UnitType type = UnitType.RW20; //Default value
                 // The file extension alone decides the unit type: a .tar.gz file targets RW100 and
                 // anything else is treated as RW200Classic. The user's file name is replaced by
                 // the fixed name that type expects.
                 if (SafeFileName.EndsWith("tar.gz"))
                 {                    
                     SafeFileName = "roomwizardfirmware.tar.gz";
-                    type = UnitType.RW100;
+                    type = UnitType.RW10;
                 }
                 else
                 {                    

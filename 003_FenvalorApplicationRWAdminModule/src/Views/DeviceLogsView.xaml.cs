@@ -183,6 +183,19 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
             }
         }
 
+        /// <summary>
+        /// Tells the view model the log is on show (its ILoaded command ends the status bar's busy
+        /// indicator).
+        /// </summary>
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            DeviceLogsViewModel viewModel = this.DataContext as DeviceLogsViewModel;
+            if (viewModel != null && viewModel.ILoaded != null)
+            {
+                viewModel.ILoaded.Execute();
+            }
+        }
+
         private void textKeyWord_TextChanged(object sender, TextChangedEventArgs e)
         {
             if (string.IsNullOrEmpty(textKeyWord.Text))
