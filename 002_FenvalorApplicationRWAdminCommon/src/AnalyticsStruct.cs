@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Fenvalor.Application.RWAdmin.Common
 {
@@ -55,6 +56,16 @@ namespace Fenvalor.Application.RWAdmin.Common
       get;
       set;
     }
+
+    // What the download step fetches and what it read (FrontPanelViewModel.DownloadAnalytics).
+    public bool GET_BuildingLocationFlag { get; set; }
+    public int GET_SystemLogFlag { get; set; }
+    public int GET_EventLogFlag { get; set; }
+    public List<string> SysLog_List { get; set; } = new List<string>();
+    public List<string> EventLog_List { get; set; } = new List<string>();
+    public string tempcnt { get; set; }
+    public int tempCurIterationIndex { get; set; }
+    public bool SYSTEM_BUSY_FLAG { get; set; }
     #endregion
   }
 }

@@ -6,8 +6,13 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Events;
@@ -46,6 +51,53 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
         /// are multi-selected; a plain selection clears it.
         /// </summary>
         private TreeStruct _RMBNode;
+
+        /// <summary>
+        /// Discovery: the datagram goes to DISCOVERY_PORT of each host; a unit answers to
+        /// REPLY_PORT of the sender.
+        /// </summary>
+        private const int DISCOVERY_PORT = 5000;
+        private const int REPLY_PORT = 5001;
+
+        /// <summary>
+        /// The listener looks at the cancel flag at least this often (ms).
+        /// </summary>
+        private const int CANCEL_POLL = 250;
+
+        /// <summary>
+        /// The shortest status refresh period, in minutes.
+        /// </summary>
+        private const int MIN_REFRESH_TIME = 5;
+
+        /// <summary>
+        /// The units mailed as down, in the application folder.
+        /// </summary>
+        private const string MAIL_IP_LIST = "MailIPList.xml";
+
+        /// <summary>
+        /// The thread that built the tree (the UI thread in the shell); the scan thread changes
+        /// nodes only through it.
+        /// </summary>
+        private SynchronizationContext _uiContext;
+
+        /// <summary>
+        /// One scan at a time: a search, or a status refresh.
+        /// </summary>
+        private readonly object _scanLock = new object();
+        private volatile bool _IsSearchOn;
+        private volatile bool _IsSearchCancel;
+        private Timer _refreshTimer;
+
+        /// <summary>
+        /// The unit of each status request of the refresh, by IP, with its retry and in-flight
+        /// fields.
+        /// </summary>
+        private readonly Dictionary<string, RWUnit> _statusUnits = new Dictionary<string, RWUnit>();
+
+        /// <summary>
+        /// The units mailed as down and not back since.
+        /// </summary>
+        private MailIpList _mailIpList;
 
         #endregion
 
@@ -106,6 +158,7 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
                 _eventAggregator = eventAggregator;
                 _statusBarService = _container.Resolve<IStatusBarService>();
                 _dialogService = _container.Resolve<IDialogService>();
+                _uiContext = SynchronizationContext.Current;
 
                 Nodes = new ObservableCollection<TreeStruct>();
                 Nodes.CollectionChanged += Nodes_CollectionChanged;
@@ -133,6 +186,14 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
                 _eventAggregator.GetEvent<SaveTreeView>().Subscribe(DoSaveTreeView);
                 _eventAggregator.GetEvent<LoadTreeView>().Subscribe(DoLoadTreeView);
                 _eventAggregator.GetEvent<AddUnit>().Subscribe(DoAddUnit);
+                _eventAggregator.GetEvent<SearchNetwork>().Subscribe(DoSearchNetwork);
+                _eventAggregator.GetEvent<SearchNewDevice>().Subscribe(DoSearchNewDevice);
+                _eventAggregator.GetEvent<SearchCancel>().Subscribe(DoSearchCancel);
+                // The refresh waits for the answer on the thread that asked.
+                _eventAggregator.GetEvent<StatusUpdate>().Subscribe(DoStatusAnswer, ThreadOption.PublisherThread, true, null);
+
+                _mailIpList = Helper.DeserializeObject<MailIpList>(GetMailIpListFileName()) ?? new MailIpList();
+                _refreshTimer = new Timer(RefreshTimer_Tick, null, GetRefreshPeriod(), Timeout.Infinite);
 
                 // Registered by the device module, so it is resolved last: without that module
                 // the tree still answers the events above.
@@ -261,7 +322,7 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
         /// </summary>
         private List<TreeStruct> GetTargetUnits()
         {
-            return GetTargetNodes().Traverse(IsUnitNode).GroupBy(n => n.IP).Select(g => g.First()).ToList();
+            return DistinctByIP(GetTargetNodes().Traverse(IsUnitNode));
         }
 
         /// <summary>
@@ -560,6 +621,445 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
         #endregion
 
         #region Scan thread
+
+        /// <summary>
+        /// Runs an action on the thread that built the tree: the nodes are bound to the view, so
+        /// they change only there. Without a synchronization context it runs at once.
+        /// </summary>
+        private void OnUIThread(Action pAction)
+        {
+            if (_uiContext == null || _uiContext == SynchronizationContext.Current)
+                pAction();
+            else
+                _uiContext.Send(o => pAction(), null);
+        }
+
+        /// <summary>
+        /// Each IP once, in tree order.
+        /// </summary>
+        private static List<TreeStruct> DistinctByIP(IEnumerable<TreeStruct> pUnits)
+        {
+            return pUnits.GroupBy(n => n.IP).Select(g => g.First()).ToList();
+        }
+
+        private void DoSearchNetwork(object pValue)
+        {
+            Search(false);
+        }
+
+        private void DoSearchNewDevice(object pValue)
+        {
+            Search(true);
+        }
+
+        /// <summary>
+        /// Stops the listening of a running search early; the units found so far are kept.
+        /// </summary>
+        private void DoSearchCancel(object pValue)
+        {
+            try
+            {
+                if (_IsSearchOn)
+                {
+                    _IsSearchCancel = true;
+                    _eventAggregator.GetEvent<SetIsSearchCancel>().Publish(true);
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// Asks for the range to search (All Units or New Units only); on OK the scan thread
+        /// searches it while the menu and the property page know a search is on.
+        /// </summary>
+        private void Search(bool pNewOnly)
+        {
+            try
+            {
+                if (_IsSearchOn)
+                    return;
+
+                SearchParameterViewModel lSearch = new SearchParameterViewModel(_container, _eventAggregator, _dialogService);
+                _dialogService.OpenEmptyDialog(lSearch);
+                if (lSearch._DialogOperation != DialogOperation.OK || lSearch.HostsInNetwork == null)
+                    return;
+
+                _IsSearchOn = true;
+                _IsSearchCancel = false;
+                _eventAggregator.GetEvent<SetIsSearchOnMenu>().Publish(true);
+                _eventAggregator.GetEvent<SetIsSearchOnPropertiesPage>().Publish(true);
+
+                List<string> lHosts = lSearch.HostsInNetwork;
+                Thread lScan = new Thread(() => ScanNetwork(lHosts, pNewOnly));
+                lScan.IsBackground = true;
+                lScan.Start();
+            }
+            catch (Exception ex)
+            {
+                _IsSearchOn = false;
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The scan thread of a search: the replies become nodes, the device module is asked for
+        /// the details of each unit found, then the search is over.
+        /// </summary>
+        private void ScanNetwork(List<string> pHosts, bool pNewOnly)
+        {
+            try
+            {
+                lock (_scanLock)
+                {
+                    _statusBarService.ProcessingOn(pNewOnly ? Resources.msg_FindNew : Resources.lblSearchHeader);
+                    List<ListnerResponseData> lReplies = Discover(pHosts);
+                    List<RWUnit> lUnits = null;
+                    OnUIThread(() => lUnits = AddFoundUnits(lReplies, pNewOnly));
+                    _statusBarService.ProcessingOff();
+                    RequestDetails(lUnits);
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+                _statusBarService.ProcessingOff();
+                OnUIThread(() => _dialogService.OpenErrorDialog(Resources.msgException + ex.Message));
+            }
+            finally
+            {
+                OnUIThread(EndSearch);
+            }
+        }
+
+        private void EndSearch()
+        {
+            try
+            {
+                _IsSearchOn = false;
+                _eventAggregator.GetEvent<SetIsSearchOnMenu>().Publish(false);
+                _eventAggregator.GetEvent<SetIsSearchOnPropertiesPage>().Publish(false);
+                // The menu offers a search again once the cancel is over.
+                if (_IsSearchCancel)
+                {
+                    _IsSearchCancel = false;
+                    _eventAggregator.GetEvent<SetIsSearchCancel>().Publish(false);
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// Sends the BroadCast_Message datagram to the discovery port of each host, then gathers
+        /// the replies that come to the reply port for SearchTime ms, or until the search is
+        /// cancelled. Both sockets bind to the address the settings give. The last reply of each
+        /// IP counts; a reply that is not the device's XML is logged and skipped.
+        /// </summary>
+        private List<ListnerResponseData> Discover(List<string> pHosts)
+        {
+            Dictionary<string, ListnerResponseData> lReplies = new Dictionary<string, ListnerResponseData>();
+            IPAddress lBindAddress;
+            if (!IPAddress.TryParse(ConfigurationSettings.GetAppSetingValue(Constants.SEARCH_BIND_ADDRESS), out lBindAddress))
+                lBindAddress = IPAddress.Any;
+            int lSearchTime = Convert.ToInt32(ConfigurationSettings.GetAppSetingValue(Constants.SEARCH_TIME));
+
+            using (Socket lListener = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+            using (Socket lSender = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+            {
+                // The listener is ready before the first datagram leaves.
+                lListener.Bind(new IPEndPoint(lBindAddress, REPLY_PORT));
+                lSender.Bind(new IPEndPoint(lBindAddress, 0));
+                // The range may hold its network's broadcast address.
+                lSender.EnableBroadcast = true;
+                byte[] lMessage = Encoding.UTF8.GetBytes(Resources.BroadCast_Message);
+                foreach (string lHost in pHosts)
+                {
+                    if (_IsSearchCancel)
+                        break;
+                    lSender.SendTo(lMessage, new IPEndPoint(IPAddress.Parse(lHost), DISCOVERY_PORT));
+                }
+
+                byte[] lBuffer = new byte[ushort.MaxValue];
+                Stopwatch lWatch = Stopwatch.StartNew();
+                while (!_IsSearchCancel && lWatch.ElapsedMilliseconds < lSearchTime)
+                {
+                    lListener.ReceiveTimeout = (int)Math.Max(1, Math.Min(CANCEL_POLL, lSearchTime - lWatch.ElapsedMilliseconds));
+                    int lLength;
+                    try
+                    {
+                        lLength = lListener.Receive(lBuffer);
+                    }
+                    catch (SocketException)
+                    {
+                        // Nothing came within the timeout.
+                        continue;
+                    }
+
+                    try
+                    {
+                        ListnerResponseData lData = Helper.DeserializeXml<ListnerResponseData>(Encoding.UTF8.GetString(lBuffer, 0, lLength));
+                        if (!string.IsNullOrEmpty(lData.IP))
+                            lReplies[lData.IP] = lData;
+                    }
+                    catch (Exception ex)
+                    {
+                        HandleException(ex);
+                    }
+                }
+            }
+            return lReplies.Values.ToList();
+        }
+
+        /// <summary>
+        /// Turns the replies into unit nodes. A unit already in the tree is updated where it is
+        /// (All Units) or left as it is (New Units); a new unit goes into the search group, which
+        /// is added at the root when missing. Returns the units to ask for their details.
+        /// </summary>
+        private List<RWUnit> AddFoundUnits(List<ListnerResponseData> pReplies, bool pNewOnly)
+        {
+            List<RWUnit> lUnits = new List<RWUnit>();
+            foreach (ListnerResponseData lData in pReplies)
+            {
+                List<TreeStruct> lNodes = Nodes.Traverse(n => IsUnitNode(n) && n.IP == lData.IP).ToList();
+                if (lNodes.Count > 0 && pNewOnly)
+                    continue;
+
+                foreach (TreeStruct lNode in lNodes)
+                {
+                    lNode.Populate(lData, lNode.Parentname);
+                }
+                if (lNodes.Count == 0)
+                {
+                    TreeStruct lGroup = GetSearchGroup();
+                    TreeStruct lNode = new TreeStruct();
+                    lNode.Populate(lData, lGroup.Name);
+                    lGroup.Children.Add(lNode);
+                    lNodes.Add(lNode);
+                    _loogingService.LogAction(string.Format(Resources.msgAddUnit, lNode.IP + Helper.GetName(lNode.IP, lNode.Name)));
+                }
+                lUnits.Add(GetRWUnit(lNodes[0]));
+            }
+            return lUnits;
+        }
+
+        /// <summary>
+        /// The root group that takes the units a search finds.
+        /// </summary>
+        private TreeStruct GetSearchGroup()
+        {
+            TreeStruct lGroup = Nodes.FirstOrDefault(n => n.Identity == TreeNodeType.IsGroup && string.Equals(n.Name, Resources.Device_Response_Data, StringComparison.OrdinalIgnoreCase));
+            if (lGroup == null)
+            {
+                lGroup = new TreeStruct();
+                lGroup.Name = Resources.Device_Response_Data;
+                lGroup.Identity = TreeNodeType.IsGroup;
+                lGroup.Parentname = string.Empty;
+                Nodes.Add(lGroup);
+            }
+            return lGroup;
+        }
+
+        /// <summary>
+        /// Asks the device module for the properties, configuration and status of each unit.
+        /// </summary>
+        private void RequestDetails(List<RWUnit> pUnits)
+        {
+            if (pUnits.Count == 0)
+                return;
+
+            _statusBarService.ProcessingOn(Resources.lblStatusAndConfigStarted);
+            foreach (RWUnit lUnit in pUnits)
+            {
+                _eventAggregator.GetEvent<DeviceGetConfig>().Publish(lUnit);
+                _eventAggregator.GetEvent<IPGetConfigSilent>().Publish(lUnit.IP + ":" + lUnit.Protocol);
+                _eventAggregator.GetEvent<DeviceGetStatus>().Publish(lUnit);
+            }
+            _statusBarService.ProcessingOff(Resources.lblStatusAndConfigComplete);
+        }
+
+        /// <summary>
+        /// The refresh period the settings give (RefreshTime minutes, at least MIN_REFRESH_TIME),
+        /// in ms.
+        /// </summary>
+        private static int GetRefreshPeriod()
+        {
+            int lMinutes;
+            int.TryParse(ConfigurationSettings.GetAppSetingValue(Constants.REFRESH_TIME), out lMinutes);
+            return Math.Max(lMinutes, MIN_REFRESH_TIME) * 60000;
+        }
+
+        /// <summary>
+        /// The periodic refresh; the next one is timed when this one is over, so a RefreshTime
+        /// changed in Options counts from then.
+        /// </summary>
+        private void RefreshTimer_Tick(object pState)
+        {
+            try
+            {
+                RefreshStatus();
+            }
+            finally
+            {
+                _refreshTimer.Change(GetRefreshPeriod(), Timeout.Infinite);
+            }
+        }
+
+        /// <summary>
+        /// Asks every unit of the tree for its status. Skipped while a search runs.
+        /// </summary>
+        public void RefreshStatus()
+        {
+            if (!Monitor.TryEnter(_scanLock))
+                return;
+            try
+            {
+                _loogingService.LogAction(Resources.msgPeriodicallyStart);
+                _statusBarService.ProcessingOn(Resources.RefreshStatus);
+                List<TreeStruct> lNodes = null;
+                OnUIThread(() => lNodes = DistinctByIP(Units));
+                foreach (TreeStruct lNode in lNodes)
+                {
+                    RefreshUnitStatus(GetRWUnit(lNode));
+                }
+                _statusBarService.ProcessingOff(Resources.msgRefreshDone);
+                _loogingService.LogAction(Resources.msgPeriodicallyEnd);
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+                _statusBarService.ProcessingOff();
+            }
+            finally
+            {
+                Monitor.Exit(_scanLock);
+            }
+        }
+
+        /// <summary>
+        /// Asks the device module for the unit's status up to Status_Retries times, each time
+        /// waiting up to SearchTime ms for its answer (DoStatusAnswer). A unit that answers none
+        /// is down.
+        /// </summary>
+        private void RefreshUnitStatus(RWUnit pUnit)
+        {
+            int lWait = Convert.ToInt32(ConfigurationSettings.GetAppSetingValue(Constants.SEARCH_TIME));
+            lock (_statusUnits)
+            {
+                _statusUnits[pUnit.IP] = pUnit;
+                pUnit.IsAlive = false;
+            }
+            while (!pUnit.IsAlive && pUnit.Status_Retries > 0)
+            {
+                lock (_statusUnits)
+                {
+                    pUnit.Status_Retries--;
+                    pUnit.bStatus_Request_Active = true;
+                }
+                _eventAggregator.GetEvent<DeviceGetStatus>().Publish(pUnit);
+                SpinWait.SpinUntil(() => { lock (_statusUnits) return !pUnit.bStatus_Request_Active; }, lWait);
+            }
+            lock (_statusUnits)
+            {
+                pUnit.bStatus_Request_Active = false;
+                _statusUnits.Remove(pUnit.IP);
+            }
+            if (!pUnit.IsAlive)
+            {
+                UnitDown(pUnit);
+            }
+        }
+
+        /// <summary>
+        /// The device module's answer ({Constants.IP, Constants.PWD = "Success", "Error" or
+        /// "Fail"}) ends the refresh's request for that unit. A unit that answers is back: it is
+        /// mailed again when it next goes down.
+        /// </summary>
+        private void DoStatusAnswer(Dictionary<string, string> pValues)
+        {
+            try
+            {
+                string lIP;
+                string lValue;
+                if (pValues == null || !pValues.TryGetValue(Constants.IP, out lIP) || !pValues.TryGetValue(Constants.PWD, out lValue))
+                    return;
+
+                bool lAnswered = GetDeviceStatus(lValue) != DeviceStatus.ConnectionError;
+                RWUnit lUnit;
+                lock (_statusUnits)
+                {
+                    if (_statusUnits.TryGetValue(lIP, out lUnit) && lUnit.bStatus_Request_Active)
+                    {
+                        lUnit.IsAlive = lAnswered;
+                        lUnit.bStatus_Request_Active = false;
+                    }
+                }
+                if (lAnswered)
+                {
+                    lock (_mailIpList)
+                    {
+                        if (_mailIpList.lstIpList.RemoveAll(m => m.IP == lIP) > 0)
+                            Helper.SerializeObjectToXML(_mailIpList, GetMailIpListFileName());
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
+        /// The file that keeps the units mailed as down across runs.
+        /// </summary>
+        private static string GetMailIpListFileName()
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, MAIL_IP_LIST);
+        }
+
+        /// <summary>
+        /// A unit that stopped answering shows as down, and one mail tells the configured address,
+        /// unless the unit was mailed before and has not come back since. A mail that fails is
+        /// tried again at the next refresh.
+        /// </summary>
+        private void UnitDown(RWUnit pUnit)
+        {
+            OnUIThread(() =>
+            {
+                foreach (TreeStruct lNode in Nodes.Traverse(n => IsUnitNode(n) && n.IP == pUnit.IP))
+                {
+                    lNode.Status = DeviceStatus.Red;
+                }
+            });
+            string lUnitName = pUnit.IP + Helper.GetName(pUnit.IP, pUnit.Name);
+            _loogingService.LogError(Resources.msgUnitDown + ": " + lUnitName);
+
+            lock (_mailIpList)
+            {
+                if (_mailIpList.lstIpList.Any(m => m.IP == pUnit.IP))
+                    return;
+            }
+            if (string.IsNullOrWhiteSpace(ConfigurationSettings.GetAppSetingValue(Constants.MAIL_ADDRESS)))
+                return;
+
+            if (Helper.SendMail(Resources.msgSubject, Resources.msgBody + Environment.NewLine + lUnitName + Environment.NewLine + DateTime.Now))
+            {
+                lock (_mailIpList)
+                {
+                    _mailIpList.lstIpList.Add(new MailIps() { IP = pUnit.IP, TimeStamp = DateTime.Now.ToString("s") });
+                    Helper.SerializeObjectToXML(_mailIpList, GetMailIpListFileName());
+                }
+            }
+            else
+            {
+                _statusBarService.DisplayMessage(Resources.msgMailSendFailure);
+                _loogingService.LogError(Resources.msgMailSendFailure + " " + lUnitName);
+            }
+        }
 
         /// <summary>
         /// Get an enumerator to iterate through the whole tree
