@@ -3,6 +3,7 @@ using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Dialog;
 using Fenvalor.Application.RWAdmin.Common.Services;
 using Fenvalor.Application.RWAdmin.MenuBar;
+using Fenvalor.Application.RWAdmin.Modules.RWDevice;
 using Fenvalor.Application.RWAdmin.Navigation;
 using Fenvalor.Application.RWAdmin.StatusBarService;
 using Microsoft.Practices.Prism.Events;
@@ -41,6 +42,11 @@ namespace Fenvalor.Application.RWAdmin.Shell
 
             // The status bar comes first: the other modules resolve IStatusBarService.
             InitializeModule<RWProgressBarModule>(container);
+            // The device module registers ILoggingService and IDevicePassWordService, which the
+            // shared helper, the menu bar and the tree resolve.
+            InitializeModule<RWDeviceModule>(container);
+            UnityHelper.GetObjet().SetObjects(container, container.Resolve<IEventAggregator>(), container.Resolve<IStatusBarService>(),
+                container.Resolve<IDialogService>(), container.Resolve<ILoggingService>(), container.Resolve<IDevicePassWordService>());
             InitializeModule<RWMenuBarModule>(container);
             // The tree comes last: it answers the events the other modules publish.
             InitializeModule<RWNavigationModule>(container);

@@ -380,6 +380,15 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to The unit did not answer..
+        /// </summary>
+        internal static string errMsgDevice {
+            get {
+                return ResourceManager.GetString("errMsgDevice", resourceCulture);
+            }
+        }
+        
         internal static string errMsgCouldNotAuthenticate {
             get {
                 return ResourceManager.GetString("errMsgCouldNotAuthenticate", resourceCulture);

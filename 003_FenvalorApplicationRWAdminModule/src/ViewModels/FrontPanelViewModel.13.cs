@@ -1,13 +1,17 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
 using Fenvalor.Application.RWAdmin.Common;
+using Fenvalor.Application.RWAdmin.Common.Dialog;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Events;
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties;
 using Fenvalor.Application.RWAdmin.Services;
+using Microsoft.Practices.Prism.Logging;
+using Unity;
 
 namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 {
@@ -198,6 +202,195 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 RWExceptionHandler.HandleException(ex);
                 return false;
+            }
+        }
+
+        #endregion
+
+        #region Analytics
+
+        // The unit's meeting log, one line per meeting (AnalyticsLogParser reads its format).
+        private const string MEETING_LOG_PATH = "/home/root/log/meetings.log";
+
+        private readonly AnalyticsLogParser prd = new AnalyticsLogParser();
+
+        /// <summary>
+        /// Lines of meeting log downloaded from each unit, by IP.
+        /// </summary>
+        private static class progDownData
+        {
+            public static Dictionary<string, int> resultsCount = new Dictionary<string, int>();
+        }
+
+        /// <summary>
+        /// The meetings read for each unit of the current analysis (AnalyticsStruct.tempCurIterationIndex).
+        /// </summary>
+        private static class AnalyticsMainForm
+        {
+            public static List<AnalyticsResult> results = new List<AnalyticsResult>();
+        }
+
+        private class AnalyticsResult
+        {
+            private readonly List<analyticsParseRecord> _returnedList = new List<analyticsParseRecord>();
+
+            public string IP { get; set; }
+
+            public List<analyticsParseRecord> getReturnedList()
+            {
+                return _returnedList;
+            }
+        }
+
+        /// <summary>
+        /// The tree's Analytics items. A standard range is the last twelve months and a custom one
+        /// comes from AnalyticsCustomViewModel: the units' meeting logs are downloaded on the timer
+        /// path, then the chart opens. From file analyses a log the user picks for the first unit.
+        /// </summary>
+        private void AnalyzeDevices(ContextMenuCommandEventsArgs pContextMenuCommandEventsArgs)
+        {
+            try
+            {
+                AnalyticsMainForm.results.Clear();
+                progDownData.resultsCount.Clear();
+                DateTime lEndDate = DateTime.Today;
+                DateTime lStartDate = lEndDate.AddMonths(-11);
+
+                if (pContextMenuCommandEventsArgs.Command == MenuItemSelection.AnalyticsFromFile)
+                {
+                    using (System.Windows.Forms.OpenFileDialog lFileDialog = new System.Windows.Forms.OpenFileDialog())
+                    {
+                        if (lFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                            return;
+                        int lRetVal;
+                        AnalyticsResult lResult = new AnalyticsResult { IP = pContextMenuCommandEventsArgs.SelectedDevices[0].IP };
+                        lResult.getReturnedList().AddRange(prd.ParseLogFile(File.ReadAllLines(lFileDialog.FileName).ToList(), out lRetVal));
+                        AnalyticsMainForm.results.Add(lResult);
+                    }
+                    ShowAnalytics(pContextMenuCommandEventsArgs.SelectedDevices.Take(1).ToList(), lStartDate, lEndDate);
+                    return;
+                }
+
+                if (pContextMenuCommandEventsArgs.Command == MenuItemSelection.AnalyticsCustom)
+                {
+                    using (AnalyticsCustomViewModel lCustomRange = new AnalyticsCustomViewModel(_container, _dialogService))
+                    {
+                        _dialogOptions = _container.Resolve<IDialogOptions>();
+                        _dialogOptions.DialogTitle = Resources.lblAnalyticsHeader;
+                        _dialogOptions.SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
+                        _dialogService.OpenEmptyDialog(lCustomRange, _dialogOptions);
+                        if (lCustomRange._DialogOperation != DialogOperation.OK)
+                            return;
+                        lStartDate = DateTime.Parse(lCustomRange.SelectedStartDate);
+                        lEndDate = DateTime.Parse(lCustomRange.SelectedEndDate);
+                    }
+                }
+
+                // Both ranges download and analyse the meeting logs.
+                pContextMenuCommandEventsArgs.AnalyticsParameters = new AnalyticsValues(1, lStartDate, lEndDate) { GET_SystemLogFlag = 1 };
+                pContextMenuCommandEventsArgs.Command = MenuItemSelection.AnalyticsStandard;
+                _pContextMenuCommandEventsArgs = pContextMenuCommandEventsArgs;
+                OperationStatusViewModel.StatusOfDevices.Clear();
+                OperationStatusViewModel.ShowProcessing = true;
+                OperationStatusViewModel.EnableOK = false;
+                OperationStatusViewModel.ShowCancel = true;
+                OperationStatusViewModel.IsCancel = false;
+                _Session = DateTime.Now.ToString();
+                AddReadyMessage(pContextMenuCommandEventsArgs.GetSelectedDeviceIPs(), pContextMenuCommandEventsArgs.GetSelectedDeviceNames(), _Session);
+                _bOperationStarted = false;
+                _ProgressTimer.Interval = new TimeSpan(0, 0, 0, 0, 10);
+                _ProgressTimer.Start();
+                _dialogOptions = _container.Resolve<IDialogOptions>();
+                _dialogOptions.DialogTitle = Resources.lblAnalyticsHeader;
+                _dialogOptions.SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
+                _dialogService.OpenEmptyDialog(OperationStatusViewModel, _dialogOptions);
+
+                ShowAnalytics(pContextMenuCommandEventsArgs.SelectedDevices, lStartDate, lEndDate);
+            }
+            catch (Exception ex)
+            {
+                RWExceptionHandler.HandleException(ex);
+                _logger.Log("Exception occurred :" + ex.ToString(), Category.Exception, Priority.High);
+            }
+        }
+
+        /// <summary>
+        /// Downloads one unit's meeting log over SFTP or FTP, as the unit says, into SysLog_List;
+        /// every step of the unit is counted when it ends.
+        /// </summary>
+        private void DownloadAnalytics(string pIP, string pName, AnalyticsStruct pAnalytics)
+        {
+            _CompleteLock.WaitOne();
+            total_RWs_processed++;
+            _CompleteLock.Release();
+
+            pAnalytics.tempCurIterationIndex = AnalyticsMainForm.results.Count;
+            AnalyticsMainForm.results.Add(new AnalyticsResult { IP = pIP });
+            progDownData.resultsCount[pIP] = 0;
+            string lStatus = Resources.OperationFailed;
+            string lMessage = Resources.errMsgPassword;
+            try
+            {
+                string lPassword = string.Empty;
+                if (_DevicePassWordService.GetDevicePasswords(pIP, ref lPassword, Resources.lblAnalyticsHeader, false, pName))
+                {
+                    ShellAccess lShellAccess = new ShellAccess(pIP, lPassword, _dialogService);
+                    string lUrl = "ftp://" + pIP + "/" + MEETING_LOG_PATH;
+                    using (Stream lStream = lShellAccess.GetFileTransferProtocol().Result.Equals("ftp")
+                        ? Helper.DownloadFileStreamFromServer(lUrl, ConfigurationSettings.GetAppSetingValue("PuttyUser"), lPassword, true)
+                        : Helper.DownloadFileStreamFromServerUsingSFTP(lUrl.Replace("ftp://", "sftp://"), ConfigurationSettings.GetAppSetingValue("PuttyUser"), lPassword, true))
+                    using (StreamReader lReader = new StreamReader(lStream))
+                    {
+                        string lLine;
+                        while ((lLine = lReader.ReadLine()) != null)
+                            pAnalytics.SysLog_List.Add(lLine);
+                    }
+                    progDownData.resultsCount[pIP] = pAnalytics.SysLog_List.Count;
+                    lStatus = Resources.OperationSucess;
+                    lMessage = string.Empty;
+                }
+            }
+            catch (Exception ex)
+            {
+                RWExceptionHandler.HandleException(ex);
+                lMessage = ex.Message;
+            }
+
+            _DeferLock.WaitOne();
+            DeferredOps.Add(new OpStatus(pIP, pName, lStatus, lMessage));
+            _DeferLock.Release();
+            for (int i = 0; i < _NumOperationsToComplete; ++i)
+            {
+                RegisterComplete(_pContextMenuCommandEventsArgs.Command);
+            }
+        }
+
+        /// <summary>
+        /// Opens the chart on the meetings read for the units.
+        /// </summary>
+        private void ShowAnalytics(List<RWUnit> pUnits, DateTime pStartDate, DateTime pEndDate)
+        {
+            int lMonths = (pEndDate.Year - pStartDate.Year) * 12 + pEndDate.Month - pStartDate.Month + 1;
+            RWGroupMeetings lMeetings = new RWGroupMeetings(pStartDate.Month, pStartDate.Year, lMonths, pUnits);
+            foreach (AnalyticsResult lResult in AnalyticsMainForm.results)
+            {
+                foreach (analyticsParseRecord lRecord in lResult.getReturnedList())
+                {
+                    lMeetings.AddMeeting(lResult.IP, lRecord.Day, lRecord.Month, lRecord.Year, lRecord.StartTime, lRecord.EndTime, lRecord.Operation, lRecord.FPOperation, lRecord.Attendees);
+                }
+            }
+
+            using (AnalyticsViewModel lChart = new AnalyticsViewModel(_container, _dialogService))
+            {
+                lChart.RWMeetings = lMeetings;
+                lChart.RangeStartDate = pStartDate.ToShortDateString();
+                lChart.RangeEndDate = pEndDate.ToShortDateString();
+                lChart.SelectedStartDate = pStartDate.ToShortDateString();
+                lChart.SelectedEndDate = pEndDate.ToShortDateString();
+                _dialogOptions = _container.Resolve<IDialogOptions>();
+                _dialogOptions.DialogTitle = Resources.lblAnalyticsHeader;
+                _dialogOptions.SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
+                _dialogService.OpenEmptyDialog(lChart, _dialogOptions);
             }
         }
 

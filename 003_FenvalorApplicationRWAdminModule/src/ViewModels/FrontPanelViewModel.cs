@@ -235,6 +235,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
               _eventAggregator.GetEvent<RefreshPropertyEvent>().Subscribe(RefreshProperty); //refreshing the configuration view. 
                _eventAggregator.GetEvent<UpdateRootPassword>().Subscribe(UpdateRootPasswordOfDevice);
                 _eventAggregator.GetEvent<About>().Subscribe(AboutProduct);
+                _eventAggregator.GetEvent<Analytics>().Subscribe(AnalyzeDevices);
                
              // Completion Operation Polling Timer
               _ProgressTimer = new DispatcherTimer();

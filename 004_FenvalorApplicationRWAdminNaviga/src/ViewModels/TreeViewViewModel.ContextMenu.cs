@@ -146,6 +146,11 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
                 case MenuItemSelection.UpdateRoot_Password:
                     _eventAggregator.GetEvent<UpdateRootPassword>().Publish(lUnits);
                     break;
+                case MenuItemSelection.AnalyticsStandard:
+                case MenuItemSelection.AnalyticsCustom:
+                case MenuItemSelection.AnalyticsFromFile:
+                    _eventAggregator.GetEvent<Analytics>().Publish(lArgs);
+                    break;
             }
         }
 
