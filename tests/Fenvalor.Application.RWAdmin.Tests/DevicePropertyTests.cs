@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Events;
@@ -8,6 +10,7 @@ using DeviceProperty = Fenvalor.Application.RWAdmin.Modules.RWDevice.Model.Devic
 using Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels;
 using Fenvalor.Application.RWAdmin.Services;
 using Fenvalor.Application.RWAdmin.StatusBarService.ViewModels;
+using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Unity;
 using Unity.Lifetime;
@@ -122,13 +125,21 @@ namespace Fenvalor.Application.RWAdmin.Tests
         private readonly IUnityContainer _container = DevicePropertyTests.Container();
         private readonly IDialogService _dialogs = new NavigationTests.Dialogs();
 
+        /// <summary>
+        /// OK is off with the mistake in, on once mended.
+        /// </summary>
+        private static void RejectsThenAccepts(DelegateCommand ok, Action mend)
+        {
+            Assert.False(ok.CanExecute());
+            mend();
+            Assert.True(ok.CanExecute());
+        }
+
         [Fact]
         public void SnmpNeedsACommunity()
         {
             SNMPViewModel snmp = new SNMPViewModel(_container, _dialogs) { bissnmpenabled = true, strsnmpManager = "10.0.0.9", strsnmpcommunity = "" };
-            Assert.False(snmp.IOK.CanExecute());
-            snmp.strsnmpcommunity = "public";
-            Assert.True(snmp.IOK.CanExecute());
+            RejectsThenAccepts(snmp.IOK, () => snmp.strsnmpcommunity = "public");
         }
 
         [Fact]
@@ -139,9 +150,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
                 bldapauthenable = true, strldapsearchdomain = "dc=example,dc=org", strldapusername = "reader",
                 strldappassword = "secret", strldapsearchattribute = "uid"
             };
-            Assert.False(ldap.IOK.CanExecute());
-            ldap.strldapserver = "ldap.example.org";
-            Assert.True(ldap.IOK.CanExecute());
+            RejectsThenAccepts(ldap.IOK, () => ldap.strldapserver = "ldap.example.org");
         }
 
         [Fact]
@@ -151,9 +160,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
             {
                 bisuploadLogEnabled_logUpload = true, strftpLocation_logUpload = "ftp://10.0.0.9/logs", strftpUserName_logUpload = "logs"
             };
-            Assert.False(ftp.IOK.CanExecute());
-            ftp.strftpPassword_logUpload = "secret";
-            Assert.True(ftp.IOK.CanExecute());
+            RejectsThenAccepts(ftp.IOK, () => ftp.strftpPassword_logUpload = "secret");
         }
 
         [Fact]
@@ -163,21 +170,17 @@ namespace Fenvalor.Application.RWAdmin.Tests
             {
                 strConnectorAuthMode_Sync = "Anonymous", strConnectorPrompt_Sync = "Prompt User individually for each RW", bisConnectorEnabled_Sync = true
             };
-            Assert.False(connector.IOK.CanExecute());
-            connector.strConnectorURL_Sync = "https://connector.example.org/sync";
-            Assert.True(connector.IOK.CanExecute());
+            RejectsThenAccepts(connector.IOK, () => connector.strConnectorURL_Sync = "https://connector.example.org/sync");
         }
 
         [Fact]
         public void CertificateNeedsAnAlias()
         {
-            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rwadmin-test-ca.cer");
-            System.IO.File.WriteAllText(file, "certificate");
+            string file = Path.Combine(Path.GetTempPath(), "rwadmin-test-ca.cer");
+            File.WriteAllText(file, "certificate");
             CertificateUploadViewModel certificate = new CertificateUploadViewModel(_container, _dialogs) { CertiFilePath = file };
-            Assert.False(certificate.IOK.CanExecute());
-            certificate.CertiAlias = "corp-ca";
-            Assert.True(certificate.IOK.CanExecute());
-            System.IO.File.Delete(file);
+            RejectsThenAccepts(certificate.IOK, () => certificate.CertiAlias = "corp-ca");
+            File.Delete(file);
         }
 
         [Fact]
@@ -187,10 +190,11 @@ namespace Fenvalor.Application.RWAdmin.Tests
             {
                 NTPServerAddress = "ntp.example.org", AdminPagePassword = "password", AdminPagePasswordReType = "password"
             };
-            Assert.False(partial.IOK.CanExecute());
-            partial.AdminPagePassword = "Str0ng!Pass";
-            partial.AdminPagePasswordReType = "Str0ng!Pass";
-            Assert.True(partial.IOK.CanExecute());
+            RejectsThenAccepts(partial.IOK, () =>
+            {
+                partial.AdminPagePassword = "Str0ng!Pass";
+                partial.AdminPagePasswordReType = "Str0ng!Pass";
+            });
         }
 
         [Fact]
@@ -199,9 +203,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
             CustomizationViewModel customization = new CustomizationViewModel(_container, _dialogs) { bCustom = true };
             customization.RBCustom.Execute();
             customization.CustomStartColor = "#12AB9";
-            Assert.False(customization.IOK.CanExecute());
-            customization.CustomStartColor = "#12AB9F";
-            Assert.True(customization.IOK.CanExecute());
+            RejectsThenAccepts(customization.IOK, () => customization.CustomStartColor = "#12AB9F");
         }
 
         [Fact]
@@ -211,9 +213,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
             {
                 bis_wpa_enable = true, strwpa_anonymousidentity = "anonymous", strwpa_username = "room7", strwpa_password = "-secret"
             };
-            Assert.False(wpa.IOK.CanExecute());
-            wpa.strwpa_password = "secret";
-            Assert.True(wpa.IOK.CanExecute());
+            RejectsThenAccepts(wpa.IOK, () => wpa.strwpa_password = "secret");
         }
     }
 }
