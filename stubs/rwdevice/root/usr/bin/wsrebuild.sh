@@ -1,0 +1,1 @@
+/opt/sbin/rebuild.sh
