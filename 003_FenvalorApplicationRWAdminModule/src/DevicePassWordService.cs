@@ -63,8 +63,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice
                 DefaultPasswords.Add(Helper.DecryptData(ConfigurationSettings.GetAppSetingValue("DefaultPasswordOne")));
                 DefaultPasswords.Add(Helper.DecryptData(ConfigurationSettings.GetAppSetingValue("DefaultPasswordTwo")));
 
-                //Loads the device passwords
+                //Loads the device passwords; a missing file starts empty
                 string lCredentialFilePath = AppDomain.CurrentDomain.BaseDirectory + CREDENTIAL_FILE_PATH;
+                if (!System.IO.File.Exists(lCredentialFilePath))
+                    new XDocument(new XElement("devices")).Save(lCredentialFilePath);
                 XDocument lCredentialDocument = XDocument.Load(lCredentialFilePath);
 
                 // Descendants matches "device" elements at any depth, not only those directly
