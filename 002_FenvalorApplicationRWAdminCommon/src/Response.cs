@@ -63,6 +63,10 @@ namespace Fenvalor.Application.RWAdmin.Common
 		/// Gets or sets the central configuration checksum.
 		/// </summary>
 		public string CentralCRC { get; set; }
+		/// <summary>
+		/// Gets or sets whether the UI is to be updated with this response.
+		/// </summary>
+		public bool UpdateUI { get; set; }
 		#endregion
 	}
 }

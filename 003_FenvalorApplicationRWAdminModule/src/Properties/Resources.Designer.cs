@@ -584,6 +584,15 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
             }
         }
         
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware upgrade failed after the file transfer:.
+        /// </summary>
+        internal static string errMsgPostFirmwareUpgradationFailed {
+            get {
+                return ResourceManager.GetString("errMsgPostFirmwareUpgradationFailed", resourceCulture);
+            }
+        }
+        
         internal static string errMsgPasswordParCong {
             get {
                 return ResourceManager.GetString("errMsgPasswordParCong", resourceCulture);
@@ -3404,6 +3413,15 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties {
         internal static string Unlocking {
             get {
                 return ResourceManager.GetString("Unlocking", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware transferred for upgrade to.
+        /// </summary>
+        internal static string upgradetransfered {
+            get {
+                return ResourceManager.GetString("upgradetransfered", resourceCulture);
             }
         }
         

@@ -119,6 +119,123 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
         }
 
+        /// <summary>
+        /// The older AUTO upload (first commit), kept but not used: it sends the image with
+        /// SSHFTPUploadService and then marks the device as transferred. UpgradeFirmwareViaAUTO
+        /// uses the .10 upload (upgradeFile_DoWork) and the .11 completion
+        /// (uploadFileWorker_RunWorkerCompleted) instead.
+        /// </summary>
+        private void UpgradeFirmwareViaSSHFTPUploadService()
+        {
+                    Response ftpResponse = null;
+                    BackgroundWorker uploadFileWorker = new BackgroundWorker();
+                    uploadFileWorker.DoWork += (o, ea) =>
+                    {
+                        try
+                        {
+                            string localFile = FilePath;
+
+                            // Create image name
+                            SSHFTPUploadService fileUploadService = new SSHFTPUploadService(this.DeviceIpToUpgrade[0],
+                                                                     Constant.FTPName,
+                                                                     Constant.FTPPassword,
+                                                                     Constant.FTPPort,
+                                                                     localFile,
+                                                                     SafeFileName,
+                                                                     Constant.RResponderFirmwareFilePath,
+                                                                     "upload", SafeFileName);
+                            new BackgroundWorker
+                            {
+                                WorkerReportsProgress = true
+                            };
+                            new BackgroundWorker();
+                            fileUploadService.ExecuteFTP();
+                        }
+                        catch (Exception ex)
+                        {
+                            _logger.Log(Properties.Resources.errMsgFirmwareUpgradationFailed + ex.Message, Category.Exception, Priority.High);
+                            RWExceptionHandler.HandleException(ex);
+                        }
+                    };
+                    uploadFileWorker.RunWorkerCompleted += (o, ea) =>
+                    {
+                        _loogingService.LogAction("RunWorkerCompleted: CommandResponse.ExitStatus : " + this.DeviceIpToUpgrade[0] + " : " + "upload complete!");
+                        Response s = new Response();
+                        s.OperationStatus = Common.Enum.Status.Success;
+                        s.ExitStatus = 0;
+                        s.UpdateUI = false;
+
+                        BackgroundWorker NewBackgroundWorker1 = new BackgroundWorker();
+                        new BackgroundWorker
+                        {
+                            WorkerReportsProgress = true
+                        };
+
+                        try
+                        {
+                            // Update the firmware update status to the UI list.
+                            #region UPDATE UI COLLECTION
+
+                            // Get the old value of the device and the device name.
+                            _DisplayLock.WaitOne();
+                            try
+                            {
+                                int changetoValidate = FirmwareUpgradationStatusOfDevices.IndexOf(FirmwareUpgradationStatusOfDevices.SingleOrDefault(x => x.DeviceIP == this.DeviceIpToUpgrade[0]));
+                                string devicename = FirmwareUpgradationStatusOfDevices[changetoValidate].DeviceName;
+
+                                // Remove the old value from the device.
+                                FirmwareUpgradationStatusOfDevices.RemoveAt(changetoValidate);
+
+                                // Update the value with new status and add it again.
+                                FirmwareUpgradationStatusOfDevices.Insert(changetoValidate, new DeviceFirmwareUpgradationStatus(this.DeviceIpToUpgrade[0], devicename, Properties.Resources.DeviceStatusInProgress, string.Empty, "", UpgradeType.AutoUpgrade, true));
+
+                            }
+                            catch
+                            {
+
+                            }
+                            _DisplayLock.Release();
+
+                            #endregion
+
+#pragma warning disable 219
+                            var worker1 = new BackgroundWorker
+                            {
+                                WorkerSupportsCancellation = true
+                            };
+
+                            var mainParameters = new ThreadParameters(string.Empty, string.Empty, new ShellAccess(this.DeviceIpToUpgrade[0], _DevicePassWordService.DefaultPasswords[0], this._dialogService), this.DeviceIpToUpgrade[0], UnitType.RW20);
+                            worker1.DoWork += AbortDevice;
+
+                            worker1.RunWorkerCompleted += worker_ReadyWorkerCompleted;
+                            worker1.RunWorkerAsync(mainParameters);
+#pragma warning restore 219
+
+                            try
+                            {
+                                _DisplayLock.WaitOne();
+                                int changetoPast = FirmwareUpgradationStatusOfDevices.IndexOf(FirmwareUpgradationStatusOfDevices.SingleOrDefault(x => x.DeviceIP == this.DeviceIpToUpgrade[0]));
+                                string devicename = FirmwareUpgradationStatusOfDevices[changetoPast].DeviceName;
+                                FirmwareUpgradationStatusOfDevices.RemoveAt(changetoPast);
+                                FirmwareUpgradationStatusOfDevices.Insert(changetoPast, new DeviceFirmwareUpgradationStatus(this.DeviceIpToUpgrade[0], devicename, Properties.Resources.upgradetransfered + " " + Alias(RequiredUpgradeVersion), string.Empty, "", UpgradeType.AutoUpgrade, true));
+                            }
+                            catch
+                            {
+
+                            }
+                            _DisplayLock.Release();
+                        }
+                        catch (Exception ex)
+                        {
+                            _logger.Log(Properties.Resources.errMsgPostFirmwareUpgradationFailed + ex.Message, Category.Exception, Priority.High);
+                            _loogingService.LogError(Properties.Resources.errMsgPostFirmwareUpgradationFailed);
+                            _loogingService.LogAction(Properties.Resources.errMsgPostFirmwareUpgradationFailed + ex.Message);
+                            RWExceptionHandler.HandleException(ex);
+                        }
+                    };
+                    uploadFileWorker.RunWorkerAsync();
+        }
+
         private void UpgradeFirmwareViaFTP()
         {
             #region Upgrade Firmware via FTP
