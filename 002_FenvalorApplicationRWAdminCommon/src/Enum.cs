@@ -63,6 +63,9 @@ namespace Fenvalor.Application.RWAdmin.Common.Enum
             View_Localhost_Log = 410,
             View_FirmwarePatches_Log = 411,
             View_Application_Log = 412,
+            DownloadAdminLog = 413,
+            DownloadDirectorLog = 414,
+            DownloadWebSignLog = 415,
 
             Replicate = 5,
             Push_Configuration = 51,

@@ -237,7 +237,7 @@ namespace Fenvalor.Application.RWAdmin.Services
 
 
 
-                if (pValue == MenuItemSelection.View_Admin_Log || pValue == MenuItemSelection.View_EndUser_Log || pValue == MenuItemSelection.View_FrontPanel_Log)
+                if (pValue == MenuItemSelection.DownloadAdminLog || pValue == MenuItemSelection.DownloadDirectorLog || pValue == MenuItemSelection.DownloadWebSignLog)
                 {
                     if(sModel=="RW10")
                     {

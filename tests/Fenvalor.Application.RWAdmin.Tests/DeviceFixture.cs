@@ -7,7 +7,8 @@ namespace Fenvalor.Application.RWAdmin.Tests
 {
     /// <summary>
     /// Starts stand-in devices (stubs/rwdevice) for a test collection and stops them at its end:
-    /// Sftp48 is an RW20 on firmware 4.8 with SFTP, Ftp45 an older RW20 with FTP.
+    /// Sftp48 is an RW20 on firmware 4.8 with SFTP, Ftp45 an older RW20 with FTP, Ftp44 an RW10 with
+    /// FTP (after the addresses the network search tests use).
     /// </summary>
     public class DeviceFixture : IDisposable
     {
@@ -15,8 +16,10 @@ namespace Fenvalor.Application.RWAdmin.Tests
         private static readonly int Base = int.Parse(Environment.GetEnvironmentVariable("RWADMIN_DEVICE_BASE") ?? "2");
         public static readonly string Sftp48 = "127.0.0." + Base;
         public static readonly string Ftp45 = "127.0.0." + (Base + 1);
+        public static readonly string Ftp44 = "127.0.0." + (Base + 4);
         public const string Sftp48Password = "Sftp48-pw";
         public const string Ftp45Password = "Ftp45-pw";
+        public const string Ftp44Password = "Ftp44-pw";
 
         public DeviceFixture()
         {
@@ -28,6 +31,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
                 Process.Start("ln", "-s \"" + Path.Combine(baseDirectory, "Data") + "\" \"" + baseDirectory + "Data\"").WaitForExit();
             Start(Sftp48, "RW20", "4.8.1.0", Sftp48Password, "sftp");
             Start(Ftp45, "RW20", "4.5.0.1", Ftp45Password, "ftp");
+            Start(Ftp44, "RW10", "4.4.0.2", Ftp44Password, "ftp");
         }
 
         public static string RepositoryRoot
@@ -82,6 +86,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
         {
             Stop(Sftp48);
             Stop(Ftp45);
+            Stop(Ftp44);
         }
     }
 

@@ -43,8 +43,9 @@ namespace Fenvalor.Application.RWAdmin.Tests
         [Fact]
         public void DeviceLogIsReadFromTheJettyOfItsFirmwareAndCleared()
         {
-            // 4.8 keeps its logs under jetty-9-4-8, 4.5 under jetty-8-1-14.
-            foreach (ShellAccess device in new[] { Sftp48(), Ftp45() })
+            // 4.8 keeps its logs under jetty-9-4-8, 4.5 under jetty-8-1-14, an RW10 under /var/log/tomcat.
+            ShellAccess rw10 = new ShellAccess(DeviceFixture.Ftp44, DeviceFixture.Ftp44Password, null);
+            foreach (ShellAccess device in new[] { Sftp48(), Ftp45(), rw10 })
             {
                 Response log = device.DownloadLog(MenuItemSelection.View_Admin_Log);
                 Assert.Equal(Status.Success, log.OperationStatus);

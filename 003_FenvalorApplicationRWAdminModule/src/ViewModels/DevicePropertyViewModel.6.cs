@@ -491,6 +491,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             }
                         }
                         break;
+                    // Failure and Error are reported the same way except for the logger priority:
+                    // Medium for Failure, High for Error.
                     case Status.Failure:
 
                         _DialogService.OpenErrorDialog("Could not update the property (" + pUpdatedItem.DisplayName + ")\nPlease check error logs for details.");
@@ -504,6 +506,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                         break;
 
+                    case Status.Error:
+
+                        _DialogService.OpenErrorDialog("Could not update the property (" + pUpdatedItem.DisplayName + ")\nPlease check error logs for details.");
+                        _loogingService.LogAction("Could not update the property (" + pUpdatedItem.DisplayName + ") of device :" + lDeviceIP + Helper.GetName(lDeviceIP, lDeviceName));
+                        _loogingService.LogError("Could not update the property (" + pUpdatedItem.DisplayName + ") of device :" + lDeviceIP + Helper.GetName(lDeviceIP, lDeviceName));
+                        _statusBarService.DisplayMessage("Could not update the property ( " + pUpdatedItem.DisplayName + ")");
+                        _logger.Log("Executing command failed.\\n for updating property :" + pUpdatedItem.DisplayName + "\nHost:" + lDeviceIP + Helper.GetName(lDeviceIP, lDeviceName)
+                                                           + "\nError Message : " + SSHCommandResponse.ErrorMessage
+                                                           + "\nError Info : " + SSHCommandResponse.ErrorInfo
+                                                            + "\nExit status : " + Convert.ToString(SSHCommandResponse.ExitStatus), Category.Exception, Priority.High);
+
+                        break;
                 }
             }
             catch (Exception ex)
