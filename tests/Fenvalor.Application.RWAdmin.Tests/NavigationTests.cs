@@ -123,6 +123,28 @@ namespace Fenvalor.Application.RWAdmin.Tests
         }
 
         [Fact]
+        public void RedUnitTakesTheAddressOfTheAnsweringUnitWithItsMac()
+        {
+            TreeStruct roomA = _tree.Nodes[0].Children[0], roomC = _tree.Nodes[1].Children[0];
+            roomA.Status = DeviceStatus.Red;
+            roomA.Macaddr = roomC.Macaddr = "02:52:57:00:00:09";
+            roomC.Version = "4.8.1.0";
+
+            // Room C does not answer yet: nothing to resolve.
+            _tree.IContextMenu.Execute(MenuItemSelection.Resolve_Duplicate);
+            Assert.Equal(3, _tree.Units.Count);
+
+            roomC.Status = DeviceStatus.Green;
+            _tree.IContextMenu.Execute(MenuItemSelection.Resolve_Duplicate);
+            Assert.Empty(_tree.Nodes[1].Children);
+            Assert.Same(roomA, _tree.Nodes[0].Children[0]);
+            Assert.Equal("Room A", roomA.Name);
+            Assert.Equal("10.0.0.4", roomA.IP);
+            Assert.Equal(DeviceStatus.Green, roomA.Status);
+            Assert.Equal("4.8.1.0", roomA.Version);
+        }
+
+        [Fact]
         public void AddGroupRejectsANameAlreadyUsed()
         {
             string name = "floor 1";

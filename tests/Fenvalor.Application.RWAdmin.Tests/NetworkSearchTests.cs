@@ -10,6 +10,7 @@ using Fenvalor.Application.RWAdmin.Common;
 using Fenvalor.Application.RWAdmin.Common.Enum;
 using Fenvalor.Application.RWAdmin.Common.Events;
 using Fenvalor.Application.RWAdmin.Common.Services;
+using Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels;
 using Fenvalor.Application.RWAdmin.Navigation.Model;
 using Fenvalor.Application.RWAdmin.Navigation.ViewModels;
 using Fenvalor.Application.RWAdmin.StatusBarService.ViewModels;
@@ -86,7 +87,10 @@ namespace Fenvalor.Application.RWAdmin.Tests
         [Fact]
         public void AllUnitsFindsTheUnitsInTheRange()
         {
+            // The device module's grid answers the tree's IPGetConfig: the units leave Loading.
+            new DevicePropertyViewModel(DevicePropertyTests.Container(), _events);
             Search<SearchNetwork>(DeviceFixture.Sftp48, DeviceFixture.Ftp45, _emptyAddress);
+            Assert.True(SpinWait.SpinUntil(() => _tree.Units.All(n => n.Identity == TreeNodeType.IsUnit), 10000));
 
             Assert.Equal(new[] { DeviceFixture.Sftp48, DeviceFixture.Ftp45 }, _tree.Units.Select(n => n.IP).OrderBy(ip => ip));
             Assert.Equal(2, _tree.Nodes.Single(n => n.Identity == TreeNodeType.IsGroup).Children.Count);

@@ -48,6 +48,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     Model.DeviceProperties deviceProp = Helper.DeserializeObject<Model.DeviceProperties>(AppDomain.CurrentDomain.BaseDirectory + DEVICE_PROPERTY_VISIBLITY_PATH);
                     deviceProp.lstDeviceProperty = deviceProp.lstDeviceProperty.Where(x => x.IsVisibleProperty == Convert.ToBoolean(1)).ToList();
                     SelectedDeviceProperties = new ObservableCollection<DeviceProperty>();
+                    // Only the selected device's rows go into a tab; loads for other IPs only
+                    // publish their events. The dispatcher calls below run on the UI thread, whose
+                    // SelectedDeviceProperties is its own, so they take this load's rows along.
+                    ObservableCollection<DeviceProperty> lLoadedRows = SelectedDeviceProperties;
+                    bool lIsSelectedDevice = _SelectedDevice != null && targetIP.Equals(_SelectedDevice.IP);
                     // The raw response is text, and its tag names are adjusted before XML parsing.
                     // The prefixes and removals below must match the names used in the visibility
                     // file.
@@ -63,9 +68,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         _eventAggregator.GetEvent<PropertyLoaded>().Publish(targetIP);
                     }
-                    // An empty response means the panel gave no data. The grid is still filled
-                    // from the local file for the selected category so the tab is not blank, then
-                    // editing is disabled and the method returns false with Result set to "Fail".
+                    // An empty response means the panel gave no data. For the selected device the
+                    // grid is still filled from the local file for the selected category so the tab
+                    // is not blank, then editing is disabled; the method returns false with Result
+                    // set to "Fail".
                     if (string.IsNullOrEmpty(lResult))
                     {
                         string lCompare = Convert.ToString(pSelectedSection);
@@ -92,6 +98,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // background.
                             System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send, new Action(() =>
                             {
+                                if (!lIsSelectedDevice)
+                                    return;
+                                SelectedDeviceProperties = lLoadedRows;
                                 NotifyResult(pSelectedSection);
                                 // Set the remaining data to datagrid if loaded earlier in background
                                 if (IsPropertyRemainingDataLoaded)
@@ -123,7 +132,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         _statusBarService.DisplayMessage(string.Format(Resources.msgPropertiesLoadingFailed, targetIP + RWAdmin.Common.Helper.GetName(targetIP.ToString(), ((RoomWizardDeviceProperties)targetUnit).Name.ToString())));
                         _loogingService.LogAction(string.Format(Resources.msgPropertiesLoadingFailed, targetIP + RWAdmin.Common.Helper.GetName(targetIP.ToString(), ((RoomWizardDeviceProperties)targetUnit).Name.ToString())));
                         _loogingService.LogError(string.Format(Resources.msgPropertiesLoadingFailed, targetIP + RWAdmin.Common.Helper.GetName(targetIP.ToString(), ((RoomWizardDeviceProperties)targetUnit).Name.ToString())));
-                        IsEditingEnabled = false;
+                        if (lIsSelectedDevice)
+                        {
+                            IsEditingEnabled = false;
+                        }
                         Result = "Fail";
                         return false;
                     }
@@ -1104,6 +1116,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         }
                         System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send, new Action(() =>
                         {
+                            if (!lIsSelectedDevice)
+                                return;
+                            SelectedDeviceProperties = lLoadedRows;
                             NotifyResult(pSelectedSection);
                         }));
                     }
@@ -1113,7 +1128,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         _statusBarService.ProcessingOff();
                         _statusBarService.SetIndeterminent(false);
-                        if (pSetSelectedTab)
+                        if (pSetSelectedTab && lIsSelectedDevice)
                         {
                             // The tab index is taken from the section enum's numeric value, so the
                             // enum's order must match the tab order.

@@ -863,6 +863,12 @@ namespace Fenvalor.Application.RWAdmin.Navigation.Properties {
             }
         }
         
+        internal static string msgNothingToResolve {
+            get {
+                return ResourceManager.GetString("msgNothingToResolve", resourceCulture);
+            }
+        }
+        
         internal static string msgUnitDown {
             get {
                 return ResourceManager.GetString("msgUnitDown", resourceCulture);

@@ -225,6 +225,44 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
         }
 
         /// <summary>
+        /// Resolve Duplicate (context menu) and Add Red Unit to List (menu bar): a unit that is down
+        /// and has the MAC address of a unit of the tree that answers is that device at a new
+        /// address. The red unit takes the other unit's IP, status, version and MAC, keeping its
+        /// place, group and name; the other node is removed.
+        /// </summary>
+        private void DoResolveDuplicate(object pValue)
+        {
+            try
+            {
+                bool lResolved = false;
+                foreach (TreeStruct lRed in Units.Where(n => n.Status == DeviceStatus.Red && !string.IsNullOrEmpty(n.Macaddr)))
+                {
+                    TreeStruct lFound = Units.FirstOrDefault(n => n.Status != DeviceStatus.Red && n.Status != DeviceStatus.ConnectionError
+                                                                  && string.Equals(n.Macaddr, lRed.Macaddr, StringComparison.OrdinalIgnoreCase));
+                    if (lFound == null)
+                        continue;
+
+                    ChildrenOf(FindParent(lFound)).Remove(lFound);
+                    _loogingService.LogAction(string.Format(Resources.Delete_Unit, lFound.IP + Helper.GetName(lFound.IP, lFound.Name)));
+                    _loogingService.LogAction(string.Format(Resources.DragDrop_Node, lRed.IP + Helper.GetName(lRed.IP, lRed.Name), lFound.IP));
+                    lRed.IP = lFound.IP;
+                    lRed.Status = lFound.Status;
+                    lRed.Version = lFound.Version;
+                    lRed.Macaddr = lFound.Macaddr;
+                    lResolved = true;
+                }
+                if (!lResolved)
+                {
+                    _statusBarService.DisplayMessage(Resources.msgNothingToResolve);
+                }
+            }
+            catch (Exception ex)
+            {
+                HandleException(ex);
+            }
+        }
+
+        /// <summary>
         /// The Add Unit dialog, from the context menu or the menu bar (whose payload is not used).
         /// </summary>
         private void DoAddUnit(object pValue)

@@ -186,6 +186,7 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
                 _eventAggregator.GetEvent<SaveTreeView>().Subscribe(DoSaveTreeView);
                 _eventAggregator.GetEvent<LoadTreeView>().Subscribe(DoLoadTreeView);
                 _eventAggregator.GetEvent<AddUnit>().Subscribe(DoAddUnit);
+                _eventAggregator.GetEvent<ResolveDuplicateDevice>().Subscribe(DoResolveDuplicate);
                 _eventAggregator.GetEvent<SearchNetwork>().Subscribe(DoSearchNetwork);
                 _eventAggregator.GetEvent<SearchNewDevice>().Subscribe(DoSearchNewDevice);
                 _eventAggregator.GetEvent<SearchCancel>().Subscribe(DoSearchCancel);
@@ -876,7 +877,8 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
             foreach (RWUnit lUnit in pUnits)
             {
                 _eventAggregator.GetEvent<DeviceGetConfig>().Publish(lUnit);
-                _eventAggregator.GetEvent<IPGetConfigSilent>().Publish(lUnit.IP + ":" + lUnit.Protocol);
+                // The full loader's worker ends with SignalComplete: the unit leaves Loading.
+                _eventAggregator.GetEvent<IPGetConfig>().Publish(lUnit.IP + ":" + lUnit.Protocol);
                 _eventAggregator.GetEvent<DeviceGetStatus>().Publish(lUnit);
             }
             _statusBarService.ProcessingOff(Resources.lblStatusAndConfigComplete);
