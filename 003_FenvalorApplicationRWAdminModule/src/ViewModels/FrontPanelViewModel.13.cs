@@ -315,18 +315,19 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         }
 
         /// <summary>
-        /// Downloads one unit's meeting log over SFTP or FTP, as the unit says, into SysLog_List;
-        /// every step of the unit is counted when it ends.
+        /// Downloads one unit's meeting log over SFTP or FTP, as the unit says, into SysLog_List.
+        /// False when the unit's password is not known: it waits for the prompt, whose replay
+        /// counts its steps.
         /// </summary>
-        private void DownloadAnalytics(string pIP, string pName, AnalyticsStruct pAnalytics)
+        private bool DownloadAnalytics(string pIP, string pName, AnalyticsStruct pAnalytics)
         {
-            _CompleteLock.WaitOne();
-            total_RWs_processed++;
-            _CompleteLock.Release();
-
-            pAnalytics.tempCurIterationIndex = AnalyticsMainForm.results.Count;
-            AnalyticsMainForm.results.Add(new AnalyticsResult { IP = pIP });
-            progDownData.resultsCount[pIP] = 0;
+            // The results are shared with the prompt's replay, which runs on a worker of its own.
+            lock (AnalyticsMainForm.results)
+            {
+                pAnalytics.tempCurIterationIndex = AnalyticsMainForm.results.Count;
+                AnalyticsMainForm.results.Add(new AnalyticsResult { IP = pIP });
+                progDownData.resultsCount[pIP] = 0;
+            }
             string lStatus = Resources.OperationFailed;
             string lMessage = Resources.errMsgPassword;
             try
@@ -345,7 +346,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         while ((lLine = lReader.ReadLine()) != null)
                             pAnalytics.SysLog_List.Add(lLine);
                     }
-                    progDownData.resultsCount[pIP] = pAnalytics.SysLog_List.Count;
+                    lock (AnalyticsMainForm.results)
+                        progDownData.resultsCount[pIP] = pAnalytics.SysLog_List.Count;
                     lStatus = Resources.OperationSucess;
                     lMessage = string.Empty;
                 }
@@ -359,10 +361,93 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             _DeferLock.WaitOne();
             DeferredOps.Add(new OpStatus(pIP, pName, lStatus, lMessage));
             _DeferLock.Release();
+            return !lMessage.Equals(Resources.errMsgPassword);
+        }
+
+        /// <summary>
+        /// Parses the log lines a unit's download left in pAnalytics into the unit's result, then
+        /// empties them for the next unit.
+        /// </summary>
+        private void ParseAnalytics(string pIP, AnalyticsStruct pAnalytics)
+        {
+            lock (AnalyticsMainForm.results)
+            {
+                if (pAnalytics.GET_SystemLogFlag == 1)
+                {
+                    int prRetVal = 0;
+                    // The collected syslog lines are parsed. prRetVal 0
+                    // marks a successful parse.
+                    List<analyticsParseRecord> retListL = prd.ParseLogFile(pAnalytics.SysLog_List, out prRetVal); // syslog
+                    ShowDebugStatus("SysLog_List returned " + prRetVal + " count " + retListL.Count().ToString() + " for ip " + pIP);
+                    // Results for the current iteration are replaced
+                    // only on a successful parse that returns more than
+                    // two records. Otherwise the earlier results are
+                    // kept.
+                    if ((retListL.Count() > 2) && (prRetVal == 0))
+                    {
+                        pAnalytics.tempcnt = (progDownData.resultsCount[pIP] - retListL.Count()).ToString();
+                        AnalyticsMainForm.results[pAnalytics.tempCurIterationIndex].getReturnedList().Clear();
+                        AnalyticsMainForm.results[pAnalytics.tempCurIterationIndex].getReturnedList().AddRange(retListL);
+                    }
+                        // The syslog buffer is cleared whether or not
+                        // parsing succeeded, so the next device starts with
+                        // an empty list.
+                        pAnalytics.SysLog_List.Clear();
+
+                }
+                if (pAnalytics.GET_EventLogFlag == 1)
+                    {
+                    int prRetVal = 0; // eventlog
+                    // This mirrors the syslog handling above, using the
+                    // event log buffer instead.
+                    List<analyticsParseRecord> retListL = prd.ParseLogFile(pAnalytics.EventLog_List, out prRetVal); // eventlog
+                    ShowDebugStatus("EventLog_List returned " + prRetVal + " count " + retListL.Count().ToString() + " for ip " + pIP + " result count " + progDownData.resultsCount[pIP].ToString());
+                    if ((retListL.Count() > 2) && (prRetVal == 0))
+                        {
+                        pAnalytics.tempcnt = (progDownData.resultsCount[pIP] - retListL.Count()).ToString();
+
+                        AnalyticsMainForm.results[pAnalytics.tempCurIterationIndex].getReturnedList().Clear();
+                        AnalyticsMainForm.results[pAnalytics.tempCurIterationIndex].getReturnedList().AddRange(retListL);
+                    }
+                        // The event log buffer is cleared for the same
+                        // reason as the syslog buffer.
+                        pAnalytics.EventLog_List.Clear();
+
+                }
+            }
+        }
+
+        /// <summary>
+        /// Counts every step of one unit of the analytics run, once its log is parsed or it is
+        /// found absent.
+        /// </summary>
+        private void RegisterAnalyticsSteps()
+        {
             for (int i = 0; i < _NumOperationsToComplete; ++i)
             {
                 RegisterComplete(_pContextMenuCommandEventsArgs.Command);
             }
+        }
+
+        /// <summary>
+        /// The password prompt's replay of a unit's analytics: the same download and parse as the
+        /// first pass, on a worker (the timer holds the deferred list) and into lines of its own,
+        /// as the first pass may be reading the next unit.
+        /// </summary>
+        private void ReplayAnalytics(string pIP, string pName)
+        {
+            AnalyticsStruct lRun = (AnalyticsStruct)_pContextMenuCommandEventsArgs.AnalyticsParameters;
+            AnalyticsValues lAnalytics = new AnalyticsValues(lRun.Months_per_Step, lRun.StartDate, lRun.EndDate) { GET_SystemLogFlag = lRun.GET_SystemLogFlag, GET_EventLogFlag = lRun.GET_EventLogFlag };
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += (o, e) =>
+            {
+                if (DownloadAnalytics(pIP, pName, lAnalytics))
+                {
+                    ParseAnalytics(pIP, lAnalytics);
+                    RegisterAnalyticsSteps();
+                }
+            };
+            worker.RunWorkerAsync();
         }
 
         /// <summary>
@@ -387,6 +472,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 lChart.RangeEndDate = pEndDate.ToShortDateString();
                 lChart.SelectedStartDate = pStartDate.ToShortDateString();
                 lChart.SelectedEndDate = pEndDate.ToShortDateString();
+                // The chart and its legend (RWActive, read once by the view) are drawn before the
+                // dialog opens: the date setters redraw only for a Custom range.
+                lChart.CalculateDataSeries();
+                lChart.Chart = lChart.GenerateChart();
+                lChart.chart_title = lChart.GenerateChartTitle();
                 _dialogOptions = _container.Resolve<IDialogOptions>();
                 _dialogOptions.DialogTitle = Resources.lblAnalyticsHeader;
                 _dialogOptions.SizeToContent = System.Windows.SizeToContent.WidthAndHeight;

@@ -360,9 +360,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     case MenuItemSelection.SYNC:
                                         RunDeviceOperation(CommandConstants.CustomizationCommand, "MISC", schedOp.IP, schedOp.Name, shell);
                                         break;
+                                    case MenuItemSelection.Upgrade_Firmware:
+                                        RunDeviceOperation(CommandConstants.FIRMUPGRADECommand, "", schedOp.IP, schedOp.Name, shell);
+                                        break;
                                     case MenuItemSelection.AnalyticsCustom:
                                     case MenuItemSelection.AnalyticsStandard:
-                                        DoAnalytics(schedOp.IP, schedOp.Name, shell);
+                                        ReplayAnalytics(schedOp.IP, schedOp.Name);
                                         break;
                                 }
                             }
@@ -588,9 +591,15 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                 // messages use that name.
                                                                                                 bool analyzePresent = GlobalDeviceHandlers.handler.IsDevicePresent(IPList[t], ref analyzeName);
                                                                                                 NameList[t] = analyzeName;
+                                                                                                // The unit counts once now and its steps once its log is parsed or it is found
+                                                                                                // absent; a unit that waits for its password counts its steps when the prompt
+                                                                                                // replays it (ReplayAnalytics).
+                                                                                                _CompleteLock.WaitOne();
+                                                                                                total_RWs_processed++;
+                                                                                                _CompleteLock.Release();
                                                                                                 if (analyzePresent)
                                                                                                 {
-                                                                                                    DownloadAnalytics(IPList[t], NameList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.AnalyticsParameters);
+                                                                                                    bool analyzeDownloaded = DownloadAnalytics(IPList[t], NameList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.AnalyticsParameters);
 
                                                                                                     // SYSTEM_BUSY_FLAG is set only when the
                                                                                                     // building-location download is started, and cleared
@@ -602,6 +611,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                           GlobalDeviceHandlers.handler.DoWorkUsingProgBar(CommandConstants.AnalyticsDownloadBuildingLocationCommand, IPList[t], nameP, "");
                                                                                                     } else
                                                                                                     _pContextMenuCommandEventsArgs.AnalyticsParameters.SYSTEM_BUSY_FLAG = false;
+                                                                                                    ParseAnalytics(IPList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.AnalyticsParameters);
+                                                                                                    if (analyzeDownloaded)
+                                                                                                    {
+                                                                                                        RegisterAnalyticsSteps();
+                                                                                                    }
                                                                                                 }
                                                                                                 else
                                                                                                 {
@@ -615,49 +629,6 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                     }
                                                                                                     
                                                                                                 }
-                                                                                                if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).GET_SystemLogFlag == 1)
-                                                                                                {
-                                                                                                    int prRetVal = 0;
-                                                                                                    // The collected syslog lines are parsed. prRetVal 0
-                                                                                                    // marks a successful parse.
-                                                                                                    List<analyticsParseRecord> retListL = prd.ParseLogFile(((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).SysLog_List, out prRetVal); // syslog
-                                                                                                    ShowDebugStatus("SysLog_List returned " + prRetVal + " count " + retListL.Count().ToString() + " for ip " + IPList[t]);
-                                                                                                    // Results for the current iteration are replaced
-                                                                                                    // only on a successful parse that returns more than
-                                                                                                    // two records. Otherwise the earlier results are
-                                                                                                    // kept.
-                                                                                                    if ((retListL.Count() > 2) && (prRetVal == 0))
-                                                                                                    {
-                                                                                                        ((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempcnt = (progDownData.resultsCount[IPList[t]] - retListL.Count()).ToString();
-                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempCurIterationIndex].getReturnedList().Clear();
-                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempCurIterationIndex].getReturnedList().AddRange(retListL);
-                                                                                                    }
-                                                                                                        // The syslog buffer is cleared whether or not
-                                                                                                        // parsing succeeded, so the next device starts with
-                                                                                                        // an empty list.
-                                                                                                        _pContextMenuCommandEventsArgs.AnalyticsParameters.SysLog_List.Clear();
-                                                                                                    
-                                                                                                }
-                                                                                                if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).GET_EventLogFlag == 1) 
-                                                                                                    {
-                                                                                                    int prRetVal = 0; // eventlog  
-                                                                                                    // This mirrors the syslog handling above, using the
-                                                                                                    // event log buffer instead.
-                                                                                                    List<analyticsParseRecord> retListL = prd.ParseLogFile(((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).EventLog_List, out prRetVal); // eventlog  
-                                                                                                    ShowDebugStatus("EventLog_List returned " + prRetVal + " count " + retListL.Count().ToString() + " for ip " + IPList[t] + " result count " + progDownData.resultsCount[IPList[t]].ToString());
-                                                                                                    if ((retListL.Count() > 2) && (prRetVal == 0))
-                                                                                                        {
-                                                                                                        ((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempcnt = (progDownData.resultsCount[IPList[t]] - retListL.Count()).ToString();
-
-                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempCurIterationIndex].getReturnedList().Clear();
-                                                                                                        AnalyticsMainForm.results[((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).tempCurIterationIndex].getReturnedList().AddRange(retListL);
-                                                                                                    }
-                                                                                                        // The event log buffer is cleared for the same
-                                                                                                        // reason as the syslog buffer.
-                                                                                                        _pContextMenuCommandEventsArgs.AnalyticsParameters.EventLog_List.Clear();
-                                                                                                    
-                                                                                                }
-                                                                                                
                                                                                                 break;
                                                                                             case MenuItemSelection.AnalyticsCustom:
                                                                                                 string downloadName = NameList[t];
@@ -666,9 +637,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                 // the logs.
                                                                                                 bool downloadPresent = GlobalDeviceHandlers.handler.IsDevicePresent(IPList[t], ref downloadName);
                                                                                                 NameList[t] = downloadName;
+                                                                                                // The unit counts once now and its steps once its log is downloaded or it is found
+                                                                                                // absent (as in the AnalyticsStandard case above, without the parse).
+                                                                                                _CompleteLock.WaitOne();
+                                                                                                total_RWs_processed++;
+                                                                                                _CompleteLock.Release();
                                                                                                 if (downloadPresent)
                                                                                                 {
-                                                                                                    DownloadAnalytics(IPList[t], NameList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.AnalyticsParameters);
+                                                                                                    bool downloadDone = DownloadAnalytics(IPList[t], NameList[t], (AnalyticsStruct)_pContextMenuCommandEventsArgs.AnalyticsParameters);
 
                                                                                                     if (((AnalyticsStruct)(_pContextMenuCommandEventsArgs.AnalyticsParameters)).GET_BuildingLocationFlag == true)
                                                                                                     {
@@ -678,6 +654,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                                                                     }
                                                                                                     else
                                                                                                         _pContextMenuCommandEventsArgs.AnalyticsParameters.SYSTEM_BUSY_FLAG = false;
+                                                                                                    if (downloadDone)
+                                                                                                    {
+                                                                                                        RegisterAnalyticsSteps();
+                                                                                                    }
                                                                                                 }
                                                                                                 else
                                                                                                 {
