@@ -35,7 +35,7 @@ namespace Fenvalor.Application.RWAdmin.Common
       {
         // With 1 month per step, 1 Jan to 31 Mar counts three steps, and with 3 months per step it
         // counts one. A start on or after the end counts one step.
-        if (EndDate > StartDate)
+        if (EndDate > StartDate && Months_per_Step > 0)
         {
           DateTime s = StartDate;
           DateTime e = EndDate;
@@ -43,8 +43,7 @@ namespace Fenvalor.Application.RWAdmin.Common
           do
           {
             Total_Steps++;
-            // A step size of zero or less would keep the loop running until AddMonths goes past
-            // DateTime.MaxValue and throws, which the catch turns into a single step.
+            // A step size of zero or less never reaches this loop and counts as a single step.
             s = s.AddMonths(Months_per_Step);
           } while (s < e);
         }
