@@ -174,7 +174,7 @@ namespace Fenvalor.Application.RWAdmin.Common
             UpdateRW10PropertyCommands.Add("facilitiesintheroom", " echo '{0}' > /home/appliance/data/roombooker/description.conf");
             UpdateRW10PropertyCommands.Add("roomlocation", "echo '{0}' > /home/appliance/data/websign/location.conf");
             UpdateRW10PropertyCommands.Add("roomphone", "echo '{0}' > /home/appliance/data/roombooker/phone.conf");
-            UpdateRW10PropertyCommands.Add("RebuildDevice", "/user/bin/rebuild");
+            UpdateRW10PropertyCommands.Add("RebuildDevice", "/usr/bin/wsrebuild.sh");
             UpdateRW10PropertyCommands.Add("FILERW10FirmwareUpgrade", "/usr/bin/wsupgrade.sh -f file:/home/appliance/backup/websigns/{0} {1} {2}");
             UpdateRW10PropertyCommands.Add("FTPRW10FirmwareUpgrade", "/usr/bin/wsupgrade.sh -f '{0}' -u {1} -p '{2}' {3} {4}");
             //To fetch the curretn value of Protocol.conf
