@@ -270,7 +270,7 @@ namespace Fenvalor.Application.RWAdmin.Common
             // or shown, and the last one is appended in plain below.
             if (ShowPW)
             {
-                Text = Password.Substring(0, Password.Length - 1);
+                Text = Password.Substring(0, System.Math.Max(0, Password.Length - 1));
             }
             else
             {
