@@ -811,7 +811,7 @@ namespace Fenvalor.Application.RWAdmin.Common
             {
                 TimeZoneInfo localTimeZone;
                 System.TimeZone localZone = System.TimeZone.CurrentTimeZone;
-                localTimeZone = TimeZoneInfo.GetSystemTimeZones().Where(t => (t.Id == localZone.StandardName.ToString())).First();
+                localTimeZone = TimeZoneInfo.GetSystemTimeZones().Where(t => (t.Id == localZone.StandardName.ToString())).FirstOrDefault() ?? TimeZoneInfo.Local;
                 return localTimeZone;
             }
             catch (Exception ex)
