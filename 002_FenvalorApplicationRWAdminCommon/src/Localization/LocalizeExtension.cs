@@ -95,13 +95,17 @@ namespace Fenvalor.Application.RWAdmin.Common.Localization
 
                         if (_targetObjects != null)
                         {
+                            if (_targetObjects.Count == 0)
+                            {
+                                LocalizationManager.GetLocalizationManager(TargetAssembly).AddLocalization(this);
+                            }
                             _targetObjects.Add(target);
                         }
                         else
                         {
                             _targetObject = target;
 
-                            // Only single-target extensions are registered, against the manager
+                            // Extensions are registered once, against the manager
                             // for the current TargetAssembly.
                             LocalizationManager.GetLocalizationManager(TargetAssembly).AddLocalization(this);
                         }
