@@ -398,10 +398,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
             catch (Exception ex)
             {
-                // A date that cannot be parsed ends up here and adds no error message, so
-                // validation can pass with an unreadable date.
+                // A date that cannot be parsed ends up here and adds an error message under both
+                // date keys, so validation does not pass with an unreadable date.
                 RWExceptionHandler.HandleException(ex);
                 _logger.Log("Exception occurred :" + ex.ToString(), Category.Exception, Priority.High);
+                ErrorMessages.Add("SelectedEndDate", "Date is not valid");
+                ErrorMessages.Add("SelectedStartDate", "Date is not valid");
             }
         }
         /// <summary>
