@@ -1229,7 +1229,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // Dates keep advancing across buckets, so each bucket continues from where the
                     // previous month ended. Bucket j is the calendar month the walk has reached,
                     // not a fixed offset from today.
-                    while (Date.Month == Month)
+                    while (Date.Month == Month && Date <= EndDate)
                     {
                         RWMeetings = this.RWMeetings.GetDayOfMeetings(RWM.ID, Date.Day, Date.Month, Date.Year);
                         if (report_type.Equals("Utilization Over Time"))
@@ -1382,9 +1382,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             int width = 750 + add_X_buffer;
             int height = 600 + add_Y_buffer;
 
+            System.Drawing.Bitmap bm = null;
             try
             {
-                System.Drawing.Bitmap bm = new System.Drawing.Bitmap(width, height);
+                bm = new System.Drawing.Bitmap(width, height);
                 using (System.Drawing.Graphics gfx = System.Drawing.Graphics.FromImage(bm))
                     gfx.Clear(System.Drawing.Color.White);
 
@@ -1437,15 +1438,33 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     // This converts the GDI+ bitmap into a WPF BitmapSource so it can be bound or
                     // put on the clipboard.
-                    return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(bm.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(bm.Width, bm.Height));
+                    IntPtr hBitmap = bm.GetHbitmap();
+                    try
+                    {
+                        return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(bm.Width, bm.Height));
+                    }
+                    finally
+                    {
+                        DeleteObject(hBitmap);
+                    }
                 }
 
             }
             catch
             {
             }
+            finally
+            {
+                if (bm != null)
+                {
+                    bm.Dispose();
+                }
+            }
             return null;
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         /// <summary>
         /// The GetNumberOfDaysToConsider.
@@ -1925,10 +1944,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 }
                 else if (StartDate.AddDays(days + Span) > RangeEnd)
                 {
-                    // The window would end at StartDate + days + Span, so the start is set by
-                    // subtracting that same amount from RangeEnd. This value depends on days, not
-                    // on StartDate.
-                    DateTime dt = RangeEnd.AddDays(-(Span + days));
+                    // The window is pinned to end on RangeEnd, so the start is set by
+                    // subtracting Span from RangeEnd. This value depends on neither days nor
+                    // StartDate.
+                    DateTime dt = RangeEnd.AddDays(-Span);
                     SelectedStartDate = dt.ToShortDateString();
                 }
                 else
