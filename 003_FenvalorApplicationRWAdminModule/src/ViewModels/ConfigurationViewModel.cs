@@ -651,7 +651,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     ConfigurationSettings.UpdateAppSettingValue(REFRESH_TIME, "25");
                 }
                 // Default Password (I)
-                if (!_DevicePassWordService.DefaultPasswords.Contains(DefaultPasswordOne))
+                if (_DevicePassWordService.DefaultPasswords.Count < 1 || _DevicePassWordService.DefaultPasswords[0] != DefaultPasswordOne)
                 {
                     ConfigurationSettings.UpdateAppSettingValue(DEFAULTPASSWORDONE, Helper.EncryptData(DefaultPasswordOne));
                     // The in-memory list is updated positionally, slot 0 for password (I) and slot
@@ -665,7 +665,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     _loogingService.LogAction("Updated the default password (I) of application.");
                 }
                 // Default Password (II)
-                if (!_DevicePassWordService.DefaultPasswords.Contains(DefaultPasswordTwo))
+                if (_DevicePassWordService.DefaultPasswords.Count < 2 || _DevicePassWordService.DefaultPasswords[1] != DefaultPasswordTwo)
                 {
                     ConfigurationSettings.UpdateAppSettingValue(DEFAULTPASSWORDTWO, Helper.EncryptData(DefaultPasswordTwo));
                     if (_DevicePassWordService.DefaultPasswords.Count > 1)
