@@ -255,6 +255,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // "yes" shows "no".
                         if(Convert.ToString(cbxValue.SelectedValue).Equals("adjust"))
                         {
+                            cbxValue.Tag = 1;
                             if (_currentPropertyValue.Equals("yes"))
                             {
                                 cbxValue.SelectedValue = "no";
@@ -263,6 +264,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             {
                                 cbxValue.SelectedValue = "yes";
                             }
+                            cbxValue.Tag = 0;
                         }
 
                     }
@@ -271,7 +273,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         if (Convert.ToString(cbxValue.SelectedValue).Equals("adjust"))
                         {
                             // For SyncMode, "adjust" is shown as "sync".
+                            cbxValue.Tag = 1;
                             cbxValue.SelectedValue = "sync";
+                            cbxValue.Tag = 0;
                         }
                     }
                     // DeviceConfig is updated only when the current property is found in it. An
