@@ -99,7 +99,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         return;
                     }
                     // Result is set to "Success" before parsing. If the XML does not parse, the
-                    // catch does not reset it, so "Success" still reaches StatusUpdate.
+                    // catch sets it to "Fail", so "Fail" reaches StatusUpdate.
                     Result = "Success";
                     DeviceProperties loadedProperty = Helper.DeserializeXml<DeviceProperties>(response);
 
@@ -305,6 +305,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             #region Exception Catch Block catch (Exception ex)
             catch (Exception ex)
             {
+                Result = "Fail";
                 // Logging failures are swallowed here, so this method never throws to the worker.
                 try
                 {
