@@ -309,10 +309,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // sent as "FF8800". The stripped value is written back into
                             // CustomizationParameters, so every later device in the same run sees
                             // it already stripped.
-                            if (CustomizationParameters.CustomStartColor.StartsWith("#"))
-                                CustomizationParameters.CustomStartColor = CustomizationParameters.CustomStartColor.Substring(1);
+                            String color = CustomizationParameters.CustomStartColor;
+                            if (color.StartsWith("#"))
+                            {
+                                color = color.Substring(1);
+                                CustomizationParameters.CustomStartColor = color;
+                            }
 
-                            v = lShellAccess.UpdateProperty("custom_color", CustomizationParameters.CustomStartColor);
+                            v = lShellAccess.UpdateProperty("custom_color", color);
                             if (v.OperationStatus == Status.Success)
                             {
                                 bWasChanged = true;
