@@ -427,9 +427,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 Nullable<bool> ret = new Nullable<bool>(false);
                 ret = _dialogService.OpenWarningDialog(RWAdmin.Modules.RWDevice.Properties.Resources.msgRebuildConfirm);
-                // A null result, where the dialog closed without an answer, does not equal false.
-                // Only an explicit false cancels; null goes on to rebuild.
-                if (ret == false)
+                // A null result, where the dialog closed without an answer, is treated as false.
+                // Anything but an explicit true cancels the rebuild.
+                if (ret != true)
                 {
                     _logger.Log(RWAdmin.Modules.RWDevice.Properties.Resources.msgUserRebuildCancel, Category.Info, Priority.Low);
                     _loogingService.LogAction(RWAdmin.Modules.RWDevice.Properties.Resources.msgUserRebuildCancel);
@@ -489,9 +489,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 Nullable<bool> ret = new Nullable<bool>(false);
                 ret = _dialogService.OpenWarningDialog(RWAdmin.Modules.RWDevice.Properties.Resources.msgRebootConfirm);
-                // As in RebuildDevices, a null dialog result is not a cancellation, and the reboot
-                // proceeds.
-                if (ret == false)
+                // As in RebuildDevices, a null dialog result is a cancellation, and the reboot
+                // does not proceed.
+                if (ret != true)
                 {
                     // The cancel branch reuses the rebuild-cancel message, so the logs cannot tell
                     // a cancelled reboot from a cancelled rebuild.
