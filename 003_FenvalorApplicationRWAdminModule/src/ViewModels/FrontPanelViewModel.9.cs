@@ -169,6 +169,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         }
 
                     }
+                    else
+                    {
+                        pResponse.OperationStatus = Status.Failure;
+                        pResponse.ErrorInfo = Resources.errMsgCertUploadFileFailed.ToString();
+                        pResponse.ErrorMessage = Resources.errMsgCertUploadFileFailed.ToString();
+                        pMessage = Resources.msgUpCertiFail.ToString();
+                    }
                 }
                 catch (Exception ex)
                 {
