@@ -350,6 +350,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                 string strRoomPW = "_._._.n0-cHANGE-PW._._._";
 
                 _GlobalSyncProceedLock.WaitOne();
+                try
+                {
                 // GlobalSyncErrorCode is -1 until the first device reports. Once a device has
                 // reported a nonzero code, later devices fail with that code and are not
                 // contacted.
@@ -516,7 +518,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                             else
                             {
                                 response = lShellAccess.UpdateProperty("syncconfigure", argsToSet);
-                                strDevFail += ("Config:" + HandleSyncResponseCode(response.ExitStatus));
+                                if (response.ExitStatus != 0)
+                                {
+                                    strDevFail += ("Config:" + HandleSyncResponseCode(response.ExitStatus));
+                                    strresult = Properties.Resources.OperationFailed;
+                                }
                             }
                             // Only the first reporting device sets the shared code, and exit
                             // status 16 is never stored there.
@@ -569,7 +575,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                         strresult = Properties.Resources.OperationFailed;
                     }
                 }
-                _GlobalSyncProceedLock.Release();
+                }
+                finally
+                {
+                    _GlobalSyncProceedLock.Release();
+                }
                 OpStatus lopstat = new OpStatus(ip, name, strresult, strDevFail);
                 _DeferLock.WaitOne();
                 DeferredOps.Add(lopstat);
