@@ -620,8 +620,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 }
                 else
                 {
-                    // The last group allows up to three characters and must not end with a dot.
-                    if (count > 3 || (isLast && c == '.'))
+                    // The last group allows up to three characters and must not contain a dot.
+                    if (count > 3 || c == '.')
                     {
                         return false;
                     }
