@@ -490,7 +490,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         if (string.IsNullOrEmpty(strConnectorPassword_Sync))
                             ((Dictionary<string, string>)ErrorMessages).Add(STRCONNECTORPASSWORD_SYNC, "Password cannot be blank.");
                     }
-                    if (bCSVFileEnable)
+                    if (bCSVFileEnable && !bisConnectorSkip_Sync)
                     {
                         // An empty path and a missing file share one message under the CSV file
                         // key.
