@@ -442,7 +442,25 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             RWUnit lDevice = ActiveDevices.ElementAt(0);
                             ActiveDevices.RemoveAt(0);
-                            Start_Each_Process(lDevice);
+                            int lRemaining = DeviceCountToUpgrade;
+                            try
+                            {
+                                Start_Each_Process(lDevice);
+                            }
+                            catch (Exception ex)
+                            {
+                                RWExceptionHandler.HandleException(ex);
+                                _logger.Log("Exception occurred :" + ex.ToString(), Category.Exception, Priority.High);
+                                if (DeviceCountToUpgrade == lRemaining)
+                                {
+                                    DeviceCountToUpgrade--;
+                                    if (DeviceCountToUpgrade == 0)
+                                    {
+                                        FinalizeStatus();
+                                        _DevicePassWordService.AddMultipleDevicePasswords(DeviceIpToUpgrade.Select(x => x.IP).ToList(), RootPassword);
+                                    }
+                                }
+                            }
                         }
                         else
                             bStarted = true;
@@ -656,7 +674,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 DeviceCountToUpgrade--;
                 if (DeviceCountToUpgrade == 0)
-                    FinalizeStatus();                
+                {
+                    FinalizeStatus();
+                    _DevicePassWordService.AddMultipleDevicePasswords(DeviceIpToUpgrade.Select(x => x.IP).ToList(), RootPassword);
+                }
                 _loogingService.LogAction(String.Format(Resources.errMsgPasswordOrNetworkDownSetPwd, lDevice.IP + Helper.GetName(lDevice.IP, lDevice.Name)));
                 _loogingService.LogError(String.Format(Resources.errMsgPasswordOrNetworkDownSetPwd, lDevice.IP + Helper.GetName(lDevice.IP, lDevice.Name)));
                 _logger.Log(String.Format(Resources.errMsgPasswordOrNetworkDownSetPwd, lDevice.IP + Helper.GetName(lDevice.IP, lDevice.Name)), Category.Exception, Priority.High);
