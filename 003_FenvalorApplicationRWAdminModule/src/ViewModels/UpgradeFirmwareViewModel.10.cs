@@ -56,7 +56,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                     if (Result)
                     {
-                        Response ftpResponse = new Response();
+                        ftpResponse = new Response();
                         ftpResponse = setSSH.ChangeRW10FolderOwner();
                     }
                 }
