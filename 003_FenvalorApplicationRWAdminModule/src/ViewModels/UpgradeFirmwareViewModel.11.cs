@@ -189,12 +189,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     }
                 }
                 // This branch is reached when every device failed the credential check. The dialog
-                // then closes with the success status text.
+                // then closes with the credential or network failure text.
                 if ((DeviceIpToUpgrade == null) ||
                     (DeviceIpToUpgrade.Count <= 0))
                 {
                    _dialogService.OpenErrorDialog(Resources.msgSelectDevicesSupportingFirmwareFile);
-                    Status = Resources.msgFirmwareUpgradationSucceed;
+                    Status = Resources.msgPasswordOrNetworkDown;
                     ShowProcessing = false;
                     IsOKButtonEnable = false;
                     CloseOrCancel = Resources.lblClose;
