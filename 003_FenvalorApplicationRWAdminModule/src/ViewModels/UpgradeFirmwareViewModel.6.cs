@@ -72,6 +72,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 retExp = exp;
                 _loogingService.LogAction(DeviceIP + retExp.ToString());
+                lHttpWebResponse.Close();
                 return version;
             }
 
@@ -90,6 +91,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 }
             }
             while (count > 0);
+
+            lResponseStream.Close();
+            lHttpWebResponse.Close();
 
             int index;
             // Both markers must be present before parsing; any other page, such as a login or
