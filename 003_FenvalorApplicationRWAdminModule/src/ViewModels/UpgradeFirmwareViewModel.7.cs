@@ -529,10 +529,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     _loogingService.LogAction("!!! Catch5 !!! " + ex.Message);
                                 }
                             }
-                            else
+                            else if (lCommandResponse.ExitStatus != 111)
                             {
-                                // Every failure exit status not handled above, including 1, 8 and
-                                // 111, ends here.
+                                // Every failure exit status not handled above, including 1 and 8,
+                                // ends here.
                                 try
                                 {
                                     _loogingService.LogAction("Abandoned due to: Unknown (1)");
