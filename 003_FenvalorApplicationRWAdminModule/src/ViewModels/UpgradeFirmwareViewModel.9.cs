@@ -38,6 +38,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 else
                 {
                     uploadFileWorker.RunWorkerAsync();
+                    return;
                 }
                 try
                 {
