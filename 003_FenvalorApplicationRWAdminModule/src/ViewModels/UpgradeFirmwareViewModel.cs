@@ -666,9 +666,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     SafeFileName = "upgrade.cpio.gz";
                 }
 
-                // Filters the current list, not the original selection, so picking a second file
-                // narrows what earlier filters already left.
-                DeviceIpToUpgrade=FilterDevicesByType(DeviceIpToUpgrade, type);
+                // Filters the original selection, so picking a second file of another type
+                // is not narrowed by what earlier filters already left.
+                DeviceIpToUpgrade=FilterDevicesByType(DeviceIPPassedToUpgrade, type);
                 // When no device supports the file, an error is shown and the button caption
                 // becomes Close. FilePath is not cleared here.
                 if (DeviceIpToUpgrade == null || DeviceIpToUpgrade.Count == 0)
