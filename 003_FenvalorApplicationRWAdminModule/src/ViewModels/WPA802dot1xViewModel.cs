@@ -396,7 +396,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
 
         /// <summary>
-        /// Cancelling the file dialog returns "", so cancelling clears the path already chosen.
+        /// Cancelling the file dialog returns the passed-in value, so the path already chosen is kept.
         /// </summary>
         private void OpenCACertFileDialog()
         {
@@ -435,7 +435,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             string pFilter,
             string pTitle)
         {
-            string lSelectedFile = "";
+            string lSelectedFile = pType;
                 string lType = pType;
 
                 try
