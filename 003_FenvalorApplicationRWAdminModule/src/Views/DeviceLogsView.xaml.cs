@@ -64,7 +64,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                     DeviceLogs.CaretPosition = DeviceLogs.Document.ContentStart;
                     flowDocManager.CurrentPosition = DeviceLogs.CaretPosition;
                     LastButtonNext = true;
-                    caretPosition = flowDocManager.FindPrevious(textKeyWord.Text, (FindOptions)0);
+                    caretPosition = flowDocManager.FindNext(textKeyWord.Text, (FindOptions)0);
                 }
 
                 // After a keyword change, a forward miss is retried backwards, so a match earlier
