@@ -142,6 +142,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
             get { return _StatusOfDevices; }
             set
             {
+                _StatusOfDevices = value;
                 this.SetValue(OperationStatusView.ListSourceProperty, value);
                 NotifyPropertyChanged(STATUSOFDEVICES);
             }
