@@ -270,7 +270,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
              // Plain string comparison of version text, not numeric, so "10.0" sorts below "9.0".
              // Only element 0 of the new file is compared, and the top list item may be a "---"
              // header.
-             if (UpdatesList.Items.Count != 0 && CurrentRevisionList[0].Version.CompareTo(UpdatesList.Items[0].ToString()) >= 0    )
+             if (UpdatesList.Items.Count != 0 && CurrentRevisionList[0].Version.CompareTo(UpdatesList.Items[0].ToString()) <= 0    )
                 {
                     MessageBox.Show("Your Upgrade Options are Up to Date.",
                                     UpdatesList.Items[0].ToString(), MessageBoxButton.OK, MessageBoxImage.Asterisk);
