@@ -253,6 +253,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                 {
                     int peapIndex = 0;
                     int ttlsIndex = 0;
+                    string stored = this.InAuthVersion.Text;
 
                     if (this.InAuthVersion.Text.Equals("MSCHAPV2"))
                     {
@@ -281,13 +282,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                     }
 
                     // Each changed index raises that list's SelectionChanged, which rewrites
-                    // InAuthVersion with the same item text. For every mapped value the other list
-                    // stays at 0, so the value survives both assignments.
+                    // InAuthVersion with that list's item text. A mapped value is written back after
+                    // both assignments, so it survives either of them.
                     this.InAuthPEAPList.SelectedIndex = peapIndex;
                     this.InAuthPEAPList.Text = this.InAuthPEAPList.Items[peapIndex].ToString();
 
                     this.InAuthTTLSList.SelectedIndex = ttlsIndex;
                     this.InAuthTTLSList.Text = this.InAuthTTLSList.Items[ttlsIndex].ToString();
+
+                    if (this.InAuthPEAPList.Items.Contains(stored) || this.InAuthTTLSList.Items.Contains(stored))
+                    {
+                        this.InAuthVersion.Text = stored;
+                    }
                 }
                 catch
                 {
