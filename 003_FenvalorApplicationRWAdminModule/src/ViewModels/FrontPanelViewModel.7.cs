@@ -293,14 +293,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
             for (int i = 0; i < IP.Length; i++)
             {
-                // Fourth part: up to three characters, it must not end with a dot, and reaching
+                // Fourth part: up to three characters, it must not contain a dot, and reaching
                 // its last character is the only way to return true.
                 if (passedSecond)
                 {
                     if (((IP[i] >= '0' && IP[i] <= '9') || (IP[i] == '.')))
                     {
                         charAfterDot++;
-                        if (charAfterDot > 3 || (i == IP.Length - 1 && IP[i] == '.'))
+                        if (charAfterDot > 3 || IP[i] == '.')
                         {
                             return false;
                         }
