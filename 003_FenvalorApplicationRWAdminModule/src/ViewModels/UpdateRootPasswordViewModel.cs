@@ -580,9 +580,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 bool? dialogResult = new bool?(false);
                 dialogResult = _dialogService.OpenWarningDialog(Resources.msgConfirmUpdatingRootPassword);
-                // Only an explicit false counts as a cancel; a null result goes on with the
-                // update.
-                if (!dialogResult.GetValueOrDefault() && dialogResult != null)
+                // Anything but an explicit true, a dialog closed without an answer included,
+                // cancels the update.
+                if (dialogResult != true)
                 {
                     _logger.Log(Resources.msgUserCancelUpdatingrootPassword, Category.Info, Priority.Low);
                     _loogingService.LogAction(Resources.msgUserCancelUpdatingrootPassword);

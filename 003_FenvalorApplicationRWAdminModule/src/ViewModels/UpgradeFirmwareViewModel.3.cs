@@ -23,7 +23,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             try
             {
                 dialogresult = _dialogService.OpenWarningDialog(Properties.Resources.msgConfirmUpgradation);
-                if (dialogresult == false)
+                if (dialogresult != true)
                 {
                     _logger.Log(Properties.Resources.msgUserCancelUpgradation, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Medium);
                     _loogingService.LogAction(Properties.Resources.msgUserCancelUpgradation);
@@ -39,7 +39,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 try
                 {
                     dialogresult = _dialogService.OpenWarningDialog(Properties.Resources.msgConfirmDirectUpgradeRisks);
-                    if (dialogresult == false)
+                    if (dialogresult != true)
                     {
                         _logger.Log(Properties.Resources.msgUserCancelUpgradation, Microsoft.Practices.Prism.Logging.Category.Exception, Microsoft.Practices.Prism.Logging.Priority.Medium);
                         _loogingService.LogAction(Properties.Resources.msgUserCancelUpgradation);
