@@ -136,10 +136,15 @@ namespace Fenvalor.Application.RWAdmin.Tests
         }
 
         [Fact]
-        public void SnmpNeedsACommunity()
+        public void SnmpNeedsACommunityAndAWholeManagerAddress()
         {
             SNMPViewModel snmp = new SNMPViewModel(_container, _dialogs) { bissnmpenabled = true, strsnmpManager = "10.0.0.9", strsnmpcommunity = "" };
             RejectsThenAccepts(snmp.IOK, () => snmp.strsnmpcommunity = "public");
+            // A fifth group, or an empty fourth one, is no address.
+            snmp.strsnmpManager = "10.0.0.9.1";
+            RejectsThenAccepts(snmp.IOK, () => snmp.strsnmpManager = "10.0.0.91");
+            snmp.strsnmpManager = "10.0.0..1";
+            Assert.False(snmp.IOK.CanExecute());
         }
 
         [Fact]
@@ -171,6 +176,10 @@ namespace Fenvalor.Application.RWAdmin.Tests
                 strConnectorAuthMode_Sync = "Anonymous", strConnectorPrompt_Sync = "Prompt User individually for each RW", bisConnectorEnabled_Sync = true
             };
             RejectsThenAccepts(connector.IOK, () => connector.strConnectorURL_Sync = "https://connector.example.org/sync");
+
+            // Room names from a CSV file: none chosen blocks OK, unless the connector is skipped.
+            connector.strConnectorPrompt_Sync = "User to supply CSV file based on RW IP Addresses";
+            RejectsThenAccepts(connector.IOK, () => connector.bisConnectorSkip_Sync = true);
         }
 
         [Fact]
