@@ -10,7 +10,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice
         public const string FTPPassword = "FTP_PASSWORD_PLACEHOLDER";
         public const int FTPPort = 21;
         /// <summary>
-        /// The device's upgrade folder, below the FTP user's home (where the .10 upload sends the image).
+        /// The device's upgrade folder, below the FTP user's home (where the UploadWorker upload sends the image).
         /// </summary>
         public const string RResponderFirmwareFilePath = "backup/upgrade";
     }

@@ -1,4 +1,4 @@
-// The operations the older front-panel bodies call (FrontPanelViewModel.7: DoGetVersion_Units,
+// The operations the older front-panel bodies call (FrontPanelViewModel.OlderBodies: DoGetVersion_Units,
 // DoCustomization, DoSNMP, DoWPA, DoSync, DoLogViaFTP, DoGenAuth), each done with what the RW unit has.
 using System;
 using System.IO;

@@ -7,7 +7,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
     public partial class FrontPanelViewModel : BaseViewModel
     {
         /// <summary>
-        /// Queues one finished step of the older bodies (FrontPanelViewModel.7) for the status list,
+        /// Queues one finished step of the older bodies (FrontPanelViewModel.OlderBodies) for the status list,
         /// as DoReboot does. The step ran to its end, so the row is titled OperationSucess; its
         /// message is the operation name and the detail the body worked out (its success text or
         /// the unit's error).

@@ -122,7 +122,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         /// <summary>
         /// The older AUTO upload (first commit), kept but not used: it sends the image with
         /// SSHFTPUploadService and then marks the device as transferred. UpgradeFirmwareViaAUTO
-        /// uses the .10 upload (upgradeFile_DoWork) and the .11 completion
+        /// uses the UploadWorker upload (upgradeFile_DoWork) and the AutoUploadCompleted completion
         /// (uploadFileWorker_RunWorkerCompleted) instead.
         /// </summary>
         private void UpgradeFirmwareViaSSHFTPUploadService()

@@ -484,8 +484,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     Status = Properties.Resources.msgUploadingFile + "(" + DeviceIpToUpgrade[0].ToString() + ")...";
                     ShowProcessing = true;
 
-                    // The upload (.10) fills the FileServerUrl and ftpResponse fields that the
-                    // completion (.9) turns into the upgrade commands.
+                    // The upload (UploadWorker) fills the FileServerUrl and ftpResponse fields that the
+                    // completion (FileUploadCompleted) turns into the upgrade commands.
                     uploadFileWorker.DoWork += (o,e) =>
                     {
                         upgradeFile_DoWork(o, e);
