@@ -73,16 +73,16 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
         }
 
-        private sealed partial class au
+        private sealed partial class GeneralAuthUpdater
         {
-            private readonly FrontPanelViewModel pf;
+            private readonly FrontPanelViewModel frontPanel;
             private readonly ShellAccess lShellAccess;
             private readonly string ip;
             private readonly string name;
 
-            public au(FrontPanelViewModel pFrontPanel, ShellAccess pShellAccess, string pIP, string pName)
+            public GeneralAuthUpdater(FrontPanelViewModel pFrontPanel, ShellAccess pShellAccess, string pIP, string pName)
             {
-                pf = pFrontPanel;
+                frontPanel = pFrontPanel;
                 lShellAccess = pShellAccess;
                 ip = pIP;
                 name = pName;
@@ -149,7 +149,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         switch (pSubType)
                         {
                             case "GENERAL_AUTH":
-                                new au(this, pShellAccess, pIP, pName).UpdateGeneralAuthentication(o, e);
+                                new GeneralAuthUpdater(this, pShellAccess, pIP, pName).UpdateGeneralAuthentication(o, e);
                                 break;
                             case "LOG_VIA_FTP":
                                 DoSendLogViaFTP(pIP, pName, pShellAccess);
@@ -212,7 +212,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         // The unit's meeting log, one line per meeting (AnalyticsLogParser reads its format).
         private const string MEETING_LOG_PATH = "/home/root/log/meetings.log";
 
-        private readonly AnalyticsLogParser prd = new AnalyticsLogParser();
+        private readonly AnalyticsLogParser _analyticsLogParser = new AnalyticsLogParser();
 
         /// <summary>
         /// Lines of meeting log downloaded from each unit, by IP.
@@ -264,7 +264,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             return;
                         int lRetVal;
                         AnalyticsResult lResult = new AnalyticsResult { IP = pContextMenuCommandEventsArgs.SelectedDevices[0].IP };
-                        lResult.getReturnedList().AddRange(prd.ParseLogFile(File.ReadAllLines(lFileDialog.FileName).ToList(), out lRetVal));
+                        lResult.getReturnedList().AddRange(_analyticsLogParser.ParseLogFile(File.ReadAllLines(lFileDialog.FileName).ToList(), out lRetVal));
                         AnalyticsMainForm.results.Add(lResult);
                     }
                     ShowAnalytics(pContextMenuCommandEventsArgs.SelectedDevices.Take(1).ToList(), lStartDate, lEndDate);
@@ -377,7 +377,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     int prRetVal = 0;
                     // The collected syslog lines are parsed. prRetVal 0
                     // marks a successful parse.
-                    List<analyticsParseRecord> retListL = prd.ParseLogFile(pAnalytics.SysLog_List, out prRetVal); // syslog
+                    List<analyticsParseRecord> retListL = _analyticsLogParser.ParseLogFile(pAnalytics.SysLog_List, out prRetVal); // syslog
                     ShowDebugStatus("SysLog_List returned " + prRetVal + " count " + retListL.Count().ToString() + " for ip " + pIP);
                     // Results for the current iteration are replaced
                     // only on a successful parse that returns more than
@@ -400,7 +400,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     int prRetVal = 0; // eventlog
                     // This mirrors the syslog handling above, using the
                     // event log buffer instead.
-                    List<analyticsParseRecord> retListL = prd.ParseLogFile(pAnalytics.EventLog_List, out prRetVal); // eventlog
+                    List<analyticsParseRecord> retListL = _analyticsLogParser.ParseLogFile(pAnalytics.EventLog_List, out prRetVal); // eventlog
                     ShowDebugStatus("EventLog_List returned " + prRetVal + " count " + retListL.Count().ToString() + " for ip " + pIP + " result count " + progDownData.resultsCount[pIP].ToString());
                     if ((retListL.Count() > 2) && (prRetVal == 0))
                         {

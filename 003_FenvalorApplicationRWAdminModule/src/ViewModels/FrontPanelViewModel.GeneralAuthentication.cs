@@ -6,7 +6,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 {
     public partial class FrontPanelViewModel : BaseViewModel
     {
-        private sealed partial class au
+        private sealed partial class GeneralAuthUpdater
         {
             /// <summary>
             /// Runs as a background worker body, so every outcome is queued in DeferredOps instead
@@ -30,7 +30,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         }
                         else
                         {
-                            details = pf.AddToDetails(details, "Checking Version");
+                            details = frontPanel.AddToDetails(details, "Checking Version");
                         }
                     }
                     else
@@ -46,29 +46,29 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 // RegisterComplete is called once per finished step for this command, both paths
                 // together reach the same count.
-                pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
+                frontPanel.RegisterComplete(frontPanel._pContextMenuCommandEventsArgs.Command, "");
                 if (details.Length == 0)
                 {
 					string channelToSet = "";
 
 					//Authentication parameters
-					if (pf.GeneralAuthParameters.bldapauthenable)
+					if (frontPanel.GeneralAuthParameters.bldapauthenable)
                     {
 						channelToSet += "-e true";
-						channelToSet += " -u \"" + EscapeForDoubleQuotes(pf.GeneralAuthParameters.ldapusername) + "\"";
+						channelToSet += " -u \"" + EscapeForDoubleQuotes(frontPanel.GeneralAuthParameters.ldapusername) + "\"";
 						// This fixed text means the password field was left unchanged, so -p is
 						// omitted and the panel keeps its current password.
-						if (!pf.GeneralAuthParameters.ldappassword.Equals("_._._.n0-cHANGE-PW._._._"))
+						if (!frontPanel.GeneralAuthParameters.ldappassword.Equals("_._._.n0-cHANGE-PW._._._"))
                         {
 							// Single quotes stop the remote shell expanding anything, so only the
 							// quote itself needs escaping.
-							channelToSet += " -p '" + EscapeForSingleQuotes(pf.GeneralAuthParameters.ldappassword) + "'";
+							channelToSet += " -p '" + EscapeForSingleQuotes(frontPanel.GeneralAuthParameters.ldappassword) + "'";
                         }
-						channelToSet += " -a \"" + EscapeForDoubleQuotes(pf.GeneralAuthParameters.ldapsearchattribute) + "\"";
+						channelToSet += " -a \"" + EscapeForDoubleQuotes(frontPanel.GeneralAuthParameters.ldapsearchattribute) + "\"";
 						// The -c value is always sent lower-case.
-						channelToSet += " -c \"" + EscapeForDoubleQuotes(pf.GeneralAuthParameters.ldapsearchbasedoncn.ToLower()) + "\"";
-						channelToSet += " -d \"" + EscapeForDoubleQuotes(pf.GeneralAuthParameters.ldapsearchdomain) + "\"";
-						channelToSet += " -s \"" + EscapeForDoubleQuotes(pf.GeneralAuthParameters.ldapserver) + "\"";
+						channelToSet += " -c \"" + EscapeForDoubleQuotes(frontPanel.GeneralAuthParameters.ldapsearchbasedoncn.ToLower()) + "\"";
+						channelToSet += " -d \"" + EscapeForDoubleQuotes(frontPanel.GeneralAuthParameters.ldapsearchdomain) + "\"";
+						channelToSet += " -s \"" + EscapeForDoubleQuotes(frontPanel.GeneralAuthParameters.ldapserver) + "\"";
 					}
 					else
 						channelToSet += "-e false";
@@ -87,11 +87,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 							case 2:
 							case 3:
 							case 4:
-								details = pf.AddToDetails(details, "Invalid Argument");
+								details = frontPanel.AddToDetails(details, "Invalid Argument");
 								break;
 
 							default:
-								details = pf.AddToDetails(details, "General Error");
+								details = frontPanel.AddToDetails(details, "General Error");
 								break;
 						}
 						status = Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.OperationFailed;
@@ -103,18 +103,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             // Only when the panel edited is the one currently selected and the
                             // command came from the context menu is its configuration refreshed
                             // for other views.
-                            if (ip.Equals(pf._IpAddress) && !pf._pContextMenuCommandEventsArgs.bDirect)
+                            if (ip.Equals(frontPanel._IpAddress) && !frontPanel._pContextMenuCommandEventsArgs.bDirect)
                             {
                                 Response config = lShellAccess.GetProtocolConf();
                                 if (config.OperationStatus == Fenvalor.Application.RWAdmin.Common.Enum.Status.Success)
                                 {
                                     // Subscribers receive "ip:config" on success, or the bare ip
                                     // when the configuration could not be read.
-                                    pf._eventAggregator.GetEvent<Fenvalor.Application.RWAdmin.Common.Events.IPGetConfig>().Publish(ip + ":" + config.Result);
+                                    frontPanel._eventAggregator.GetEvent<Fenvalor.Application.RWAdmin.Common.Events.IPGetConfig>().Publish(ip + ":" + config.Result);
                                 }
                                 else
                                 {
-                                    pf._eventAggregator.GetEvent<Fenvalor.Application.RWAdmin.Common.Events.IPGetConfig>().Publish(ip);
+                                    frontPanel._eventAggregator.GetEvent<Fenvalor.Application.RWAdmin.Common.Events.IPGetConfig>().Publish(ip);
                                 }
                             }
                         }
@@ -123,21 +123,21 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         }
                     }
 
-                    pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
+                    frontPanel.RegisterComplete(frontPanel._pContextMenuCommandEventsArgs.Command, "");
                 }
                 else
                 {
                     // With the update skipped, the one remaining completion step is registered
                     // here so the command's progress still reaches its end.
                     status = Fenvalor.Application.RWAdmin.Modules.RWDevice.Properties.Resources.OperationFailed;
-                    pf.RegisterComplete(pf._pContextMenuCommandEventsArgs.Command, "");
+                    frontPanel.RegisterComplete(frontPanel._pContextMenuCommandEventsArgs.Command, "");
                 }
 
-                OpStatus LWFS = new OpStatus(ip, name, status, details);
+                OpStatus opStatus = new OpStatus(ip, name, status, details);
 
                 // DeferredOps is shared between worker threads; the lock must wrap every add.
                 FrontPanelViewModel._DeferLock.WaitOne();
-                pf.DeferredOps.Add(LWFS);
+                frontPanel.DeferredOps.Add(opStatus);
                 FrontPanelViewModel._DeferLock.Release();
             }
 
