@@ -40,10 +40,10 @@ namespace Fenvalor.Application.RWAdmin.Common
         /// Analytics settings have no parameter here and must be set through AnalyticsParameters
         /// after construction. The device list is stored as given, not copied.
         /// </summary>
-        public ContextMenuCommandEventsArgs(Enum.MenuItemSelection pCommand, List<RWUnit> pSubDeviceIps, CustomizeValues pCValues=null, GeneralAuthValues pGValues = null, LogViaFTPValues pLValues = null, SNMPValues pSValues = null, WPA802dot1xValues pWValues = null, ConnectorValues pSyncValues = null, bool pDirect=false)
+        public ContextMenuCommandEventsArgs(Enum.MenuItemSelection pCommand, List<RWUnit> pSelectedDevices, CustomizeValues pCValues=null, GeneralAuthValues pGValues = null, LogViaFTPValues pLValues = null, SNMPValues pSValues = null, WPA802dot1xValues pWValues = null, ConnectorValues pSyncValues = null, bool pDirect=false)
         {
             Command = pCommand;
-            SelectedDevices = pSubDeviceIps;
+            SelectedDevices = pSelectedDevices;
             CustomizationParameters = pCValues;
             GeneralAuthParameters = pGValues;
             LogViaFTPParameters = pLValues;

@@ -526,33 +526,33 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             // targetUnit must not be null. This line is outside the try, so a null unit throws to
             // the caller instead of returning false.
             String IP = targetUnit.IP;
-            String pwd = null;
-            String fwpatch = "";
+            String lPatch = null;
+            String lResult = "";
 
             try
             {
-                // The worker fills pwd and fwpatch through ref. pwd starts as null, so
+                // The worker fills lPatch and lResult through ref. lPatch starts as null, so
                 // FWPatchUpdate is sent only when the worker set it, even to an empty string.
-                GutsOfGetPropertiesWorker(pSelectedSection, targetUnit, IP, pWebPageRefresh, pSetSelectedTab, ref fwpatch, ref pwd);
+                GutsOfGetPropertiesWorker(pSelectedSection, targetUnit, IP, pWebPageRefresh, pSetSelectedTab, ref lResult, ref lPatch);
 
                 // The status bar is reset only on success; when the worker throws, this is skipped
                 // and false is returned.
                 _statusBarService.ProcessingOff();
                 _statusBarService.SetIndeterminent(false);
-                if (pwd != null)
+                if (lPatch != null)
                 {
                     Dictionary<String, String> lDictVal = new Dictionary<string, string>();
                     lDictVal.Add(Constants.IP, IP);
-                    lDictVal.Add(Constants.PWD, pwd);
+                    lDictVal.Add(Constants.PWD, lPatch);
                     _eventAggregator.GetEvent<FWPatchUpdate>().Publish(lDictVal);
                 }
-                // The fwpatch value is published as StatusUpdate, not FWPatchUpdate, and only when
+                // The lResult value is published as StatusUpdate, not FWPatchUpdate, and only when
                 // it is not empty.
-                if (!String.IsNullOrEmpty(fwpatch))
+                if (!String.IsNullOrEmpty(lResult))
                 {
                     Dictionary<String, String> lDictVal = new Dictionary<string, string>();
                     lDictVal.Add(Constants.IP, IP);
-                    lDictVal.Add(Constants.PWD, fwpatch);
+                    lDictVal.Add(Constants.PWD, lResult);
                     _eventAggregator.GetEvent<StatusUpdate>().Publish(lDictVal);
 
                 }

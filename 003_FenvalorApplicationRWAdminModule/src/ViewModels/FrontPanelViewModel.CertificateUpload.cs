@@ -350,9 +350,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 		{
 			try
 			{
-				String _strPath;
-                string _strDevicePassword = string.Empty;
-				String _strFilePath;
+				String lTargetUrl;
+                string lUploadUserName = string.Empty;
+				String lLocalFilePath;
 				Response _pResponse = null;
                 Response _pPRotocolResponse = null;
 
@@ -360,8 +360,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 				_pResponse = lShellAccess.GetDeviceType();
 				if (_pResponse.Result.ToString() == "RW10".ToString())
 				{
-					_strPath = string.Format("ftp://{0}/{1}", lDeviceIpAddress, "/opt/jre/lib/security/cacerts".ToString());
-					_strDevicePassword = ConfigurationSettings.GetAppSetingValue("ftpRW10Pwd").ToString();
+					lTargetUrl = string.Format("ftp://{0}/{1}", lDeviceIpAddress, "/opt/jre/lib/security/cacerts".ToString());
+					lUploadUserName = ConfigurationSettings.GetAppSetingValue("ftpRW10Pwd").ToString();
 					_pResponse = lShellAccess.AccessRightSet("/opt/jre/lib/security/cacerts".ToString());
 				}
 				else
@@ -381,34 +381,34 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 					}catch
 					{
 					}
-					_strPath = string.Format("ftp://{0}/{1}", lDeviceIpAddress, lFilePath);
-					_strDevicePassword = ConfigurationSettings.GetAppSetingValue("PuttyUser").ToString();
+					lTargetUrl = string.Format("ftp://{0}/{1}", lDeviceIpAddress, lFilePath);
+					lUploadUserName = ConfigurationSettings.GetAppSetingValue("PuttyUser").ToString();
 					_pResponse = lShellAccess.AccessRightSet(lFilePath);
                     _pPRotocolResponse = lShellAccess.GetFileTransferProtocol();
 					if ( _pPRotocolResponse.Result.Equals("sftp"))
 					{
-						_strPath = _strPath.Replace("ftp://", "sftp://");
+						lTargetUrl = lTargetUrl.Replace("ftp://", "sftp://");
 					}
 
 				}
-				_strFilePath = CERTIFICATE_COPY_PATH;
+				lLocalFilePath = CERTIFICATE_COPY_PATH;
 				if (_pResponse.OperationStatus == Common.Enum.Status.Success)
 				{
 					try
 					{
-						bool _pFileStatus = false;
+						bool lUploaded = false;
 
                         if (_pPRotocolResponse != null && _pPRotocolResponse.Result.Equals("sftp"))
                         {
-                            _pFileStatus = Helper.UploadFileToServerUsingSFTP(_strPath, _strDevicePassword, lShellAccess.DeviceRootPassword.ToString(), _strFilePath.ToString(), true,null);
+                            lUploaded = Helper.UploadFileToServerUsingSFTP(lTargetUrl, lUploadUserName, lShellAccess.DeviceRootPassword.ToString(), lLocalFilePath.ToString(), true,null);
                         }
                         else
                         {
-                            _pFileStatus = Helper.UploadFileToServer(_strPath, _strDevicePassword, lShellAccess.DeviceRootPassword.ToString(), _strFilePath.ToString(), true,null);
+                            lUploaded = Helper.UploadFileToServer(lTargetUrl, lUploadUserName, lShellAccess.DeviceRootPassword.ToString(), lLocalFilePath.ToString(), true,null);
                         }
 						RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 
-						if (_pFileStatus == true)
+						if (lUploaded == true)
 						{
 							_pResponse = lShellAccess.RebootUnit();
 							RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");

@@ -202,7 +202,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // selected devices.
                         DeviceCount = pContextMenuCommandEventsArgs.GetSelectedDeviceIPs().Count;
                         string remotehostname = string.Empty;
-                        string CertiFilepassword = string.Empty;
+                        string devicePassword = string.Empty;
 
 
                         _Session = DateTime.Now.ToString();
@@ -223,11 +223,11 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             remotehostname = pContextMenuCommandEventsArgs.SelectedDevices.ElementAt(0).IP;
                             string devicename = pContextMenuCommandEventsArgs.SelectedDevices.ElementAt(0).Name;
-                            if (_DevicePassWordService.GetDevicePasswords(remotehostname, ref CertiFilepassword, RWDeviceResources.lblCertificate.ToString(), true, devicename))
+                            if (_DevicePassWordService.GetDevicePasswords(remotehostname, ref devicePassword, RWDeviceResources.lblCertificate.ToString(), true, devicename))
                             {
                               
 
-                                    ShellAccess sa = new ShellAccess(remotehostname, CertiFilepassword, _dialogService);
+                                    ShellAccess sa = new ShellAccess(remotehostname, devicePassword, _dialogService);
                                     
                                     this.HandleOperationStatus(remotehostname,"", RWDeviceResources.OperationInProgress.ToString(), RWDeviceResources.lblCertificate.ToString(), Sessiontime);              
                                     _loogingService.LogAction(string.Format(RWDeviceResources.UpCertiFile.ToString(), remotehostname.ToString() + Helper.GetName(remotehostname,devicename)));

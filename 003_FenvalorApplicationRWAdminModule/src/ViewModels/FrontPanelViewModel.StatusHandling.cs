@@ -42,15 +42,15 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             string lTargetCertificatePath;
             string lCertificateImportCommand;
             string lPlatform;
-            string lcacertspathdld;
-            string lRW20ftpPassWord;
-            Response _PostUpgradeCommandResponse;
-            bool lPwdSet = false;
+            string lCacertsPath;
+            string lUploadUserName;
+            Response lProtocolResponse;
+            bool lUploaded = false;
             System.IO.FileStream stream;
             try
             {
-                lcacertspathdld = string.Empty;
-                _PostUpgradeCommandResponse = null;
+                lCacertsPath = string.Empty;
+                lProtocolResponse = null;
                 pResponse = lShellAccess.GetDeviceType();
 
                 if (pResponse.Result.ToString() == "RW10".ToString())
@@ -58,38 +58,38 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     lTargetFilePath = string.Format(@"ftp://{0}/{1}", pDeviceIpAddress, "Admin.cer".ToString());
                     // On RW10 this value is passed as the FTP user name to the upload helper,
                     // together with the device root password.
-                    lRW20ftpPassWord = ConfigurationSettings.GetAppSetingValue("ftpRW10Pwd").ToString();
+                    lUploadUserName = ConfigurationSettings.GetAppSetingValue("ftpRW10Pwd").ToString();
 
                     lTargetCertificatePath = "/home/appliance/backup/websigns/".ToString() + "Admin.cer".ToString();
                     lPlatform = "RW10".ToString();
-                    lcacertspathdld = "/opt/jre/lib/security/cacerts".ToString();
+                    lCacertsPath = "/opt/jre/lib/security/cacerts".ToString();
                 }
                 else
                 {
                     lTargetFilePath = string.Format(@"ftp://{0}/backup/upgrade/{1}", pDeviceIpAddress, "Admin.cer".ToString());
                     // On RW20 the PuttyUser setting serves as the upload user name.
-                    lRW20ftpPassWord = ConfigurationSettings.GetAppSetingValue("PuttyUser").ToString();
+                    lUploadUserName = ConfigurationSettings.GetAppSetingValue("PuttyUser").ToString();
 
                     lTargetCertificatePath = "/home/root/backup/upgrade/".ToString() + "Admin.cer".ToString();
                     lPlatform = "RW20".ToString();
 
-                    lcacertspathdld = "/opt/ejre1.6.0_10/lib/security/cacerts".ToString();
+                    lCacertsPath = "/opt/ejre1.6.0_10/lib/security/cacerts".ToString();
 
                     try
                     {
-                        _PostUpgradeCommandResponse = lShellAccess.GetDeviceVersion();
-                        if (Helper.CompareVersions(_PostUpgradeCommandResponse.Result, "4.6.0.5") >= 0)
+                        lProtocolResponse = lShellAccess.GetDeviceVersion();
+                        if (Helper.CompareVersions(lProtocolResponse.Result, "4.6.0.5") >= 0)
                         {
-                            lcacertspathdld = "/opt/java/lib/security/cacerts".ToString();
+                            lCacertsPath = "/opt/java/lib/security/cacerts".ToString();
                         }
                     }
                     catch { }
 
                     // This response is reused below to pick SFTP or FTP, so it must be the last
-                    // value assigned to _PostUpgradeCommandResponse before the upload; on RW10 it
+                    // value assigned to lProtocolResponse before the upload; on RW10 it
                     // stays null and plain FTP is used.
-                    _PostUpgradeCommandResponse = lShellAccess.GetFileTransferProtocol();
-                    if (_PostUpgradeCommandResponse.Result.Equals("sftp"))
+                    lProtocolResponse = lShellAccess.GetFileTransferProtocol();
+                    if (lProtocolResponse.Result.Equals("sftp"))
                     {
                         lTargetFilePath = lTargetFilePath.Replace("ftp://", "sftp://");
                     }
@@ -98,17 +98,17 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                 try
                 {
-                    lPwdSet = false;
-                    if (_PostUpgradeCommandResponse != null && _PostUpgradeCommandResponse.Result.Equals("sftp"))
+                    lUploaded = false;
+                    if (lProtocolResponse != null && lProtocolResponse.Result.Equals("sftp"))
                     {
-                        lPwdSet = Helper.UploadFileToServerUsingSFTP(lTargetFilePath, lRW20ftpPassWord, lShellAccess.DeviceRootPassword.ToString(), pFilePath.ToString(), true);
+                        lUploaded = Helper.UploadFileToServerUsingSFTP(lTargetFilePath, lUploadUserName, lShellAccess.DeviceRootPassword.ToString(), pFilePath.ToString(), true);
                     }
                     else
                     {
-                        lPwdSet = Helper.UploadFileToServer(lTargetFilePath, lRW20ftpPassWord, lShellAccess.DeviceRootPassword.ToString(), pFilePath.ToString(), true);
+                        lUploaded = Helper.UploadFileToServer(lTargetFilePath, lUploadUserName, lShellAccess.DeviceRootPassword.ToString(), pFilePath.ToString(), true);
                     }
 
-                    if (lPwdSet)
+                    if (lUploaded)
                     {
                         // The alias is suffixed with the current local time so that repeated
                         // imports under the same alias get distinct keystore entries.
@@ -137,7 +137,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             stream.Dispose();
                             // Fetches the device keystore after the import; the device is rebooted
                             // only when this download succeeds.
-                            pResponse = lShellAccess.SCPDownload(CERTIFICATE_COPY_PATH, lcacertspathdld);
+                            pResponse = lShellAccess.SCPDownload(CERTIFICATE_COPY_PATH, lCacertsPath);
 
                             if (pResponse.OperationStatus == Status.Success)
                             {

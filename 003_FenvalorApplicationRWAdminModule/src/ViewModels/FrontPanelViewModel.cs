@@ -324,13 +324,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // reported as cancelled and its steps are counted as done.
                         if (OperationStatusViewModel.IsCancel == false)
                         {
-                            string encryptPwd = string.Empty;
+                            string devicePassword = string.Empty;
                             // The user is asked for this one device's password. Only when a
                             // password is supplied is the operation replayed through a ShellAccess
                             // built from it.
-                            if (_DevicePassWordService.GetDevicePasswords(schedOp.IP, ref encryptPwd, "Customize Device", true, schedOp.Name))
+                            if (_DevicePassWordService.GetDevicePasswords(schedOp.IP, ref devicePassword, "Customize Device", true, schedOp.Name))
                             {
-                                ShellAccess shell = new ShellAccess(schedOp.IP, encryptPwd, _dialogService);
+                                ShellAccess shell = new ShellAccess(schedOp.IP, devicePassword, _dialogService);
                                 switch (_pContextMenuCommandEventsArgs.Command)
                                 {
                                     case MenuItemSelection.Rebuilt_Units:

@@ -296,9 +296,9 @@ new UIPropertyMetadata(false, OnIsFocusedPropertyChanged));
                 // The wait cursor is shown for the connection attempt. Both exits below restore
                 // it, on failure before any error dialog opens.
                 Helper.CursorAnimation(CusorState.Busy);
-                ShellAccess _func = new ShellAccess(_DeviceIP, DevicePassword, _dialogService);
+                ShellAccess shellAccess = new ShellAccess(_DeviceIP, DevicePassword, _dialogService);
 
-                if (_func != null && (!_func.CheckConnection(ref bLogined)))
+                if (shellAccess != null && (!shellAccess.CheckConnection(ref bLogined)))
                 {
                     Helper.CursorAnimation(CusorState.Arrow);
 
