@@ -25,18 +25,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             String msg = "";
 
             @params = e.Argument as ThreadCommonParameters;
-            Response v = new Response();
+            Response response = new Response();
 
             // The progress step is counted before the reboot is sent, so it is recorded even if
             // RebootUnit does not return normally.
             RegisterComplete(_pContextMenuCommandEventsArgs.Command, "");
 
-            v = lShellAccess.RebootUnit();
-            if (v.OperationStatus != Status.Success)
+            response = lShellAccess.RebootUnit();
+            if (response.OperationStatus != Status.Success)
             {
                 msgTitle = Resources.OperationFailed;
 
-                if (v.OperationStatus == Status.ConnectionFailed)
+                if (response.OperationStatus == Status.ConnectionFailed)
                     msg = Resources.errMsgUpReboot.ToString();
                 else
                     msg = Resources.msgRebootFail.ToString();
@@ -70,23 +70,23 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             String msgTitle = Resources.OperationSucess;
             String msg = "";
 
-            Response v = new Response();
+            Response response = new Response();
             bool bWasChanged = false;
 
             // look for key info
             try
             {
-                v = lShellAccess.GetDeviceVersion();
-                if (v.OperationStatus != Status.Success)
+                response = lShellAccess.GetDeviceVersion();
+                if (response.OperationStatus != Status.Success)
                 {
                     msgTitle = Resources.OperationFailed;
 
-                    if (v.OperationStatus == Status.ConnectionFailed)
+                    if (response.OperationStatus == Status.ConnectionFailed)
                         msg = Resources.errMsgConnect;
                     else
                         msg = AddToDetails(msg, "Checking Version");
                 }
-                else if (Helper.CompareVersions(v.Result, "4.7.0.0") < 0)
+                else if (Helper.CompareVersions(response.Result, "4.7.0.0") < 0)
                 {
                     msg += "\nVersion does not support Customization";
                 }
@@ -119,12 +119,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     bWasChanged = true;
 
                                     // set custom logo indicator
-                                    v = lShellAccess.UpdateProperty("display_fplogo", ext);
-                                    if (v.OperationStatus != Status.Success)
+                                    response = lShellAccess.UpdateProperty("display_fplogo", ext);
+                                    if (response.OperationStatus != Status.Success)
                                     {
                                         msgTitle = Resources.OperationFailed;
 
-                                        if (v.OperationStatus == Status.ConnectionFailed)
+                                        if (response.OperationStatus == Status.ConnectionFailed)
                                             msg = Resources.errMsgConnect;
                                         else
                                             msg = AddToDetails(msg, "Display fplogo");
@@ -158,12 +158,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                                     // have restart frontpanel
                                                     bWasChanged = true;
 
-                                                    v = lShellAccess.UpdateProperty("display_wplogo", ext);
-                                                    if (v.OperationStatus != Status.Success)
+                                                    response = lShellAccess.UpdateProperty("display_wplogo", ext);
+                                                    if (response.OperationStatus != Status.Success)
                                                     {
                                                         msgTitle = Resources.OperationFailed;
 
-                                                        if (v.OperationStatus == Status.ConnectionFailed)
+                                                        if (response.OperationStatus == Status.ConnectionFailed)
                                                             msg = Resources.errMsgConnect;
                                                         else
                                                             msg = AddToDetails(msg, "Display wplogo");
@@ -206,14 +206,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         try
                         {
                             // clear custom logo indicator
-                            v = lShellAccess.UpdateProperty("display_fplogo", String.IsNullOrEmpty(CustomizationParameters.FPLogoFile) ? "false" : System.IO.Path.GetExtension(CustomizationParameters.FPLogoFile));
-                            if (v.OperationStatus != Status.Success)
+                            response = lShellAccess.UpdateProperty("display_fplogo", String.IsNullOrEmpty(CustomizationParameters.FPLogoFile) ? "false" : System.IO.Path.GetExtension(CustomizationParameters.FPLogoFile));
+                            if (response.OperationStatus != Status.Success)
                             {
                                 try
                                 {
                                     msgTitle = Resources.OperationFailed;
 
-                                    if (v.OperationStatus == Status.ConnectionFailed)
+                                    if (response.OperationStatus == Status.ConnectionFailed)
                                         msg = Resources.errMsgConnect;
                                     else
                                         msg = AddToDetails(msg, "Display fplogo");
@@ -230,12 +230,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                     // have restart frontpanel
                                     bWasChanged = true;
 
-                                    v = lShellAccess.UpdateProperty("display_wplogo", String.IsNullOrEmpty(CustomizationParameters.FPLogoFile) ? "false" : System.IO.Path.GetExtension(CustomizationParameters.FPLogoFile));
-                                    if (v.OperationStatus != Status.Success)
+                                    response = lShellAccess.UpdateProperty("display_wplogo", String.IsNullOrEmpty(CustomizationParameters.FPLogoFile) ? "false" : System.IO.Path.GetExtension(CustomizationParameters.FPLogoFile));
+                                    if (response.OperationStatus != Status.Success)
                                     {
                                         msgTitle = Resources.OperationFailed;
 
-                                        if (v.OperationStatus == Status.ConnectionFailed)
+                                        if (response.OperationStatus == Status.ConnectionFailed)
                                             msg = Resources.errMsgConnect;
                                         else
                                             msg = AddToDetails(msg, "Display wplogo");
@@ -266,12 +266,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         // When colour mode fails, the colour step below still runs unless the
                         // failure was InvalidPassword.
-                        v = lShellAccess.UpdateProperty("custom_color_mode", CustomizationParameters.bCustom ? "yes" : "no");
-                        if (v.OperationStatus != Status.Success)
+                        response = lShellAccess.UpdateProperty("custom_color_mode", CustomizationParameters.bCustom ? "yes" : "no");
+                        if (response.OperationStatus != Status.Success)
                         {
                             msgTitle = Resources.OperationFailed;
 
-                            if (v.OperationStatus == Status.ConnectionFailed)
+                            if (response.OperationStatus == Status.ConnectionFailed)
                                 msg = Resources.errMsgConnect;
                             else
                                 msg = AddToDetails(msg, "Setting Custom Mode");
@@ -300,10 +300,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // Update custom color
                     try
                     {
-                        // v still holds the result of the last device call made before this point,
+                        // response still holds the result of the last device call made before this point,
                         // which may come from the logo section when colour mode failed. An
                         // InvalidPassword anywhere earlier therefore suppresses this write.
-                        if (CustomizationParameters.bCustom && v.OperationStatus != Status.ConnectionFailed)
+                        if (CustomizationParameters.bCustom && response.OperationStatus != Status.ConnectionFailed)
                         {
                             // The device takes the colour without a leading '#', so "#FF8800" is
                             // sent as "FF8800". The stripped value is written back into
@@ -316,8 +316,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 CustomizationParameters.CustomStartColor = color;
                             }
 
-                            v = lShellAccess.UpdateProperty("custom_color", color);
-                            if (v.OperationStatus == Status.Success)
+                            response = lShellAccess.UpdateProperty("custom_color", color);
+                            if (response.OperationStatus == Status.Success)
                             {
                                 bWasChanged = true;
                             }
@@ -325,7 +325,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             {
                                 msgTitle = Resources.OperationFailed;
 
-                                if (v.OperationStatus == Status.ConnectionFailed)
+                                if (response.OperationStatus == Status.ConnectionFailed)
                                     msg = Resources.errMsgConnect;
                                 else
                                     msg = AddToDetails(msg, "Setting Custom Color (" + CustomizationParameters.CustomStartColor + ")");
@@ -346,13 +346,13 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     try
                     {
-                        // Like the colour step, this reads the last v from any earlier step. After
+                        // Like the colour step, this reads the last response from any earlier step. After
                         // an InvalidPassword result no further property writes are attempted on
                         // this device.
-                        if (v.OperationStatus != Status.ConnectionFailed)
+                        if (response.OperationStatus != Status.ConnectionFailed)
                         {
-                            v = lShellAccess.UpdateProperty("logourl", CustomizationParameters.WFPLogoURL);
-                            if (v.OperationStatus == Status.Success)
+                            response = lShellAccess.UpdateProperty("logourl", CustomizationParameters.WFPLogoURL);
+                            if (response.OperationStatus == Status.Success)
                             {
                                 bWasChanged = true;
                             }
@@ -360,7 +360,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             {
                                 msgTitle = Resources.OperationFailed;
 
-                                if (v.OperationStatus == Status.ConnectionFailed)
+                                if (response.OperationStatus == Status.ConnectionFailed)
                                 {
                                     msg = Resources.errMsgConnect;
                                     // Only a password failure on the logo URL is also written to
@@ -387,12 +387,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // device status is re-read only after such a refresh.
                     if (bWasChanged)
                     {
-                        v = lShellAccess.RefreshFrontpanel();
-                        if (v.OperationStatus != Status.Success)
+                        response = lShellAccess.RefreshFrontpanel();
+                        if (response.OperationStatus != Status.Success)
                         {
                             msgTitle = Resources.OperationFailed;
 
-                            if (v.OperationStatus == Status.ConnectionFailed)
+                            if (response.OperationStatus == Status.ConnectionFailed)
                                 msg = Resources.errMsgConnect;
                             else
                                 msg = AddToDetails(msg, "Refreshing Frontpanel");
@@ -409,9 +409,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         if (ip.Equals(_IpAddress) && !_pContextMenuCommandEventsArgs.bDirect)
                         {
                             // do not allow direct from web page
-                            Response csV = lShellAccess.GetProtocolConf();
-                            if (csV.OperationStatus == Status.Success)
-                                _eventAggregator.GetEvent<IPGetConfig>().Publish(ip + ":" + csV.Result);
+                            Response configResponse = lShellAccess.GetProtocolConf();
+                            if (configResponse.OperationStatus == Status.Success)
+                                _eventAggregator.GetEvent<IPGetConfig>().Publish(ip + ":" + configResponse.Result);
                             else
                                 _eventAggregator.GetEvent<IPGetConfig>().Publish(ip);
                         }
@@ -461,27 +461,27 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             String msgTitle = Resources.OperationSucess;
             String msg = "";
 
-            Response v = new Response();
+            Response response = new Response();
             bool bWasChanged = false;
 
             // look for key info
-            String checkV = "";
+            String version = "";
             try
             {
-                v = lShellAccess.GetDeviceVersion();
-                if (v.OperationStatus != Status.Success)
+                response = lShellAccess.GetDeviceVersion();
+                if (response.OperationStatus != Status.Success)
                 {
                     msgTitle = Resources.OperationFailed;
 
-                    if (v.OperationStatus == Status.ConnectionFailed)
+                    if (response.OperationStatus == Status.ConnectionFailed)
                         msg = Resources.errMsgConnect;
                     else
                         msg = AddToDetails(msg, "Checking Version");
                 }
                 else
                 {
-                    checkV = v.Result;
-                    if (Helper.CompareVersions(checkV, "4.6.0.0") < 0)
+                    version = response.Result;
+                    if (Helper.CompareVersions(version, "4.6.0.0") < 0)
                     {
                         msg += "\nVersion does not support SNMP";
                     }
@@ -495,20 +495,20 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
             if (msg.Length == 0)
             {
-                if (Helper.CompareVersions(checkV, "4.7.0.0") < 0)
+                if (Helper.CompareVersions(version, "4.7.0.0") < 0)
                 {
                     // send old version APIs
 
                     // Enable/Disable SNMP
-                    v = lShellAccess.UpdateProperty("issnmpenabled", SNMPParameters.bissnmpenabled ? "on" : "off");
-                    if (v.OperationStatus != Status.Success)
+                    response = lShellAccess.UpdateProperty("issnmpenabled", SNMPParameters.bissnmpenabled ? "on" : "off");
+                    if (response.OperationStatus != Status.Success)
                     {
                         msg = AddToDetails(msg, "Enable/Disable Option");
                         msgTitle = Resources.OperationFailed;
                     }
 
                     // only if Enabled, update remaining properties
-                    if (SNMPParameters.bissnmpenabled && v.OperationStatus == Status.Success)
+                    if (SNMPParameters.bissnmpenabled && response.OperationStatus == Status.Success)
                     {
                         // if security level 3 then old FW will not support, so skip it
                         if (SNMPParameters.bsnmpV3SecurityLevel)
@@ -519,8 +519,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         else
                         {
                             // Community String
-                            v = lShellAccess.UpdateProperty("snmpcommunity", SNMPParameters.snmpcommunity);
-                            if (v.OperationStatus != Status.Success)
+                            response = lShellAccess.UpdateProperty("snmpcommunity", SNMPParameters.snmpcommunity);
+                            if (response.OperationStatus != Status.Success)
                             {
                                 msg = AddToDetails(msg, "Community String");
                                 msgTitle = Resources.OperationFailed;
@@ -549,8 +549,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         }
 
                         // Manager
-                        v = lShellAccess.UpdateProperty("snmpManager", SNMPParameters.snmpManager);
-                        if (v.OperationStatus != Status.Success)
+                        response = lShellAccess.UpdateProperty("snmpManager", SNMPParameters.snmpManager);
+                        if (response.OperationStatus != Status.Success)
                         {
                             msg = AddToDetails(msg, "Manager");
                             msgTitle = Resources.OperationFailed;
@@ -638,12 +638,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         strParms += "-e off";
                     }
 
-                    v = lShellAccess.UpdateProperty("snmpConfigure", strParms); // we guarantee this is all in one call
+                    response = lShellAccess.UpdateProperty("snmpConfigure", strParms); // we guarantee this is all in one call
                     // This result is judged by ExitStatus, not OperationStatus. Codes 1 to 10 add
                     // a detail. Any other non-zero code only sets the failed title.
-                    if (v.ExitStatus != 0)
+                    if (response.ExitStatus != 0)
                     {
-                        switch (v.ExitStatus)
+                        switch (response.ExitStatus)
                         {
                             case 1:
                                 msg = AddToDetails(msg, "Invalid Argument");
@@ -698,9 +698,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             if (ip.Equals(_IpAddress) && !_pContextMenuCommandEventsArgs.bDirect)
                             {
                                 // do not allow direct from web page
-                                Response csV = lShellAccess.GetProtocolConf();
-                                if (csV.OperationStatus == Status.Success)
-                                    _eventAggregator.GetEvent<IPGetConfig>().Publish(ip + ":" + csV.Result);
+                                Response configResponse = lShellAccess.GetProtocolConf();
+                                if (configResponse.OperationStatus == Status.Success)
+                                    _eventAggregator.GetEvent<IPGetConfig>().Publish(ip + ":" + configResponse.Result);
                                 else
                                     _eventAggregator.GetEvent<IPGetConfig>().Publish(ip);
                             }

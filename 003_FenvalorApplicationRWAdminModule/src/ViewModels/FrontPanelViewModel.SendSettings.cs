@@ -42,8 +42,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
         /// </summary>
         void DoSend802dot1xSetting(string ip, string name, ShellAccess lShellAccess)
         {
-            BackgroundWorker err = new BackgroundWorker();
-            err.DoWork += delegate(object o, DoWorkEventArgs e)
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += delegate(object o, DoWorkEventArgs e)
             {
                 ThreadCommonParameters arguments = null;
                 Response response = new Response();
@@ -297,7 +297,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                 DeferredOps.Add(lopstat);
                 _DeferLock.Release();
             };
-            err.RunWorkerAsync(new ThreadCommonParameters());
+            worker.RunWorkerAsync(new ThreadCommonParameters());
 
         }
 
@@ -309,8 +309,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
         /// </summary>
         void DoSendSyncSetting(string ip, string name, ShellAccess lShellAccess)
         {
-            BackgroundWorker err = new BackgroundWorker();
-            err.DoWork += delegate(object o, DoWorkEventArgs e)
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += delegate(object o, DoWorkEventArgs e)
             {
                 ThreadCommonParameters arguments = null;
                 Response response = new Response();
@@ -586,18 +586,18 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                 _DeferLock.Release();
             };
             // The "EOO" tick fires when the worker finishes, including when DoWork threw.
-            err.RunWorkerCompleted += delegate(object o, RunWorkerCompletedEventArgs e)
+            worker.RunWorkerCompleted += delegate(object o, RunWorkerCompletedEventArgs e)
             {
                 RegisterComplete(_pContextMenuCommandEventsArgs.Command, ip + " EOO");
             };
-            err.RunWorkerAsync(new ThreadCommonParameters());
+            worker.RunWorkerAsync(new ThreadCommonParameters());
 
         }
 
         void DoSendLogViaFTP(string ip, string name, ShellAccess lShellAccess)
         {
-            BackgroundWorker err = new BackgroundWorker();
-            err.DoWork += delegate(object o, DoWorkEventArgs e)
+            BackgroundWorker worker = new BackgroundWorker();
+            worker.DoWork += delegate(object o, DoWorkEventArgs e)
             {
                 ThreadCommonParameters arguments = null;
                 Response response = new Response();
@@ -702,7 +702,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                 DeferredOps.Add(lopstat);
                 _DeferLock.Release();
             };
-            err.RunWorkerAsync(new ThreadCommonParameters());
+            worker.RunWorkerAsync(new ThreadCommonParameters());
         }
     }
     #endregion

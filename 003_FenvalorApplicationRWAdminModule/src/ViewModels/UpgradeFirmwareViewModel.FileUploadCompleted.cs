@@ -212,10 +212,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 DeviceIpToUpgrade.Reverse();
                 // Both counters start at the number of devices that will be upgraded.
                 DeviceCountToComplete = DeviceCountToUpgrade = DeviceIpToUpgrade.Count;
-                for (int DeviceTeken = 0; DeviceTeken < DeviceIpToUpgrade.Count; DeviceTeken++)
+                for (int lDeviceIndex = 0; lDeviceIndex < DeviceIpToUpgrade.Count; lDeviceIndex++)
                 {
                     string lPassword = string.Empty;
-                    string DeviceIP = DeviceIpToUpgrade[DeviceTeken];
+                    string DeviceIP = DeviceIpToUpgrade[lDeviceIndex];
                     // Passwords are requested again for each device. A device can still be skipped
                     // at this point even after passing the earlier check.
                     if (_DevicePassWordService.GetDevicePasswords(DeviceIP, ref lPassword, "Upgrade Firmware", true, Helper.GetName(DeviceIP, ((RoomWizardDeviceProperties)SelectedDevices.FirstOrDefault(x => ((RoomWizardDeviceProperties)x).IP == DeviceIP)).Name.ToString())))
@@ -225,7 +225,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // The last device, after the reverse, is not started in this branch. Its
                         // parameters are kept in lRootDeviceThreadParameters, together with the
                         // share-file command.
-                        if (DeviceTeken == DeviceIpToUpgrade.Count - 1)
+                        if (lDeviceIndex == DeviceIpToUpgrade.Count - 1)
                         {
                             lRootDeviceThreadParameters = new ThreadParameters(lCommand, lCommand_ShareFile, shellService, DeviceIP, UnitType.RW20);
                         }

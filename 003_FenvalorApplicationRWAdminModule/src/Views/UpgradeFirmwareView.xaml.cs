@@ -47,9 +47,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
             {
                 UpdatesList.Items.Clear();
             }
-            catch (Exception ee)
+            catch
             {
-                string yuiyui = ee.Message;
             }
            
             try
@@ -148,9 +147,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                     bFirstTime = false;
                 }
             }
-            catch (Exception eee)
+            catch
             {
-                string yuiyui = eee.Message;
             }
 
 
