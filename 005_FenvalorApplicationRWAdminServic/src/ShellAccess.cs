@@ -717,7 +717,7 @@ namespace Fenvalor.Application.RWAdmin.Services
                     }
 
 
-                    /*Encrpyt Admin password if new build is between 4.6.0.0 to 4.8.0.16 RW1307-66 Phase - 2 020*/
+                    /*Encrpyt Admin password if new build is between 4.6.0.0 to 4.8.0.16*/
                     try
                     {
                     if (pProperty == "adminpagepw")
@@ -757,11 +757,11 @@ namespace Fenvalor.Application.RWAdmin.Services
                     sCommand = string.Format(sCommand, pValue);
 
                     rspnse = new Response();
-                    if(pProperty== "httpsenforced")  //RW1207-119 Phase - 2
+                    if(pProperty== "httpsenforced")
                     {
                         rspnse = EnableHTTPS(sCommand, sDeviceType);
                     }
-                    else if(pProperty== "debuglogging") //RW1207-121  Phase - 2
+                    else if(pProperty== "debuglogging")
                     {
                         rspnse = UpdateDebugLoggingLevel(sCommand, sDeviceType);
 
@@ -867,7 +867,7 @@ namespace Fenvalor.Application.RWAdmin.Services
 
         }
 
-        /// /RW1207-120 Phase -2 020
+        /// Reads the device's firmware patch list.
         public Response GetDevicePatch()
         {
             Response rspnse = new Response();
@@ -902,7 +902,7 @@ namespace Fenvalor.Application.RWAdmin.Services
 
 
 
-        /*RW1307-XX -  To flip https setting based on existing certificate */
+        /*To flip https setting based on existing certificate */
         private Response EnableHTTPS(string pCommand, string pDeviceType)
         {
 
@@ -957,7 +957,7 @@ namespace Fenvalor.Application.RWAdmin.Services
         }
 
 
-        /*Phase - 2 020 -RW1207-121 To Chnage debug loggin level */
+        /*To Chnage debug loggin level */
 
         private Response UpdateDebugLoggingLevel(string pCommand, string pDeviceType)
         {
@@ -1292,7 +1292,7 @@ namespace Fenvalor.Application.RWAdmin.Services
                 string sCommand = string.Empty;
                 devicePropertyCommands.UpdateRW20PropertyCommands.TryGetValue("SetTimeZone", out sCommand);
                  rspnse = ExecuteSimple(sCommand + pTimeZone.ToString(),false);
-                 //// RW1207-90 TimeZone option not available on RW20 Setting page
+                 //// TimeZone option not available on RW20 Setting page
                  if (rspnse.OperationStatus == Status.Success)
                  {
 

@@ -101,7 +101,7 @@ namespace Fenvalor.Application.RWAdmin.Tests
         public void FirmwareFetchedFromTheFirstDeviceIsInstalledAndItsExitCodeGivesTheStatus()
         {
             // The image of the stand-in's wsupgrade.sh: a tar.gz holding firmware.version.
-            string folder = Path.Combine(Path.GetTempPath(), "rwadmin-h4-image");
+            string folder = Path.Combine(Path.GetTempPath(), "rwadmin-firmware-image");
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "firmware.version"), "4.9.0.1\n");
             string image = Path.Combine(folder, "upgrade.cpio.gz");
