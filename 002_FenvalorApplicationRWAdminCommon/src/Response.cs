@@ -10,7 +10,7 @@ namespace Fenvalor.Application.RWAdmin.Common
     /// <summary>
     /// The starting value is a marker showing that no exit status has been set yet.
     /// </summary>
-    private int exitStatus = -1234;
+    private int exitStatus = Constants.GENERAL_EXITSTATUS;
     #endregion
 			
     #region Public variables

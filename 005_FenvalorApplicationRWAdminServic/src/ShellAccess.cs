@@ -123,7 +123,7 @@ namespace Fenvalor.Application.RWAdmin.Services
                     CommandResponse.ErrorMessage = ex.Message;
                     if (ex.Message.Contains("has timed out"))
                     {
-                        CommandResponse.ExitStatus = -1235;
+                        CommandResponse.ExitStatus = Constants.TIMEOUT_EXITSTATUS;
                     }
                 
                 

@@ -61,7 +61,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     // A value of 0 is treated as the user confirming the dialog. Any other value
                     // leaves the previous run's status list and parameters untouched and starts
                     // nothing.
-                    if (LogViaFTP._DialogOperation == 0)
+                    if (LogViaFTP._DialogOperation == Common.Enum.DialogOperation.OK)
                     {
                         //Clear the Results (left from the prior run...)
                         OperationStatusViewModel.StatusOfDevices.Clear();
@@ -168,7 +168,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     _dialogService.OpenEmptyDialog(SNMP, _dialogOptions);
 
 
-                    if (SNMP._DialogOperation == 0)
+                    if (SNMP._DialogOperation == Common.Enum.DialogOperation.OK)
                     {
                         //Clear the Results (left from the prior run...)
                         OperationStatusViewModel.StatusOfDevices.Clear();
@@ -271,7 +271,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     _dialogService.OpenEmptyDialog(WPA, _dialogOptions);
 
 
-                    if (WPA._DialogOperation == 0)
+                    if (WPA._DialogOperation == Common.Enum.DialogOperation.OK)
                     {
                         //Clear the Results (left from the prior run...)
                         OperationStatusViewModel.StatusOfDevices.Clear();
@@ -366,7 +366,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                     _dialogService.OpenEmptyDialog(Sync, _dialogOptions);
 
-                    if (Sync._DialogOperation == 0)
+                    if (Sync._DialogOperation == Common.Enum.DialogOperation.OK)
                     {
                         //Clear the Results (left from the prior run...)
                         OperationStatusViewModel.StatusOfDevices.Clear();

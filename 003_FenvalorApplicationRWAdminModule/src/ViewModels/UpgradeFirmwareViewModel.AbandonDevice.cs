@@ -81,8 +81,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     case 143: lReason = "Error NAND is locked, 143 Error code encountered."; break;                    
                     // Both negative codes come from timeouts rather than from the device's upgrade
                     // script, so they share one message.
-                    case -1235: lReason = "Command Timed Out."; break;
-                    case -1234: lReason = "Command Timed Out."; break;
+                    case Constants.TIMEOUT_EXITSTATUS: lReason = "Command Timed Out."; break;
+                    case Constants.GENERAL_EXITSTATUS: lReason = "Command Timed Out."; break;
                     // Any unlisted code, including 0, produces the generic message that shows the
                     // raw number.
                     default:

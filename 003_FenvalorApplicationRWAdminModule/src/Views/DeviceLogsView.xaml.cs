@@ -54,8 +54,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                 if (flowDocManager == null)
                     flowDocManager = new FindAndReplaceManager(DeviceLogs.Document, LogicalDirection.Forward);
 
-                // (FindOptions)0 means no search options are set.
-                var caretPosition = flowDocManager.FindNext(textKeyWord.Text, (FindOptions)0);
+                // FindOptions.None means no search options are set.
+                var caretPosition = flowDocManager.FindNext(textKeyWord.Text, FindOptions.None);
 
                 // If the last wrap was to the end, a miss moves the search position back to the
                 // document start.
@@ -64,7 +64,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                     DeviceLogs.CaretPosition = DeviceLogs.Document.ContentStart;
                     flowDocManager.CurrentPosition = DeviceLogs.CaretPosition;
                     LastButtonNext = true;
-                    caretPosition = flowDocManager.FindNext(textKeyWord.Text, (FindOptions)0);
+                    caretPosition = flowDocManager.FindNext(textKeyWord.Text, FindOptions.None);
                 }
 
                 // After a keyword change, a forward miss is retried backwards, so a match earlier
@@ -73,7 +73,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                 {
                     if (caretPosition == null)
                     {
-                        caretPosition = flowDocManager.FindPrevious(textKeyWord.Text, (FindOptions)0);
+                        caretPosition = flowDocManager.FindPrevious(textKeyWord.Text, FindOptions.None);
                         if (caretPosition == null)
                         {
                             _dialogService.OpenMessageDialog("Not matches found.");
@@ -116,7 +116,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
             {
                 if (flowDocManager == null)
                     flowDocManager = new FindAndReplaceManager(DeviceLogs.Document, LogicalDirection.Backward);
-                var caretPosition = flowDocManager.FindPrevious(textKeyWord.Text, (FindOptions)0);
+                var caretPosition = flowDocManager.FindPrevious(textKeyWord.Text, FindOptions.None);
 
                 // Mirror of Next: if the last wrap was to the start, a miss moves the search
                 // position to the document end.
@@ -125,7 +125,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                     DeviceLogs.CaretPosition = DeviceLogs.Document.ContentEnd;
                     flowDocManager.CurrentPosition = DeviceLogs.CaretPosition;
                     LastButtonNext = false;
-                    caretPosition = flowDocManager.FindPrevious(textKeyWord.Text, (FindOptions)0);
+                    caretPosition = flowDocManager.FindPrevious(textKeyWord.Text, FindOptions.None);
                 }
 
                 // After a keyword change, a backward miss is retried forwards before "no matches"
@@ -134,7 +134,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.Views
                 {
                     if (caretPosition == null)
                     {
-                        caretPosition = flowDocManager.FindNext(textKeyWord.Text, (FindOptions)0);
+                        caretPosition = flowDocManager.FindNext(textKeyWord.Text, FindOptions.None);
                         if (caretPosition == null)
                         {
                             _dialogService.OpenMessageDialog("Not matches found.");
