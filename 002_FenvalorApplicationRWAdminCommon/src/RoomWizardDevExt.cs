@@ -147,7 +147,7 @@ namespace Fenvalor.Application.RWAdmin.Common
             {
                 // A day outside 1 to 31, or an empty start, end or attendee string, is ignored
                 // silently. Op and FPOp may be empty.
-                if (( pDay > 0) && (pDay <= (Int32)31) &&
+                if (( pDay > 0) && (pDay <= 31) &&
                         (!String.IsNullOrEmpty(pStart)) &&
                         (!String.IsNullOrEmpty(pEnd)) &&
                         (!String.IsNullOrEmpty(pATTs)))

@@ -1294,7 +1294,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 }
                                 else if (report_type.Equals("Attendees"))
                                 {
-                                    GlobalDataSet.SeriesSets[i].Values[j] += (int)RWMeeting.Attendees;
+                                    GlobalDataSet.SeriesSets[i].Values[j] += RWMeeting.Attendees;
                                 }
                             }
                         }
@@ -1846,7 +1846,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             if (max_num > 0)
                             {
-                                float current_percentage = (float)GlobalDataSet.SeriesSets[count].Values[i] / max_num;
+                                float current_percentage = GlobalDataSet.SeriesSets[count].Values[i] / max_num;
                                 // Thirteen monthly points are spread over the plot starting one
                                 // step right of the left border. The first segment is flat,
                                 // because previous_y is set to the first point.

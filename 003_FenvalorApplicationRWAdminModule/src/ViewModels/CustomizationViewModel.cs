@@ -413,7 +413,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 _container = container;
                 // If any Resolve call throws, the rest of the constructor is skipped. The commands
                 // created after it stay null, and the exception is handled and logged.
-                _loogingService = (ILoggingService)_container.Resolve<ILoggingService>();
+                _loogingService = _container.Resolve<ILoggingService>();
                 _logger = EnterpriseLibLoggerAdapter.GetInstance();
                 _dialogService = dialogService;
                 _DevicePassWordService = _container.Resolve<IDevicePassWordService>();

@@ -358,25 +358,25 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
 
 				_pResponse = lShellAccess.GetDeviceType();
-				if (_pResponse.Result.ToString() == "RW10".ToString())
+				if (_pResponse.Result.ToString() == "RW10")
 				{
-					lTargetUrl = string.Format("ftp://{0}/{1}", lDeviceIpAddress, "/opt/jre/lib/security/cacerts".ToString());
+					lTargetUrl = string.Format("ftp://{0}/{1}", lDeviceIpAddress, "/opt/jre/lib/security/cacerts");
 					lUploadUserName = ConfigurationSettings.GetAppSetingValue("ftpRW10Pwd").ToString();
-					_pResponse = lShellAccess.AccessRightSet("/opt/jre/lib/security/cacerts".ToString());
+					_pResponse = lShellAccess.AccessRightSet("/opt/jre/lib/security/cacerts");
 				}
 				else
 				{
-					string lFilePath = "/opt/ejre1.6.0_10/lib/security/cacerts".ToString(); 
+					string lFilePath = "/opt/ejre1.6.0_10/lib/security/cacerts"; 
 					try
 					{
 					Response _pFWVerResponse = lShellAccess.GetDeviceVersion();
 					if (Helper.CompareVersions(_pFWVerResponse.Result, "4.6.0.5") >= 0)
 					{
-						 lFilePath = "/opt/java/lib/security/cacerts".ToString(); 
+						 lFilePath = "/opt/java/lib/security/cacerts"; 
 					 
 					}else
 					{
-						lFilePath = "/opt/ejre1.6.0_10/lib/security/cacerts".ToString(); 
+						lFilePath = "/opt/ejre1.6.0_10/lib/security/cacerts"; 
 					}
 					}catch
 					{

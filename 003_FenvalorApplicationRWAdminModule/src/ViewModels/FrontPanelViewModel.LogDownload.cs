@@ -46,10 +46,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 _HTTPChek = Enum.GetName(typeof(UnitProtocol), ((RoomWizardDeviceProperties)pSelectedDevice).Protocol);
                 // If the protocol value has no name in UnitProtocol, plain http is assumed.
                 if (_HTTPChek == null)
-                    _HTTPChek = "http".ToString();
+                    _HTTPChek = "http";
                 // If the type value has no name in UnitType, "RW20" is assumed.
                 if (_DeviceType == null)
-                    _DeviceType = "RW20".ToString();
+                    _DeviceType = "RW20";
 
                 // false tells the property view that this is a new selection; RefreshProperty
                 // passes true to redisplay the same device.
@@ -80,9 +80,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 _RMB_DeviceType = Enum.GetName(typeof(UnitType), ((RoomWizardDeviceProperties)pSelectedDevice).Type);
                 _RMB_HTTPChek = Enum.GetName(typeof(UnitProtocol), ((RoomWizardDeviceProperties)pSelectedDevice).Protocol);
                 if (_RMB_HTTPChek == null)
-                    _RMB_HTTPChek = "http".ToString();
+                    _RMB_HTTPChek = "http";
                 if (_RMB_DeviceType == null)
-                    _RMB_DeviceType = "RW20".ToString();
+                    _RMB_DeviceType = "RW20";
  
             }
             catch (Exception exp)
@@ -119,12 +119,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             {
                 // Any protocol name other than "http", compared ignoring case and surrounding
                 // spaces, selects https. A null name keeps http.
-                String strprtocol = "http://".ToString();
+                String strprtocol = "http://";
                 string strTemp = _HTTPChek;
               if (strTemp != null)
               {
-                  if (strTemp.Trim().ToUpper() != "http".ToString().ToUpper())
-                      strprtocol = "https://".ToString();
+                  if (strTemp.Trim().ToUpper() != "http".ToUpper())
+                      strprtocol = "https://";
               }
 
                 WebBrowserViewModel.ReceiveDeviceIP(strprtocol, pValues, _DeviceType,_DeviceName);
@@ -149,12 +149,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 // becomes non-empty.
                 if(_IpAddress!=String.Empty)
                 {
-                String strprtocol = "http://".ToString();
+                String strprtocol = "http://";
                 string strTemp = _HTTPChek;
                   if (strTemp != null)
                   {
-                      if (strTemp.Trim().ToUpper() != "http".ToString().ToUpper())
-                          strprtocol = "https://".ToString();
+                      if (strTemp.Trim().ToUpper() != "http".ToUpper())
+                          strprtocol = "https://";
                   }
                 WebBrowserViewModel.ReceiveDeviceIP(strprtocol, _IpAddress, _DeviceType, _DeviceName);
                 }
@@ -209,14 +209,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         {
             try
             {
-                String strprtocol = "http://".ToString();
+                String strprtocol = "http://";
                 string strTemp = _RMB_HTTPChek;
 
 
                 if (strTemp != null)
                 {
-                    if (strTemp.Trim().ToUpper() != "http".ToString().ToUpper())
-                        strprtocol = "https://".ToString();
+                    if (strTemp.Trim().ToUpper() != "http".ToUpper())
+                        strprtocol = "https://";
                 }
                 Helper.StartBrowser(strprtocol + _RMB_IpAddress);
             }

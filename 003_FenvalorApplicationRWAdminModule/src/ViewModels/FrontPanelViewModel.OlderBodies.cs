@@ -105,8 +105,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 {
                     // No handlers are registered per command; see ResetRegistertedEvents.
                     this.ResetRegistertedEvents();
-                    Response lResponse = new Response();
-                    lResponse = lShellAccess.GetBVersion();
+                    Response lResponse = lShellAccess.GetBVersion();
                     string lDetailing = "";
                     if (lResponse.OperationStatus == Status.Success)
                     {
@@ -152,8 +151,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 try
                 {
                     this.ResetRegistertedEvents();
-                    Response lResponse = new Response();
-                    lResponse = lShellAccess.RebuildUnit();
+                    Response lResponse = lShellAccess.RebuildUnit();
                     string lDetailing = "";
                     if (lResponse.OperationStatus == Status.Success)
                     {
@@ -191,8 +189,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 try
                 {
                     this.ResetRegistertedEvents();
-                    Response lResponse = new Response();
-                    lResponse = lShellAccess.RebootUnit();
+                    Response lResponse = lShellAccess.RebootUnit();
                     string lDetailing = "";
                     if (lResponse.OperationStatus == Status.Success)
                     {
@@ -233,8 +230,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 try
                 {
                     this.ResetRegistertedEvents();
-                    Response lResponse = new Response();
-                    lResponse = lShellAccess.ClearCustomization();
+                    Response lResponse = lShellAccess.ClearCustomization();
                     string lDetailing = "";
                     if (lResponse.OperationStatus == Status.Success)
                     {
@@ -628,8 +624,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 try
                 {
                     this.ResetRegistertedEvents();
-                    Response lResponse = new Response();
-                    lResponse = lShellAccess.GetConnectorInformation();
+                    Response lResponse = lShellAccess.GetConnectorInformation();
                     string lDetailing = "";
                     if (lResponse.OperationStatus == Status.Success)
                     {
@@ -773,8 +768,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         }
                         else
                         {
-                            string[] lObjectKeyStrArray = new string[2];
-                            lObjectKeyStrArray = lObjectKeyNode.SelectSingleNode("/Command/value").InnerText.Split('=');
+                            string[] lObjectKeyStrArray = lObjectKeyNode.SelectSingleNode("/Command/value").InnerText.Split('=');
                             // Asks the operator only when the key name is PropObjKey and its
                             // number differs from Constants.highvalueObjectkeyPropertiesTXT; any
                             // other key name takes the success text without asking.
@@ -805,8 +799,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         lDetailing = "  RW Log Archives Moved Successfully to FTP Location";
                     }
-                    Response lResponse = new Response();
-                    lResponse = lShellAccess.DownloadAllLogs();
+                    Response lResponse = lShellAccess.DownloadAllLogs();
                     if (lResponse.OperationStatus == Status.Success)
                     {
                         if (lResponse.ErrorMessage != null)
@@ -865,8 +858,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 try
                 {
                     this.ResetRegistertedEvents();
-                    Response lResponse = new Response();
-                    lResponse = lShellAccess.GetGenerateAuthentication();
+                    Response lResponse = lShellAccess.GetGenerateAuthentication();
 
                     string lDetailing = "";
                     if (lResponse.OperationStatus == Status.Success)

@@ -529,7 +529,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels {
                             if (GlobalSyncErrorCode == -1)
                             {
                                 if (response.ExitStatus != 16)
-                                    GlobalSyncErrorCode = (int)response.ExitStatus;
+                                    GlobalSyncErrorCode = response.ExitStatus;
                             }
                             RegisterComplete(_pContextMenuCommandEventsArgs.Command, ip + " Config");
                             RegisterComplete(_pContextMenuCommandEventsArgs.Command, ip + " Room Config");

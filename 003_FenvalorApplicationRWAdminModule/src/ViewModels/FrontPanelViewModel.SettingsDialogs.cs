@@ -425,8 +425,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         {
             try
             {
-                Nullable<bool> ret = new Nullable<bool>(false);
-                ret = _dialogService.OpenWarningDialog(RWAdmin.Modules.RWDevice.Properties.Resources.msgRebuildConfirm);
+                Nullable<bool> ret = _dialogService.OpenWarningDialog(RWAdmin.Modules.RWDevice.Properties.Resources.msgRebuildConfirm);
                 // A null result, where the dialog closed without an answer, is treated as false.
                 // Anything but an explicit true cancels the rebuild.
                 if (ret != true)
@@ -487,8 +486,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         {
             try
             {
-                Nullable<bool> ret = new Nullable<bool>(false);
-                ret = _dialogService.OpenWarningDialog(RWAdmin.Modules.RWDevice.Properties.Resources.msgRebootConfirm);
+                Nullable<bool> ret = _dialogService.OpenWarningDialog(RWAdmin.Modules.RWDevice.Properties.Resources.msgRebootConfirm);
                 // As in RebuildDevices, a null dialog result is a cancellation, and the reboot
                 // does not proceed.
                 if (ret != true)

@@ -53,34 +53,34 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 lProtocolResponse = null;
                 pResponse = lShellAccess.GetDeviceType();
 
-                if (pResponse.Result.ToString() == "RW10".ToString())
+                if (pResponse.Result.ToString() == "RW10")
                 {
-                    lTargetFilePath = string.Format(@"ftp://{0}/{1}", pDeviceIpAddress, "Admin.cer".ToString());
+                    lTargetFilePath = string.Format(@"ftp://{0}/{1}", pDeviceIpAddress, "Admin.cer");
                     // On RW10 this value is passed as the FTP user name to the upload helper,
                     // together with the device root password.
                     lUploadUserName = ConfigurationSettings.GetAppSetingValue("ftpRW10Pwd").ToString();
 
-                    lTargetCertificatePath = "/home/appliance/backup/websigns/".ToString() + "Admin.cer".ToString();
-                    lPlatform = "RW10".ToString();
-                    lCacertsPath = "/opt/jre/lib/security/cacerts".ToString();
+                    lTargetCertificatePath = "/home/appliance/backup/websigns/" + "Admin.cer";
+                    lPlatform = "RW10";
+                    lCacertsPath = "/opt/jre/lib/security/cacerts";
                 }
                 else
                 {
-                    lTargetFilePath = string.Format(@"ftp://{0}/backup/upgrade/{1}", pDeviceIpAddress, "Admin.cer".ToString());
+                    lTargetFilePath = string.Format(@"ftp://{0}/backup/upgrade/{1}", pDeviceIpAddress, "Admin.cer");
                     // On RW20 the PuttyUser setting serves as the upload user name.
                     lUploadUserName = ConfigurationSettings.GetAppSetingValue("PuttyUser").ToString();
 
-                    lTargetCertificatePath = "/home/root/backup/upgrade/".ToString() + "Admin.cer".ToString();
-                    lPlatform = "RW20".ToString();
+                    lTargetCertificatePath = "/home/root/backup/upgrade/" + "Admin.cer";
+                    lPlatform = "RW20";
 
-                    lCacertsPath = "/opt/ejre1.6.0_10/lib/security/cacerts".ToString();
+                    lCacertsPath = "/opt/ejre1.6.0_10/lib/security/cacerts";
 
                     try
                     {
                         lProtocolResponse = lShellAccess.GetDeviceVersion();
                         if (Helper.CompareVersions(lProtocolResponse.Result, "4.6.0.5") >= 0)
                         {
-                            lCacertsPath = "/opt/java/lib/security/cacerts".ToString();
+                            lCacertsPath = "/opt/java/lib/security/cacerts";
                         }
                     }
                     catch { }

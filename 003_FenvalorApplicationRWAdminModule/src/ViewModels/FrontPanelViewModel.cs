@@ -95,12 +95,12 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         private bool _bOperationStarted = false;
         private string _IpAddress = string.Empty;
         private string _DeviceName = string.Empty;
-        private string _HTTPChek = "http".ToString();
-        private string _DeviceType = "RW10".ToString();
+        private string _HTTPChek = "http";
+        private string _DeviceType = "RW10";
         private string _RMB_IpAddress = string.Empty;
         private string _RMB_DeviceName = string.Empty;
-        private string _RMB_HTTPChek = "http".ToString();
-        private string _RMB_DeviceType = "RW10".ToString();
+        private string _RMB_HTTPChek = "http";
+        private string _RMB_DeviceType = "RW10";
         string CERTIFICATE_COPY_PATH = AppDomain.CurrentDomain.BaseDirectory + @"Data\cacerts";
         private string _Session = string.Empty;
         private int DownloadAllLogsDeviceCount { get; set; }

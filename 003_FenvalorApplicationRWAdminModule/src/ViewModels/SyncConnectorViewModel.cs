@@ -480,15 +480,15 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 if (bisConnectorEnabled_Sync == true)
                 {
                     if (string.IsNullOrEmpty(strConnectorURL_Sync))
-                        ((Dictionary<string, string>)ErrorMessages).Add(STRCONNECTORURL_SYNC, "URL cannot be blank.");
+                        ErrorMessages.Add(STRCONNECTORURL_SYNC, "URL cannot be blank.");
                     // Credentials are required for any auth mode whose text does not contain
                     // "Anonymous".
                     if (!strConnectorAuthMode_Sync.Contains("Anonymous"))
                     {
                         if (string.IsNullOrEmpty(strConnectorUsername_Sync))
-                            ((Dictionary<string, string>)ErrorMessages).Add(STRCONNECTORUSERNAME_SYNC, "Username cannot be blank.");
+                            ErrorMessages.Add(STRCONNECTORUSERNAME_SYNC, "Username cannot be blank.");
                         if (string.IsNullOrEmpty(strConnectorPassword_Sync))
-                            ((Dictionary<string, string>)ErrorMessages).Add(STRCONNECTORPASSWORD_SYNC, "Password cannot be blank.");
+                            ErrorMessages.Add(STRCONNECTORPASSWORD_SYNC, "Password cannot be blank.");
                     }
                     if (bCSVFileEnable && !bisConnectorSkip_Sync)
                     {
@@ -496,7 +496,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         // key.
                         if (string.IsNullOrEmpty(strConnectorCSVFile_Sync) || !File.Exists(strConnectorCSVFile_Sync))
                         {
-                            ((Dictionary<string, string>)ErrorMessages).Add(STRCONNECTORCSVFILE_SYNC, "File cannot be blank and file must exist.");
+                            ErrorMessages.Add(STRCONNECTORCSVFILE_SYNC, "File cannot be blank and file must exist.");
                         }
                     }
                 }

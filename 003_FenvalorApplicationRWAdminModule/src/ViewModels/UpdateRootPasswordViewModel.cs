@@ -578,8 +578,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
         {
             try
             {
-                bool? dialogResult = new bool?(false);
-                dialogResult = _dialogService.OpenWarningDialog(Resources.msgConfirmUpdatingRootPassword);
+                bool? dialogResult = _dialogService.OpenWarningDialog(Resources.msgConfirmUpdatingRootPassword);
                 // Anything but an explicit true, a dialog closed without an answer included,
                 // cancels the update.
                 if (dialogResult != true)

@@ -262,7 +262,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                         try
                         {
-                            if (File.Exists(newsrc) == false || finfo.Length != ((RWRevision)MasterRevisionList.FirstOrDefault(x => x.Version == RequiredUpgradeVersion)).FileSize)
+                            if (File.Exists(newsrc) == false || finfo.Length != MasterRevisionList.FirstOrDefault(x => x.Version == RequiredUpgradeVersion).FileSize)
                             {
                                 try
                                 {
@@ -301,7 +301,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         string newsrc = "SC_FW/RW20/" + RequiredUpgradeVersion + "/" + SafeFileName;
                         // Remove file if its size is not the expected size; ready for next download
                         FileInfo finfo = new FileInfo(newsrc);
-                        if (finfo.Length != ((RWRevision)MasterRevisionList.FirstOrDefault(x => x.Version == RequiredUpgradeVersion)).FileSize)
+                        if (finfo.Length != MasterRevisionList.FirstOrDefault(x => x.Version == RequiredUpgradeVersion).FileSize)
                         {
                             File.Delete(newsrc);
                             continue;

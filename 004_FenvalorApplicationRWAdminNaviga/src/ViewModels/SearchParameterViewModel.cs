@@ -469,8 +469,7 @@ namespace Fenvalor.Application.RWAdmin.Navigation.ViewModels
             {               
                 if (lIp == null)
                 {
-                    string strHostName = "";
-                    strHostName = System.Net.Dns.GetHostName();
+                    string strHostName = System.Net.Dns.GetHostName();
                     System.Net.IPHostEntry iphostentry = System.Net.Dns.GetHostEntry(strHostName);
 
                     System.Net.IPAddress[] lAddArray = iphostentry.AddressList;
