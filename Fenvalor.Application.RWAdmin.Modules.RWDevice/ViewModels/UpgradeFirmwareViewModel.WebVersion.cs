@@ -26,10 +26,10 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             string _requestString = "http://" + DeviceIP + "/About.action";
             Stream lResponseStream;
             HttpWebResponse lHttpWebResponse = null;
-            StringBuilder lsbWr = new StringBuilder();
+            StringBuilder lPageText = new StringBuilder();
             byte[] _buffer = new byte[8192];
             HttpWebRequest httpWebRequest;
-            Exception retExp;
+            Exception lError;
             try
             {
                 _loogingService.LogAction(DeviceIP + _requestString);
@@ -38,8 +38,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
             catch (Exception exp)
             {
-                retExp = exp;
-                _loogingService.LogAction(DeviceIP + retExp.ToString());
+                lError = exp;
+                _loogingService.LogAction(DeviceIP + lError.ToString());
                 lHttpWebResponse = null;
             }
 
@@ -56,8 +56,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 }
                 catch (Exception exp)
                 {
-                    retExp = exp;
-                    _loogingService.LogAction(DeviceIP + retExp.ToString());
+                    lError = exp;
+                    _loogingService.LogAction(DeviceIP + lError.ToString());
                     // An empty string is returned when neither scheme answers; the patch level is
                     // not read in that case.
                     return version;
@@ -70,8 +70,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             }
             catch (Exception exp)
             {
-                retExp = exp;
-                _loogingService.LogAction(DeviceIP + retExp.ToString());
+                lError = exp;
+                _loogingService.LogAction(DeviceIP + lError.ToString());
                 lHttpWebResponse.Close();
                 return version;
             }
@@ -87,7 +87,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 if (count != 0)
                 {
                     tempString = Encoding.ASCII.GetString(_buffer, 0, count);
-                    lsbWr.Append(tempString);
+                    lPageText.Append(tempString);
                 }
             }
             while (count > 0);
@@ -98,22 +98,22 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
             int index;
             // Both markers must be present before parsing; any other page, such as a login or
             // error page, leaves the version as "Unknown" and publishes no version event.
-            if (lsbWr.ToString().Contains("RoomWizard") && lsbWr.ToString().Contains("Firmware version:"))
+            if (lPageText.ToString().Contains("RoomWizard") && lPageText.ToString().Contains("Firmware version:"))
             {
-                index = lsbWr.ToString().IndexOf("Firmware version:");
+                index = lPageText.ToString().IndexOf("Firmware version:");
                 // Skips forward to the first digit after the "Firmware version:" label; if no
                 // digit follows, the index runs past the end of the buffer and the indexer throws,
                 // which nothing in this method catches.
-                while (!(('0' <= lsbWr[index] && lsbWr[index] <= '9')))
+                while (!(('0' <= lPageText[index] && lPageText[index] <= '9')))
                 {
                     index++;
                 }
 
                 // Collects the run of digits and dots, so a page reading "Firmware version: 4.3.11
                 // (build)" yields "4.3.11". The loop stops at the first other character.
-                while (('0' <= lsbWr[index] && lsbWr[index] <= '9') || lsbWr[index] == '.')
+                while (('0' <= lPageText[index] && lPageText[index] <= '9') || lPageText[index] == '.')
                 {
-                    version = version + lsbWr[index++];
+                    version = version + lPageText[index++];
                 }
 
                 if (version.Length != 0)
