@@ -1261,8 +1261,7 @@ namespace Fenvalor.Application.RWAdmin.Services
                 DevicePropertyCommands devicePropertyCommands = DevicePropertyCommands.GetInstance();
                 string sCommand = string.Empty;
                 devicePropertyCommands.UpdateRW20PropertyCommands.TryGetValue("SetClock", out sCommand);
-                ExecuteSimple(sCommand+"\""+EscapeDoubleQuoted(pDateTime.ToString())+"\"",false);
-                rspnse = CheckLastCommandStatus();
+                rspnse = ExecuteSimple(sCommand+"\""+EscapeDoubleQuoted(pDateTime.ToString())+"\"",false);
 
                 return rspnse;
             }

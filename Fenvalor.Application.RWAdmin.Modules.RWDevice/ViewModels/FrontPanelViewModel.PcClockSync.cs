@@ -408,7 +408,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             }
                             lResponse = lshellAccess.SetClock(lCurrentTime);
                             //if response result is success set the time else give a error
-                            if (Convert.ToInt32(lResponse.Result) == 0)
+                            if (lResponse.OperationStatus == Status.Success)
                             {
                                 //Clock setting success
                                 //Write to log file

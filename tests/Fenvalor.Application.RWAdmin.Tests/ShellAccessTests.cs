@@ -113,6 +113,8 @@ namespace Fenvalor.Application.RWAdmin.Tests
         {
             ShellAccess device = Sftp48();
             Assert.Equal(Status.Success, device.SetClock("12/14/2026 10:30:00").OperationStatus);
+            // The time the sync sends when the type query failed: the device refuses it.
+            Assert.Equal(Status.Failure, device.SetClock("").OperationStatus);
             Assert.Equal(Status.Success, device.SetTimeZone("Europe/London").OperationStatus);
             Assert.Equal("Europe/London", device.GetTimeZone().Result.Trim());
 
