@@ -1035,14 +1035,14 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     if (!UploadCertificateProcess(lDevice_IpAddress, certificatePath, certificatePwd, lShellAccess, ref lResponse, ref _message, lDevice_Name))
                     {
                         if (lThreadObject.Message.Length > 0)
-                            lThreadObject.Message = Environment.NewLine;
+                            lThreadObject.Message += Environment.NewLine;
                         if (lResponse.OperationStatus == Status.Failure)
                         {
-                            lThreadObject.Message = lResponse.ErrorMessage + Environment.NewLine + Resources.errMsgUpCert.ToString();
+                            lThreadObject.Message += lResponse.ErrorMessage + Environment.NewLine + Resources.errMsgUpCert.ToString();
                         }
                         else
                         {
-                            lThreadObject.Message = lResponse.ErrorMessage + Environment.NewLine + Resources.msgUpCertiFail.ToString();
+                            lThreadObject.Message += lResponse.ErrorMessage + Environment.NewLine + Resources.msgUpCertiFail.ToString();
                         }
                     }
                     else
