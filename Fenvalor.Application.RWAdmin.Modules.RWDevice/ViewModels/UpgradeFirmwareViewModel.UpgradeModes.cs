@@ -390,6 +390,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                     {
                         string deviceIp = this.DeviceIpToUpgrade[slot];
                         string originalPassword = string.Empty;
+                        string deviceCommand = RW20HTTP;
 
                         if (this._DevicePassWordService.GetDevicePasswords(deviceIp, ref originalPassword, "Upgrade Firmware", true, Common.Helper.GetName(deviceIp, SelectedDevices.FirstOrDefault(x => x.IP == deviceIp).Name.ToString())))
                         {
@@ -401,9 +402,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                 if (fileTransferProtocolResponse.Result.Equals("sftp"))
                                 {
                                     //add "-s" to RW_FW command
-                                    if (!RW20HTTP.EndsWith(" -s"))
+                                    if (!deviceCommand.EndsWith(" -s"))
                                     {
-                                        RW20HTTP = RW20HTTP + " -s";
+                                        deviceCommand = deviceCommand + " -s";
                                     }
                                 }
                             }
@@ -429,7 +430,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                             _DisplayLock.Release();
                             var worker = new BackgroundWorker();
 
-                            var mainParameters = new ThreadParameters(RW20HTTP, string.Empty, newShellAccess, deviceIp, UnitType.RW20);
+                            var mainParameters = new ThreadParameters(deviceCommand, string.Empty, newShellAccess, deviceIp, UnitType.RW20);
                             worker.DoWork += UpgradeDevices;
                             worker.RunWorkerCompleted += worker_RunWorkerCompleted;
                             worker.RunWorkerAsync(mainParameters);
