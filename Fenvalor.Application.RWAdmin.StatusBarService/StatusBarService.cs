@@ -210,8 +210,9 @@ namespace Fenvalor.Application.RWAdmin.StatusBarService
 		public void SetCountComplete(int pCount)
 		{
 			// Integer arithmetic that truncates: with Count 40 and pCount 13, 1300 / 40 gives 32.
-			// A Count of 0 throws DivideByZeroException.
-			_statusBarViewModel.Percent = (100 * pCount) / _statusBarViewModel.Count;
+			// With no count displayed (0) the percentage is left as it is.
+			if (_statusBarViewModel.Count != 0)
+				_statusBarViewModel.Percent = (100 * pCount) / _statusBarViewModel.Count;
 
 		}
 

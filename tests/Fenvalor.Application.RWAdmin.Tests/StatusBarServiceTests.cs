@@ -41,5 +41,20 @@ namespace Fenvalor.Application.RWAdmin.Tests
             Assert.True(service.IsCancelFired());
             Assert.False(service.IsCancelFired());
         }
+
+        [Fact]
+        public void CountCompleteIsAPercentOfTheDisplayedCount()
+        {
+            ProgressBarViewModel viewModel = new ProgressBarViewModel();
+            StatusBarService.StatusBarService service = new StatusBarService.StatusBarService(viewModel);
+
+            // Before any count is displayed the percentage stays where it is.
+            service.SetCountComplete(3);
+            Assert.Equal(0, viewModel.Percent);
+
+            service.DisplayCount(40);
+            service.SetCountComplete(13);
+            Assert.Equal(32, viewModel.Percent);
+        }
     }
 }
