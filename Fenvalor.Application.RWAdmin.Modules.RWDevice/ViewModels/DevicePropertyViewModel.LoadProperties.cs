@@ -136,6 +136,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                         {
                             IsEditingEnabled = false;
                         }
+                        _statusBarService.ProcessingOff();
+                        _statusBarService.SetIndeterminent(false);
                         Result = "Fail";
                         return false;
                     }
@@ -435,7 +437,9 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                         {
                                             CustomizationParameters.FPLogoFile = _Property.Value.ToString().Equals("false") ? "" : _Property.Value;
                                         }
-                                        else if (_DeviceProperty.Name.Equals("display_wplogo"))
+                                        // The web-page logo fills the one logo only when the
+                                        // panel gave no front-panel logo.
+                                        else if (_DeviceProperty.Name.Equals("display_wplogo") && CustomizationParameters.FPLogoFile.Length == 0)
                                         {
                                             CustomizationParameters.FPLogoFile = _Property.Value.ToString().Equals("false") ? "" : _Property.Value;
                                         }
@@ -680,7 +684,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                                         if (_DeviceProperty.Name.Equals("ldapauthenable"))
                                         {
-                                            GenAuthParameters.bldapauthenable = _Property.Value.ToString().Equals("yes") ? true : false;
+                                            GenAuthParameters.bldapauthenable = _Property.Value.ToString().Equals("true") ? true : false;
                                         }
                                         else if (_DeviceProperty.Name.Equals("ldapsearchdomain"))
                                         {
@@ -765,7 +769,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
 
                                         if (_DeviceProperty.Name.Equals("is_wpa_enable"))
                                         {
-                                            WPA802dot1xParameters.bis_wpa_enable = _Property.Value.ToString().Equals("yes") ? true : false;
+                                            WPA802dot1xParameters.bis_wpa_enable = _Property.Value.ToString().Equals("true") ? true : false;
                                         }
                                         else if (_DeviceProperty.Name.Equals("wpa_auth_type"))
                                         {
@@ -924,7 +928,7 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                                         _Property.IsVisible = false;
                                         if (_DeviceProperty.Name.Equals("Sync_Enable"))
                                         {
-                                            ConnectorParameters.connector_enable = _Property.Value.ToString().Equals("yes") ? true : false;
+                                            ConnectorParameters.connector_enable = _Property.Value.ToString().Equals("true") ? true : false;
                                         }
                                         else if (_DeviceProperty.Name.Equals("Sync_URL"))
                                         {
@@ -1146,6 +1150,8 @@ namespace Fenvalor.Application.RWAdmin.Modules.RWDevice.ViewModels
                 else
                 {
                     _statusBarService.DisplayMessage(Resources.msgSelectDevice);
+                    _statusBarService.ProcessingOff();
+                    _statusBarService.SetIndeterminent(false);
                 }
             }
             catch (Exception Ex)
